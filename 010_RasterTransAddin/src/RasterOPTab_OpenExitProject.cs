@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.Linq;
+using ICSharpCode.Core;
+using EngineBase;
+using RasterTransAddin.MobileTerminal;
+using System.Windows;
+using EngineEntity;
+using EngineBase.GUI;
+using EngineEntity.Model;
+using RasterTransAddin.View;
+using System.Data;
+using System.Windows.Controls;
+using EngineBase.MapCtrl;
+using RasterTransAddin.Model;
+using System.IO;
+
+namespace RasterTransAddin
+{
+    public class RasterOPTab_OpenExitProject : AbstractCommand
+    {
+        /// <summary>
+        /// Builds one catalog entry per subfolder of BaseProjectPath and reads the project name
+        /// from that folder's BaseInfo.db.
+        /// </summary>
+        public override void Run()
+        {
+            List<ProjectCatalog> lPcat = new List<ProjectCatalog>();
+
+            FileSystemInfo fsinfo = new DirectoryInfo(EngineBase.Services.DbPath.Config.BaseProjectPath + "\\");
+            DirectoryInfo directoryInfo = fsinfo as DirectoryInfo;
+
+            // GetFileSystemInfos throws DirectoryNotFoundException if BaseProjectPath does not
+            // exist.
+            FileSystemInfo[] fileSystemInfo = directoryInfo.GetFileSystemInfos();
+            foreach (FileSystemInfo curFileSystem in fileSystemInfo)
+            {
+                FileInfo curFile = curFileSystem as FileInfo;
+                // Plain files are skipped; only directories count as projects.
+                if (curFile != null)
+                    continue;
+                else
+                {
+                    ProjectCatalog projectCatalog = new ProjectCatalog();
+                    projectCatalog.ProjectPath = curFileSystem.FullName;//完整目录路径
+
+                    string projectPath = curFileSystem.FullName + "\\" + "BaseInfo.db";
+
+                    EngineEntity.Database database = EngineBase.Services.SamplePlotsHandle.CreateDbIfGetNull(projectPath);
+                    // Reads the first DefTabTELSAVEL row; an empty table gives null and the next line
+                    // throws NullReferenceException.
+                    BaseInfoModel baseInfoModel = database.Query<BaseInfoModel>(Sql.Builder.Select("*").From("DefTabTELSAVEL")).FirstOrDefault();
+                    projectCatalog.ProjectName = baseInfoModel.ProjectName;
+                    lPcat.Add(projectCatalog);
+                }
+            }
+
+            IWorkbench workbench = EngineBase.GUI.FluentWorkbench.Instance;
+            IssueSamplePlotView dovView = IssueSamplePlotView.GetInstance;
+            workbench.ShowView(dovView, Orientation.Horizontal);
+            dovView.RefreshItems(lPcat);
+
+        }
+
+    }
+}

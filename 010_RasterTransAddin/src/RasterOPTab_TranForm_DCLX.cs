@@ -1,0 +1,22 @@
+using ICSharpCode.Core;
+using EngineBase.GUI;
+using RasterTransAddin.View;
+
+
+namespace RasterTransAddin
+{
+    public class RasterOPTab_TranForm_DCLX : AbstractCommand
+    {
+        public override void Run()
+        {
+            // Owner must be a FluentWorkbench; any other owner makes this cast throw
+            // InvalidCastException.
+            FluentWorkbench workbench = (FluentWorkbench)Owner;
+
+            F2xTranformToShpDovView dovView = F2xTranformToShpDovView.GetInstance;
+            workbench.ShowView(dovView, System.Windows.Controls.Orientation.Horizontal);
+
+        }
+
+    }
+}
