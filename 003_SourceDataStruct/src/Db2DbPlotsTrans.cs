@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using XMLdbToDbfRuleViewModel;
+using SourceDataStruct.XMLdbToDbfRuleViewModel;
 
 namespace SourceDataStruct
 {
@@ -1283,7 +1283,7 @@ namespace SourceDataStruct
 
             int lastV = originalSql.LastIndexOf(')');
             //总体头结构
-            string strInfo = originalSql.Substring(firstV, lastV - firstV).Trim();
+            string strInfo = originalSql.Substring(firstV + 1, lastV - firstV - 1).Trim();
 
             //字段头结构信息
             List<string> headInfoList = strInfo.Split(',').ToList();
@@ -1341,7 +1341,7 @@ namespace SourceDataStruct
             int lastV2 = sqlBefore.LastIndexOf(')');
             //总体头结构
             string sqlBefore2 = sqlBefore.Substring(0, firstV2) + " (";
-            string strInfo2 = sqlBefore.Substring(firstV2, lastV2 - firstV2).Trim();
+            string strInfo2 = sqlBefore.Substring(firstV2 + 1, lastV2 - firstV2 - 1).Trim();
 
             //字段头结构信息
             List<string> headInfoList = strInfo2.Split(',').ToList();

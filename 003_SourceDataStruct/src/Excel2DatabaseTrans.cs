@@ -137,15 +137,15 @@ namespace SourceDataStruct
                             int rowStart = sheetXls.FirstRowNum + rowFirstIndex;
                             string backSaveStr = "";
                             IRow firstRowSave = sheetXls.GetRow(rowStart);
-                            keysList.ForEach(pIn => backSaveStr += ((firstRowSave.Cells[pIn]).ToString() + ';'));
+                            keysList.ForEach(pIn => backSaveStr += (Convert.ToString(firstRowSave.GetCell(pIn)) + ';'));
                             #region ==forRow
-                            for (int rowInd = rowStart; rowInd < rowEnd; rowInd++)
+                            for (int rowInd = rowStart; rowInd <= rowEnd; rowInd++)
                             {
                                 IRow rowXls = sheetXls.GetRow(rowInd);//获取行
                                 DbSchema.ClearAllTableValueData();
                                 #region == ComKeyResult
                                 string keyComStr = "";
-                                keysList.ForEach(pIn => keyComStr += ((rowXls.Cells[pIn]).ToString() + ';'));
+                                keysList.ForEach(pIn => keyComStr += (Convert.ToString(rowXls.GetCell(pIn)) + ';'));
                                 bool isDiffPrior = false;
                                 if (backSaveStr != keyComStr)
                                 {
@@ -171,7 +171,7 @@ namespace SourceDataStruct
                                         StringBuilder xlsRowWhereValBuild = new StringBuilder();
                                         item.SinglTarTab.TabConditIndex.ForEach(peIndWhere => 
                                         {
-                                            xlsRowWhereValBuild.Append((rowXls.Cells[peIndWhere]).ToString()); xlsRowWhereValBuild.Append(';');
+                                            xlsRowWhereValBuild.Append(Convert.ToString(rowXls.GetCell(peIndWhere))); xlsRowWhereValBuild.Append(';');
                                         });
                                         if (whereValLock != xlsRowWhereValBuild.ToString())
                                             continue; 
@@ -182,7 +182,7 @@ namespace SourceDataStruct
                                         StructColumnTarget targCol = targTab[column.Name];
                                         if (null == targCol)
                                             continue;
-                                        string value = (rowXls.Cells[colInd]).ToString();
+                                        string value = Convert.ToString(rowXls.GetCell(colInd));
                                         targCol.OrigCodeValue = value;
                                         //code pattern
                                         if (column.PatternTableRef != "")

@@ -76,7 +76,7 @@ namespace SourceDataStruct
             // instance adds a second copy of every sheet and table. The template is looked up
             // beside the executable, and a missing file returns with everything empty and
             // OptDbInfo null.
-            string XmlPath=AppDomain.CurrentDomain.BaseDirectory+ _XmlInfoFile;
+            string XmlPath=Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _XmlInfoFile);
 
             XmlDocument SourceDoc=new XmlDocument();
             // With no resolver, DTDs and external entities referenced from the template are not

@@ -3,11 +3,8 @@ using System.Xml.Serialization;
 
 namespace SourceDataStruct
 {
-    public class XMLdbToDbfRuleViewModel
+    namespace XMLdbToDbfRuleViewModel
     {
-        public XMLdbToDbfRuleViewModel()
-        {
-        }
         /// <summary>
         /// Root element name must match the XML files exactly, spelling included; XmlSerializer
         /// rejects a document whose root element differs.

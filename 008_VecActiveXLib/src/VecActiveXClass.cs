@@ -19,6 +19,19 @@ namespace VecActiveXLib
 		[DispId(-552)]//0xfffffdd8
 		public virtual extern void AboutBox();
 
+		[DispId(-501)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint BackColor
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		public virtual extern event _DVecActiveXEvents_SetIdEventHandler SetId;
+		public virtual extern event _DVecActiveXEvents_UnselectedTreeEventHandler UnselectedTree;
+
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
     [DispId(1)]//1
 		public virtual extern void OpenImage([MarshalAs(UnmanagedType.BStr)] string ImagePath);

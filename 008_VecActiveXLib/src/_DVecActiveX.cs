@@ -19,6 +19,9 @@ namespace VecActiveXLib
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
 		[DispId(-552)]
 		void AboutBox();
+		[DispId(-501)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		uint BackColor { get; set; }
 		/// <summary>
 		/// Strings cross as BSTR here, and also for the results of GetSampleInfo, GetTreeList and
 		/// GetPointInfo.

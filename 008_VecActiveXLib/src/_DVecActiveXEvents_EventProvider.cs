@@ -152,7 +152,7 @@ namespace VecActiveXLib
 		// Destructor.
 		public void Dispose()
 		{
-			Finalize();
+			ReleaseSinks();
 			GC.SuppressFinalize(this);
 		}
 
