@@ -12,7 +12,6 @@ using System.Data.OleDb;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.Util;
 using NPOI.XSSF.UserModel;
-using myMultiColHeaderDgv;
 using Microsoft.Office.Interop.Excel;
 
 namespace StatisticReportLib
@@ -437,7 +436,7 @@ namespace StatisticReportLib
                                 }
                                 // Cursors hold database resources, so each is released as soon as
                                 // its township is done.
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(currItemCursor);
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(currItemCursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(currItemCursor);
 
                             }
 
@@ -819,7 +818,7 @@ namespace StatisticReportLib
                 }
                 // Runs after success or after a caught failure; only the application reference is
                 // released here.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(_Application)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
                 GC.Collect();//GC回收
 
             }
@@ -1214,9 +1213,9 @@ namespace StatisticReportLib
             catch
             {
             }
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(edwk);
-            if (fworkspFactory != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(fworkspFactory);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(cursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(edwk)) System.Runtime.InteropServices.Marshal.ReleaseComObject(edwk);
+            if (fworkspFactory != null && System.Runtime.InteropServices.Marshal.IsComObject(fworkspFactory)) System.Runtime.InteropServices.Marshal.ReleaseComObject(fworkspFactory);
 
             MessageBox.Show("造林数据已按核实成活率更新完成！", "更新完成", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }

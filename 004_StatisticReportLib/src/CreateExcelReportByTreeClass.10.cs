@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ESRI.ArcGIS.Geodatabase;
 
 using FoundationControlsClsLib;
-using myMultiColHeaderDgv;
 
 namespace StatisticReportLib
 {

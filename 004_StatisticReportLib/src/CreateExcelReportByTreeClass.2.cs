@@ -7,8 +7,6 @@ using System.Data;
 using ESRI.ArcGIS.Carto;
 using FoundationControlsClsLib;
 using System.Windows.Forms;
-using myMultiColHeaderDgv;
-using ArcDataBinding;
 namespace StatisticReportLib
 {
     public partial class CreateExcelReportByTreeClass

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Windows.Forms;
-using myMultiColHeaderDgv;
 using NPOI;
 using NPOI.HPSF;
 using NPOI.HSSF.Model;

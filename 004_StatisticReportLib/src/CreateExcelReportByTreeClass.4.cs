@@ -82,7 +82,7 @@ namespace StatisticReportLib
                     // Releases the COM cursor at once instead of leaving it to the garbage
                     // collector, which would keep the cursor and its hold on the table alive until
                     // finalization. One cursor is opened per row node.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(curCursor);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(curCursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(curCursor);
                 }
                 else
                     legalFilterStrLis.Add(overAllFilterStr);

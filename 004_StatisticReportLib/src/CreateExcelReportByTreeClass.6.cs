@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using myMultiColHeaderDgv;
 using Excel = Microsoft.Office.Interop.Excel;
 using ESRI.ArcGIS.Geodatabase;
 using FoundationControlsClsLib;

@@ -1,6 +1,5 @@
 using System;
 using FoundationControlsClsLib;
-using ArcDataBinding;
 using System.Windows.Forms;
 namespace StatisticReportLib
 {

@@ -175,7 +175,7 @@ namespace StatisticReportLib
 
             // Runs after the catch as well, so the COM reference is released even when building
             // the report failed.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(_Application)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
             System.GC.Collect();
         }
 
@@ -270,7 +270,7 @@ namespace StatisticReportLib
                 MessageBox.Show(ex.Message);
             }
 
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(_Application)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
             System.GC.Collect();
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MyMultiColHeaderDgv;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
 using System.Drawing;
@@ -291,22 +290,22 @@ namespace StatisticReportLib
                 HSSFFont font = _Worksheet.Workbook.CreateFont() as HSSFFont;
                 // The title style replaces the 11-point style NPOIWriteExcel just set, so it must
                 // be assigned after that call. The cell exists because that call created it.
-                font.Boldweight = (short)FontBoldWeight.BOLD;
+                font.Boldweight = (short)FontBoldWeight.Bold;
                 font.FontHeightInPoints = 20;
                 font.FontName = "宋体";
                 HSSFCellStyle c = _Worksheet.Workbook.CreateCellStyle() as HSSFCellStyle;
                 c.SetFont(font);
-                c.FillForegroundColor = HSSFColor.SKY_BLUE.index;
-                c.FillPattern = FillPatternType.SQUARES;
-                c.FillBackgroundColor = HSSFColor.SKY_BLUE.index;
-                c.Alignment = HorizontalAlignment.CENTER;
-                c.VerticalAlignment = VerticalAlignment.CENTER;
+                c.FillForegroundColor = HSSFColor.SkyBlue.Index;
+                c.FillPattern = FillPattern.Squares;
+                c.FillBackgroundColor = HSSFColor.SkyBlue.Index;
+                c.Alignment = HorizontalAlignment.Center;
+                c.VerticalAlignment = VerticalAlignment.Center;
                 //写入样式
                 _Worksheet.GetRow(0).GetCell(0).CellStyle = c;
                 // This overload subtracts 1, so a span of 1 puts the year in the last header
                 // column alone, at index rowCount + columnCount - 1.
                 NPOIWriteExcel(1, rowCount + columnCount - 1, 1, danwei,
-                    NPOI.SS.UserModel.HorizontalAlignment.RIGHT, ref _Worksheet);
+                    NPOI.SS.UserModel.HorizontalAlignment.Right, ref _Worksheet);
             }
             catch (Exception ee)
             {
@@ -321,13 +320,13 @@ namespace StatisticReportLib
         {
             //样式控制类
             HSSFFont font = _Worksheet.Workbook.CreateFont() as HSSFFont;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
             font.FontHeightInPoints = 11;
             font.FontName = "宋体";
             HSSFCellStyle c = _Worksheet.Workbook.CreateCellStyle() as HSSFCellStyle;
             c.SetFont(font);
-            c.Alignment = HorizontalAlignment.CENTER;
-            c.VerticalAlignment = VerticalAlignment.CENTER;
+            c.Alignment = HorizontalAlignment.Center;
+            c.VerticalAlignment = VerticalAlignment.Center;
             c.WrapText = true;//自动换行
             IRow Row = _Worksheet.GetRow(writeRowIndx);
             if (Row == null)
@@ -364,10 +363,10 @@ namespace StatisticReportLib
         {
             //样式控制类
             HSSFCellStyle c = _Worksheet.Workbook.CreateCellStyle() as HSSFCellStyle;
-            c.Alignment = HorizontalAlignment.CENTER;
-            c.VerticalAlignment = VerticalAlignment.CENTER;
+            c.Alignment = HorizontalAlignment.Center;
+            c.VerticalAlignment = VerticalAlignment.Center;
             HSSFFont font = _Worksheet.Workbook.CreateFont() as HSSFFont;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
             font.FontName = "宋体";
             font.FontHeightInPoints = 11;
             c.SetFont(font);
@@ -406,8 +405,8 @@ namespace StatisticReportLib
             font.FontHeightInPoints = 11;
             HSSFCellStyle c = _Worksheet.Workbook.CreateCellStyle() as HSSFCellStyle;
             c.SetFont(font);
-            c.Alignment = HorizontalAlignment.CENTER;
-            c.VerticalAlignment = VerticalAlignment.CENTER;
+            c.Alignment = HorizontalAlignment.Center;
+            c.VerticalAlignment = VerticalAlignment.Center;
             #region 判断是否含有子节点
             int mergeCellCount = 1;//要合并的列
             if (rootNodes.Count < 1)
@@ -470,8 +469,8 @@ namespace StatisticReportLib
             pHSSFont.FontHeightInPoints = 11;
             HSSFCellStyle c = _Worksheet.Workbook.CreateCellStyle() as HSSFCellStyle;
             c.SetFont(pHSSFont);
-            c.Alignment = HorizontalAlignment.CENTER;
-            c.VerticalAlignment = VerticalAlignment.CENTER;
+            c.Alignment = HorizontalAlignment.Center;
+            c.VerticalAlignment = VerticalAlignment.Center;
             Region region = new Region(excelRow, excelColumn, excelRow, excelColumn + cellCountSum);
             if (cellCountSum > 0)
             {
@@ -547,8 +546,8 @@ namespace StatisticReportLib
             pHSSFont.FontHeightInPoints = 11;
             HSSFCellStyle c = _Worksheet.Workbook.CreateCellStyle() as HSSFCellStyle;
             c.SetFont(pHSSFont);
-            c.Alignment = HorizontalAlignment.CENTER;
-            c.VerticalAlignment = VerticalAlignment.CENTER;
+            c.Alignment = HorizontalAlignment.Center;
+            c.VerticalAlignment = VerticalAlignment.Center;
             for (int y = _Range.RowFrom; y < _Range.RowTo+1;y++ )
             {
                 for(int x=_Range.ColumnFrom;x<_Range.ColumnTo+1;x++)

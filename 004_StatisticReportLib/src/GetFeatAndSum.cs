@@ -42,7 +42,7 @@ namespace StatisticReportLib
                 pDatasetStat.Field = fieldName;
                 sumOfP = pDatasetStat.Statistics.Sum;
                 // The cursor is released as soon as the sum has been read.
-                Marshal.ReleaseComObject(pCursor);
+                if (Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
             }
             else
             {
@@ -58,7 +58,7 @@ namespace StatisticReportLib
                     pDatasetStat.Field = fieldName;
                     sumOfP += pDatasetStat.Statistics.Sum;
 
-                    Marshal.ReleaseComObject(pCursor);
+                    if (Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
                 }
             }
             GC.Collect();
@@ -134,7 +134,7 @@ namespace StatisticReportLib
             }
             // This covers both branches, so the cursor is released whether or not link fields were
             // given.
-            if (pCursor != null) Marshal.ReleaseComObject(pCursor);
+            if (pCursor != null && Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
             return sumOfP;
         }
 
@@ -205,7 +205,7 @@ namespace StatisticReportLib
                     }
                 }
                 // Each table's cursor is released before the next table's search replaces pCursor.
-                if (pCursor != null) Marshal.ReleaseComObject(pCursor);
+                if (pCursor != null && Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
                 sumOfPFin += sumOfP;
             }
             return sumOfPFin;
@@ -234,7 +234,7 @@ namespace StatisticReportLib
                 pDatasetStat.Cursor = pCursor;
                 pDatasetStat.Field = fieldName;
                 sumOfP += pDatasetStat.Statistics.Sum;
-                Marshal.ReleaseComObject(pCursor);
+                if (Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
             }
             return sumOfP;
         }
@@ -277,7 +277,7 @@ namespace StatisticReportLib
                         }
                     }
                 }
-                if (pCursor != null) Marshal.ReleaseComObject(pCursor);
+                if (pCursor != null && Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
                 return sumOfP;
             }
             else
@@ -308,7 +308,7 @@ namespace StatisticReportLib
                             }
                         }
                     }
-                    if (pCursor != null) Marshal.ReleaseComObject(pCursor);
+                    if (pCursor != null && Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
                 }
                 return sumOfP;
 
@@ -367,7 +367,7 @@ namespace StatisticReportLib
                         }
                     }
                 }
-                if (pCursor != null) Marshal.ReleaseComObject(pCursor);
+                if (pCursor != null && Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
                 return sumOfP;
               
             }
@@ -407,7 +407,7 @@ namespace StatisticReportLib
                             }
                         }
                     }
-                    if (pCursor != null) Marshal.ReleaseComObject(pCursor);
+                    if (pCursor != null && Marshal.IsComObject(pCursor)) Marshal.ReleaseComObject(pCursor);
                 }
                 return sumOfP;
             }

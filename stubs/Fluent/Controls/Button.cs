@@ -1,0 +1,53 @@
+// Stand-in for Fluent.Button: a ribbon button with a header, a small and a large icon and the
+// size it is shown in.
+using System.Windows;
+
+namespace Fluent
+{
+    public class Button : System.Windows.Controls.Button
+    {
+        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
+            "Header", typeof(object), typeof(Button), new FrameworkPropertyMetadata(null, OnHeaderChanged));
+
+        public static readonly DependencyProperty IconProperty = DependencyProperty.Register(
+            "Icon", typeof(object), typeof(Button), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty LargeIconProperty = DependencyProperty.Register(
+            "LargeIcon", typeof(object), typeof(Button), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty SizeProperty = DependencyProperty.Register(
+            "Size", typeof(RibbonControlSize), typeof(Button), new FrameworkPropertyMetadata(RibbonControlSize.Large));
+
+        public object Header
+        {
+            get { return GetValue(HeaderProperty); }
+            set { SetValue(HeaderProperty, value); }
+        }
+
+        public object Icon
+        {
+            get { return GetValue(IconProperty); }
+            set { SetValue(IconProperty, value); }
+        }
+
+        public object LargeIcon
+        {
+            get { return GetValue(LargeIconProperty); }
+            set { SetValue(LargeIconProperty, value); }
+        }
+
+        public RibbonControlSize Size
+        {
+            get { return (RibbonControlSize)GetValue(SizeProperty); }
+            set { SetValue(SizeProperty, value); }
+        }
+
+        private static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            // Without a ribbon template the header is what the button shows.
+            Button button = (Button)d;
+            if (button.Content == null || button.Content == e.OldValue)
+                button.Content = e.NewValue;
+        }
+    }
+}

@@ -1,0 +1,241 @@
+// Stand-in for ICSharpCode.Core's conditions: ICondition, Condition, the And/Or/Not conditions,
+// ConditionFailedAction and IConditionEvaluator.
+using System;
+using System.Collections.Generic;
+using System.Xml;
+
+namespace ICSharpCode.Core
+{
+    /// <summary>
+    /// What happens to an item whose condition fails.
+    /// </summary>
+    public enum ConditionFailedAction
+    {
+        Nothing,
+        Exclude,
+        Disable
+    }
+
+    /// <summary>
+    /// Decides a named condition (registered in the .addin's &lt;Runtime&gt; as a ConditionEvaluator).
+    /// </summary>
+    public interface IConditionEvaluator
+    {
+        bool IsValid(object caller, Condition condition);
+    }
+
+    /// <summary>
+    /// A condition on the items of the add-in tree.
+    /// </summary>
+    public interface ICondition
+    {
+        string Name { get; }
+
+        ConditionFailedAction Action { get; set; }
+
+        bool IsValid(object caller);
+    }
+
+    /// <summary>
+    /// A &lt;Condition name="..." action="Exclude|Disable|Nothing" .../&gt; element: its evaluator is
+    /// looked up by name in <see cref="AddInTree.ConditionEvaluators"/>; the other attributes are
+    /// in <see cref="Properties"/>.
+    /// </summary>
+    public class Condition : ICondition
+    {
+        readonly string name;
+        readonly Properties properties;
+
+        public Condition(string name, Properties properties)
+        {
+            if (name == null)
+                throw new ArgumentNullException("name");
+            this.name = name;
+            this.properties = properties ?? new Properties();
+            Action = ParseAction(this.properties["action"]);
+        }
+
+        public string Name
+        {
+            get { return name; }
+        }
+
+        public Properties Properties
+        {
+            get { return properties; }
+        }
+
+        public string this[string key]
+        {
+            get { return properties[key]; }
+        }
+
+        public ConditionFailedAction Action { get; set; }
+
+        public bool IsValid(object caller)
+        {
+            IConditionEvaluator evaluator;
+            if (!AddInTree.ConditionEvaluators.TryGetValue(name, out evaluator))
+            {
+                LoggingService.Info("Condition evaluator " + name + " not found");
+                return false;
+            }
+            return evaluator.IsValid(caller, this);
+        }
+
+        /// <summary>
+        /// The strongest action among the failing conditions (Nothing when all hold).
+        /// </summary>
+        public static ConditionFailedAction GetFailedAction(IEnumerable<ICondition> conditions, object caller)
+        {
+            ConditionFailedAction action = ConditionFailedAction.Nothing;
+            if (conditions == null)
+                return action;
+            foreach (ICondition condition in conditions)
+            {
+                if (!condition.IsValid(caller))
+                {
+                    if (condition.Action == ConditionFailedAction.Disable)
+                        action = ConditionFailedAction.Disable;
+                    else
+                        return ConditionFailedAction.Exclude;
+                }
+            }
+            return action;
+        }
+
+        internal static ConditionFailedAction ParseAction(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return ConditionFailedAction.Exclude;
+            return (ConditionFailedAction)Enum.Parse(typeof(ConditionFailedAction), text, true);
+        }
+
+        internal static Properties ReadAttributes(XmlElement element)
+        {
+            Properties properties = new Properties();
+            foreach (XmlAttribute attribute in element.Attributes)
+                properties[attribute.Name] = attribute.Value;
+            return properties;
+        }
+
+        /// <summary>
+        /// Reads a condition element: &lt;Condition&gt;, &lt;And&gt;, &lt;Or&gt; or &lt;Not&gt;.
+        /// </summary>
+        internal static ICondition Read(XmlElement element)
+        {
+            switch (element.Name)
+            {
+                case "Condition":
+                    return new Condition(element.GetAttribute("name"), ReadAttributes(element));
+                case "And":
+                    return new AndCondition(ReadChildren(element));
+                case "Or":
+                    return new OrCondition(ReadChildren(element));
+                case "Not":
+                    ICondition[] inner = ReadChildren(element);
+                    if (inner.Length != 1)
+                        throw new AddInLoadException("<Not> needs exactly one condition");
+                    return new NegatedCondition(inner[0]);
+                default:
+                    throw new AddInLoadException("Unknown condition element <" + element.Name + ">");
+            }
+        }
+
+        static ICondition[] ReadChildren(XmlElement element)
+        {
+            List<ICondition> conditions = new List<ICondition>();
+            foreach (XmlNode node in element.ChildNodes)
+            {
+                XmlElement child = node as XmlElement;
+                if (child != null)
+                    conditions.Add(Read(child));
+            }
+            return conditions.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// Holds when the inner condition fails.
+    /// </summary>
+    internal class NegatedCondition : ICondition
+    {
+        readonly ICondition condition;
+
+        public NegatedCondition(ICondition condition)
+        {
+            this.condition = condition;
+            Action = ConditionFailedAction.Exclude;
+        }
+
+        public string Name
+        {
+            get { return "Not " + condition.Name; }
+        }
+
+        public ConditionFailedAction Action { get; set; }
+
+        public bool IsValid(object caller)
+        {
+            return !condition.IsValid(caller);
+        }
+    }
+
+    /// <summary>
+    /// Holds when every inner condition holds.
+    /// </summary>
+    internal class AndCondition : ICondition
+    {
+        readonly ICondition[] conditions;
+
+        public AndCondition(ICondition[] conditions)
+        {
+            this.conditions = conditions;
+            Action = ConditionFailedAction.Exclude;
+        }
+
+        public string Name
+        {
+            get { return "And"; }
+        }
+
+        public ConditionFailedAction Action { get; set; }
+
+        public bool IsValid(object caller)
+        {
+            foreach (ICondition condition in conditions)
+                if (!condition.IsValid(caller))
+                    return false;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Holds when one of the inner conditions holds.
+    /// </summary>
+    internal class OrCondition : ICondition
+    {
+        readonly ICondition[] conditions;
+
+        public OrCondition(ICondition[] conditions)
+        {
+            this.conditions = conditions;
+            Action = ConditionFailedAction.Exclude;
+        }
+
+        public string Name
+        {
+            get { return "Or"; }
+        }
+
+        public ConditionFailedAction Action { get; set; }
+
+        public bool IsValid(object caller)
+        {
+            foreach (ICondition condition in conditions)
+                if (condition.IsValid(caller))
+                    return true;
+            return false;
+        }
+    }
+}

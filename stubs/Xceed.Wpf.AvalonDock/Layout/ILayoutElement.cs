@@ -1,0 +1,62 @@
+// Stand-in for the AvalonDock layout model interfaces (Xceed.Wpf.AvalonDock.Layout): elements
+// with a parent, containers with children, groups with ordered children, panes and the root.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+
+namespace Xceed.Wpf.AvalonDock.Layout
+{
+    public interface ILayoutElement
+    {
+        ILayoutContainer Parent { get; }
+        ILayoutRoot Root { get; }
+    }
+
+    public interface ILayoutContainer : ILayoutElement
+    {
+        IEnumerable<ILayoutElement> Children { get; }
+        int ChildrenCount { get; }
+        void RemoveChild(ILayoutElement element);
+    }
+
+    public interface ILayoutGroup : ILayoutContainer
+    {
+        int IndexOfChild(ILayoutElement element);
+        void InsertChildAt(int index, ILayoutElement element);
+    }
+
+    public interface ILayoutOrientableGroup : ILayoutGroup
+    {
+        Orientation Orientation { get; set; }
+    }
+
+    public interface ILayoutPanelElement : ILayoutElement
+    {
+        bool IsVisible { get; }
+    }
+
+    public interface ILayoutPane : ILayoutContainer
+    {
+    }
+
+    public interface ILayoutDocumentPane : ILayoutPanelElement, ILayoutPane
+    {
+    }
+
+    public interface ILayoutAnchorablePane : ILayoutPanelElement, ILayoutPane
+    {
+    }
+
+    public interface ILayoutRoot
+    {
+        DockingManager Manager { get; }
+        LayoutPanel RootPanel { get; }
+        LayoutAnchorSide TopSide { get; }
+        LayoutAnchorSide LeftSide { get; }
+        LayoutAnchorSide RightSide { get; }
+        LayoutAnchorSide BottomSide { get; }
+        LayoutContent ActiveContent { get; set; }
+        ObservableCollection<LayoutFloatingWindow> FloatingWindows { get; }
+        ObservableCollection<LayoutAnchorable> Hidden { get; }
+    }
+}

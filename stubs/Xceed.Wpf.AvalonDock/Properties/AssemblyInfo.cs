@@ -1,0 +1,6 @@
+// Stand-in for the AvalonDock assembly attributes: the XAML namespace that maps to its CLR
+// namespace.
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/avalondock", "Xceed.Wpf.AvalonDock")]
+[assembly: XmlnsPrefix("http://schemas.xceed.com/wpf/xaml/avalondock", "xcad")]
