@@ -276,6 +276,14 @@ namespace EngineBase
             get { return Service.AppBaseDirectory; }
         }
 
+        /// <summary>
+        /// 当前程序的进程名（单实例检查按此名查找已运行的进程）
+        /// </summary>
+        public static string AppName
+        {
+            get { return System.Diagnostics.Process.GetCurrentProcess().ProcessName; }
+        }
+
         public static event ThemeTypeChangedEventHandle ThemeTypeChanged
         {
             // The handler is attached to whichever service instance is current at subscription

@@ -88,7 +88,7 @@ namespace EngineBase
                                 case "Blue":
                                     _systemTheme = ThemeType.Blue;
                                     break;
-                                case "Sliver":
+                                case "Sliver": case "Silver":
                                     _systemTheme = ThemeType.Sliver;
                                     break;
                                 case "Generic":
@@ -493,9 +493,9 @@ namespace EngineBase
             {
                 foreach (TypeCanbeOpened one in _canbeOpenedDataTypeList)
                 {
-                    // ALL is skipped because the all-files pair is always appended once at the
+                    // All is skipped because the all-files pair is always appended once at the
                     // end.
-                    if (one == TypeCanbeOpened.ALL)
+                    if (one == TypeCanbeOpened.All)
                         continue;
                     using (TypeCanbeOpenedCls oneone = new TypeCanbeOpenedCls(one))
                     {
@@ -761,6 +761,9 @@ namespace EngineBase
                                 case "RefreshWithNewLayout":
                                     _APPRestartType = SystemRestartType.RefreshWithNewLayout;
                                     break;
+                                case "ChangeModel":
+                                    _APPRestartType = SystemRestartType.ChangeModel;
+                                    break;
                                 default:
                                     break;
                             }
@@ -802,6 +805,9 @@ namespace EngineBase
                                     break;
                                 case "CloseSplashScreen":
                                     _AppStartType = SystemStartType.CloseSplashScreen;
+                                    break;
+                                case "TrayStart":
+                                    _AppStartType = SystemStartType.TrayStart;
                                     break;
                                 default:
                                     break;
@@ -1703,10 +1709,10 @@ namespace EngineBase
                         {
                             switch (one.value)
                             {
-                                case "setDefault":
+                                case "setDefault": case "DefaultConfig":
                                     _tempDirectoryConfigType = SystemConfigDirectoryType.setDefault;
                                     break;
-                                case "Customize":
+                                case "Customize": case "SelfUserConfig":
                                     _tempDirectoryConfigType = SystemConfigDirectoryType.Customize;
                                     break;
                                 default:
@@ -1715,8 +1721,8 @@ namespace EngineBase
                             break;
                         }
                         // Same loop pattern as the other getters: a missing key gives setDefault,
-                        // and only the exact texts "setDefault" and "Customize" are recognised,
-                        // case-sensitively.
+                        // and only the exact texts "setDefault"/"DefaultConfig" and
+                        // "Customize"/"SelfUserConfig" are recognised, case-sensitively.
                         _tempDirectoryConfigType = SystemConfigDirectoryType.setDefault;
                     }
                     newsList = null;
@@ -1756,10 +1762,10 @@ namespace EngineBase
                         {
                             switch (one.value)
                             {
-                                case "setDefault":
+                                case "setDefault": case "DefaultConfig":
                                     _workDirectoryConfigType = SystemConfigDirectoryType.setDefault;
                                     break;
-                                case "Customize":
+                                case "Customize": case "SelfUserConfig":
                                     _workDirectoryConfigType = SystemConfigDirectoryType.Customize;
                                     break;
                                 default:
@@ -1804,10 +1810,10 @@ namespace EngineBase
                         {
                             switch (one.value)
                             {
-                                case "setDefault":
+                                case "setDefault": case "DefaultConfig":
                                     _logDirectoryConfigType = SystemConfigDirectoryType.setDefault;
                                     break;
-                                case "Customize":
+                                case "Customize": case "SelfUserConfig":
                                     _logDirectoryConfigType = SystemConfigDirectoryType.Customize;
                                     break;
                                 default:

@@ -85,7 +85,7 @@ namespace EngineBase
         private void InitializeComponent()
         {
             this.m_elementHost = new System.Windows.Forms.Integration.ElementHost();
-            this.realCircularProgress1 = new RealCircularProgress();
+            this.realCircularProgress1 = new CircularProgressBar();
             this.SuspendLayout();
             // 
             // m_elementHost
@@ -121,6 +121,6 @@ namespace EngineBase
         #endregion
 
         private System.Windows.Forms.Integration.ElementHost m_elementHost;
-        private RealCircularProgress realCircularProgress1;
+        private CircularProgressBar realCircularProgress1;
     }
 }

@@ -159,6 +159,11 @@ namespace EngineBase
             return Service.ShowInput(out input, title, message, button1Content, button2Content, owner);
         }
 
+        public static bool? ShowInput(ref string input, string title, string message = "")
+        {
+            return Service.ShowInput(out input, title, message);
+        }
+
         public static bool? ShowError(string message, string title = "错误", Window owner = null)
         {
             return Service.ShowError(message, title, owner);

@@ -24,6 +24,7 @@ namespace EngineBase
             {
                 db = new Database(_dbSourStr + fullDbPath, providName);
                 db.OpenSharedConnection();
+                this.DbCollection.Add(db);
             }
             return db;
         }

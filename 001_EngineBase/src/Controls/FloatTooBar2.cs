@@ -16,7 +16,7 @@ namespace EngineBase.Controls
     /// Description of FloatTooBar.
     /// </summary>
 	[TemplatePart(Name = Part_toolBarTray, Type = typeof(ToolBarTray))]
-    public class FloatTooBar2 : FloatWindow,ICSharpCode.Core.WinForms.IStyleUpdate
+    public class FloatTooBar2 : FloatWindow,IStyleUpdate
     {
 		/// <summary>
 		/// The default style must supply a template with a ToolBarTray named Part_toolBarTray.

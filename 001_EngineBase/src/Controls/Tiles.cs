@@ -102,7 +102,7 @@ namespace EngineBase.Controls
         /// </summary>
         /// <param name="col">列数</param>
         /// <param name="row">行数</param>
-        public void SplitHostGrid(int col, int row)
+        public void SplitHostGrid(int row, int col)
         {
             if (_Grid != null)
             {
@@ -147,8 +147,8 @@ namespace EngineBase.Controls
         /// <param name="row">行号</param>
         /// <param name="colSpan">列统跨度</param>
         /// <param name="rowSpan">行统跨度</param>
-        public void AddUIElementToHostGrid(UIElement element, int col, int row,
-            int colSpan = 1, int rowSpan = 1)
+        public void AddUIElementToHostGrid(UIElement element, int row, int col,
+            int rowSpan = 1, int colSpan = 1)
         {
             if (_Grid != null)
             {

@@ -25,6 +25,7 @@ using EngineBase.Themes;
 using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using Xceed.Wpf.AvalonDock.Layout;
 using System.Windows.Media.Animation;
+using MenuItem = System.Windows.Controls.MenuItem;
 
 namespace EngineBase.Controls
 {

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Microsoft.Windows.Shell;
 using EngineBase.ThemeEx;
+using SystemCommands = Microsoft.Windows.Shell.SystemCommands;
 
 namespace EngineBase.Controls
 {

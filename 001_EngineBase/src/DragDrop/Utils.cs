@@ -8,7 +8,7 @@ namespace EngineBase.DragDrop
 {
     public static class Utils
     {
-        public static T FindVisualParent<T>( DependencyObject obj )
+        public static T FindVisualParent<T>( this DependencyObject obj )
                                     where T : class
         {
             while ( obj != null )

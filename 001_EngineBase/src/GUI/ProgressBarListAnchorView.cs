@@ -221,12 +221,12 @@ namespace EngineBase.GUI
                 var lstTasks = new ObservableCollection<IEngineBaseTask>();
                 lock (BaseProcessService._finishedTaskQueue.SyncRoot)
                 {
-                    foreach(var task in BaseProcessService._finishedTaskQueue)
+                    foreach(IEngineBaseTask task in BaseProcessService._finishedTaskQueue)
                         lstTasks.Add(task);
                 }
                 lock (BaseProcessService._taskList.SyncRoot)
                 {
-                    foreach (var task in BaseProcessService._taskList)
+                    foreach (IEngineBaseTask task in BaseProcessService._taskList)
                         lstTasks.Add(task);
                 }
                 proBarLisViewCtrl.listViewProgressCtrl.ItemsSource = lstTasks;

@@ -53,8 +53,8 @@ namespace EngineBase.Services
             {
                 _taskList.Add(uiTask);
 
-                if (BaseProcessService.AddTaskEventHandler != null)
-                    BaseProcessService.AddTaskEventHandler(uiTask, EventArgs.Empty);
+                if (AddTaskEventHandler != null)
+                    AddTaskEventHandler(uiTask, EventArgs.Empty);
 
                 uiTask.AsynUIInfoChanged += new AsynUIInfoChangedEventHandler(uiTask_AsynUIInfoChanged);
 

@@ -282,7 +282,7 @@ namespace EngineBase.Services
             // Signals the token, then reports -2, which marks the task Canceled and notifies
             // handlers; a main-thread task also runs SecondThread here.
             _cancelTokenSource.Cancel();
-            OnPropertyChanged( new PropertyChangedEventArgs( "IsContinueTask" ) );
+            OnPropertyChanged( new PropertyChangedEventArgs( "IsCancelTask" ) );
             this.ProcessStep = -2;
         }
         CancellationTokenSource _cancelTokenSource = new CancellationTokenSource();

@@ -66,7 +66,7 @@ namespace EngineBase.Services
             }
         }
 
-        public static void Tip(string title, string Message, string clickTip, Action clickAction)
+        public static void Tip(string title, string Message, string clickTip = "", Action clickAction = null)
         {
             // A held tip with equal title, message and click tip is dropped, even with another
             // click action.

@@ -8,12 +8,6 @@ using System.Windows.Threading;
 namespace EngineBase.GUI
 {
     /// <summary>
-    /// Work handed to ProgressDialogWindow; it is always invoked on the window's dispatcher, never
-    /// on the loader thread.
-    /// </summary>
-    public delegate void LoadingCallback();
-
-    /// <summary>
     /// 加载对话框界面
     /// </summary>
     public partial class ProgressDialogWindow : Window, INotifyPropertyChanged

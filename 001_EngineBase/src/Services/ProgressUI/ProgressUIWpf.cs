@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Microsoft.Windows.Shell;
+using SystemCommands = Microsoft.Windows.Shell.SystemCommands;
 
 
 namespace EngineBase.Services.ProgressUI

@@ -11,6 +11,7 @@ namespace EngineBase.Services.ProgressUI
     using System.ComponentModel;
     using System.Media;
     using EngineBase.GUI;
+    using SystemCommands = Microsoft.Windows.Shell.SystemCommands;
 
     /// <summary>
     /// 进度条窗口封装类

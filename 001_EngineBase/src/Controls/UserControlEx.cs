@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace EngineBase.Controls
+{
+    /// <summary>
+    /// Base of the program's user controls.
+    /// </summary>
+    public class UserControlEx : UserControl
+    {
+    }
+}

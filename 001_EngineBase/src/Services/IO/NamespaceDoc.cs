@@ -1,0 +1,9 @@
+namespace EngineBase.Services.IO
+{
+    /// <summary>
+    /// 文件读写服务的命名空间（调用方只引用此命名空间）
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
