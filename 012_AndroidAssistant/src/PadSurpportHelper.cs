@@ -58,9 +58,8 @@ namespace AndroidAssistant
         {
             foreach (var pad in _pads)
             {
-                // Only the argument is upper-cased, so a stored name matches only if it was stored
-                // in upper case. padName must not be null.
-                if (padName.ToUpper() == pad.Name)
+                // Both names are upper-cased, so the match ignores case. padName must not be null.
+                if (padName.ToUpper() == pad.Name.ToUpper())
                 {
                     return true;
                 }
@@ -79,7 +78,7 @@ namespace AndroidAssistant
             {
                 // Uses the same match rule as IsSurpportPad. An existing entry is replaced in
                 // place, keeping one entry per name.
-                if (pad.Name.ToUpper() == p.Name)
+                if (pad.Name.ToUpper() == p.Name.ToUpper())
                 {
                     find = p;
                     break;

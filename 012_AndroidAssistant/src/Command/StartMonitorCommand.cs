@@ -20,6 +20,16 @@ namespace AndroidAssistant.Command
     /// </summary>
     public class StartMonitorCommand : AbstractCommand
     {
+        /// <summary>
+        /// The add-in tree creates this command at start (/Workspace/Autostart); that first
+        /// instance becomes Instance, so the monitor it runs is the one the code reads.
+        /// </summary>
+        public StartMonitorCommand()
+        {
+            if (_instance == null)
+                _instance = this;
+        }
+
 
         public static StartMonitorCommand Instance
         {

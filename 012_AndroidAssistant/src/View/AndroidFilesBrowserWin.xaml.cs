@@ -1,4 +1,5 @@
 using AndroidAssistant.Command;
+using AndroidAssistant.Model;
 using AndroidAssistant.ViewModel;
 using EngineBase;
 using EngineBase.Controls;
@@ -308,17 +309,17 @@ namespace AndroidAssistant.View
                 }
                 else if (PcAdrdCommHelper.ConnectedType == AndroidConnectedType.Removable)
                 {
-                    if (Directory.Exists(_selectedItem.FullPath))
+                    try
                     {
-                        try
-                        {
-                            Directory.Delete(_selectedItem.FullPath);
-                            result = 0;
-                        }
-                        catch
-                        {
-                            result = 1;
-                        }
+                        if (Directory.Exists(_selectedItem.FullPath))
+                            Directory.Delete(_selectedItem.FullPath, true);
+                        else if (File.Exists(_selectedItem.FullPath))
+                            File.Delete(_selectedItem.FullPath);
+                        result = 0;
+                    }
+                    catch
+                    {
+                        result = 1;
                     }
                 }
                 if (result == 0)
@@ -510,13 +511,13 @@ namespace AndroidAssistant.View
                 }
                 AsynProgressUIDisplay.StopProgressUI();
                 if (result == 0)
-                    NotifyMessageTipService.Tip("导入成功", "导入到平板(文件夹)成功！");
-                else
                 {
-                    NotifyMessageTipService.Tip("导入失败", "导入到平板(文件夹)失败！");
+                    NotifyMessageTipService.Tip("导入成功", "导入到平板(文件夹)成功！");
                     _selectedItem.Children.Clear();
                     ExpandFolder(null);
                 }
+                else
+                    NotifyMessageTipService.Tip("导入失败", "导入到平板(文件夹)失败！");
             }
         }
 
