@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using EngineBase;
-using UserModelService;
+using static DRM.UserModelService;
 
 namespace DRM
 {
@@ -98,7 +98,7 @@ namespace DRM
                 return;
             }
 
-            string role = UserRoleDic[userPassWord.Key].ToString();
+            string role = UserRoleDic[userPassWord.Key].role.ToString();
             if (!String.IsNullOrEmpty(role))
             {
                 switch (role.ToUpper())

@@ -4,7 +4,6 @@ using System.Windows.Resources;
 using System.Windows;
 using System.Windows.Media;
 using EngineBase;
-using DRM.UI;
 using System.Windows.Forms.Integration;
 using DRM.View;
 

@@ -6,10 +6,10 @@ using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
-using ConnectObjService;
+using static DRM.ConnectObjService;
 using DRM.GUI;
 using EngineBase;
-using UserModelService;
+using static DRM.UserModelService;
 
 namespace DRM.View
 {

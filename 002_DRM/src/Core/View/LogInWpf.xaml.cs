@@ -67,8 +67,8 @@ namespace DRM.Core.View
             UserNameList.Clear();
             PasswordList.Clear();
 
-            ReadXmlInfoOfCatLogContent(EngineBase.XMLPath.SDEConnectionPropertyPath);
-            ReadXmlInfoOfCatLogContent(EngineBase.XMLPath.OracleConnectionPropertyPath);
+            ReadXmlInfoOfCatLogContent(DRM.XMLPath.SDEConnectionPropertyPath);
+            ReadXmlInfoOfCatLogContent(DRM.XMLPath.OracleConnectionPropertyPath);
 
             this.cmbUserName.ItemsSource = UserNameList;
 
