@@ -5,6 +5,7 @@ using EngineBase.Services.Log;
 using EngineBase.GUI;
 
 using System.Runtime.InteropServices;
+using Condition = ICSharpCode.Core.Condition;
 
 namespace RasterTransAddin
 {

@@ -10,11 +10,9 @@ using EngineEntity.Model;
 
 using System.Data;
 using System.Windows.Controls;
-using EngineBase.MapCtrl;
 using RasterTransAddin.Model;
 using System.IO;
 
-using RasterTransAddin.MapCtrl;
 
 using EngineBase.Util;
 namespace RasterTransAddin

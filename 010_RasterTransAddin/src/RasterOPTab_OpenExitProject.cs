@@ -10,7 +10,6 @@ using EngineEntity.Model;
 using RasterTransAddin.View;
 using System.Data;
 using System.Windows.Controls;
-using EngineBase.MapCtrl;
 using RasterTransAddin.Model;
 using System.IO;
 

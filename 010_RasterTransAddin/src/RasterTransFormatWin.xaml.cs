@@ -1,5 +1,4 @@
 using System;
-using EngineBase.FilesAccessLogic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
@@ -27,7 +26,7 @@ namespace RasterTransAddin
             fileDialog.Title = "请选择文件夹";
             fileDialog.Filter = "Tif文件(*.tif)|*.tif" ;
             // If the dialog is cancelled, nothing is read or converted.
-            if (fileDialog.ShowDialog() == DialogResult.OK)
+            if (fileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 //获取URL地址
                 string strName = fileDialog.FileName;

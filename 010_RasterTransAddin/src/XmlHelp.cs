@@ -323,7 +323,7 @@ namespace RasterTransAddin
                 {
                     XmlNode childNode = selectSingleNode.ChildNodes[3];
                     XmlElement xmlElement = (XmlElement)childNode;
-                    foreach (object ss in xmlElement.ChildNodes)
+                    foreach (object ss in new List<object>(System.Linq.Enumerable.Cast<object>(xmlElement.ChildNodes)))
                     {
                         object obj = ss;
                         if (obj is XmlElement)
@@ -338,7 +338,7 @@ namespace RasterTransAddin
                 {
                     XmlNode childNode = selectSingleNode.ChildNodes[2];
                     XmlElement xmlElement = (XmlElement)childNode;
-                    foreach (object ss in xmlElement.ChildNodes)
+                    foreach (object ss in new List<object>(System.Linq.Enumerable.Cast<object>(xmlElement.ChildNodes)))
                     {
                         object obj = ss;
                         if (obj is XmlElement)

@@ -11,11 +11,11 @@ using EngineEntity.Model;
 using EngineEntity;
 using EngineBase;
 using EngineBase.Services;
-using EngineBase.Map;
 using System.Windows;
 using RasterTransAddin.Model;
 using RasterTransAddin.ViewModel;
 using RasterTransAddin.View.ExistingProjManage;
+using DbPath = EngineBase.Services.DbPath;
 
 namespace RasterTransAddin.MobileTerminal
 {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using EngineBase.Model;
+using RasterTransAddin.Model;
 
 namespace RasterTransAddin.MobileTerminal
 {
@@ -21,18 +21,18 @@ namespace RasterTransAddin.MobileTerminal
 
         /// <summary>
         /// The event args carry only the changed items, so plots that stay selected keep their
-        /// mark. Items that aren't SamplePlotClass are skipped.
+        /// mark. Items that aren't ProjectInformationModel are skipped.
         /// </summary>
         private void m_listMobileDataPlot_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             //将选中的实体打钩,未选中的不打钩
-            IEnumerable<SamplePlotClass> addNewItems = e.AddedItems.OfType<SamplePlotClass>();
+            IEnumerable<ProjectInformationModel> addNewItems = e.AddedItems.OfType<ProjectInformationModel>();
             addNewItems.ToList().ForEach(Select_plot =>
             {
                 Select_plot.IsChecked = true;
             });
 
-            IEnumerable<SamplePlotClass> removeItems = e.RemovedItems.OfType<SamplePlotClass>();
+            IEnumerable<ProjectInformationModel> removeItems = e.RemovedItems.OfType<ProjectInformationModel>();
             removeItems.ToList().ForEach(unSelect_plot =>
             {
                 unSelect_plot.IsChecked = false;
@@ -44,7 +44,7 @@ namespace RasterTransAddin.MobileTerminal
         private void m_listImportDataPlot_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             //当审核人图斑和落界表已经被选中时;将选中的实体打钩,未选中的不打钩
-            IEnumerable<SamplePlotClass> addNewItems = e.AddedItems.OfType<SamplePlotClass>();
+            IEnumerable<ProjectInformationModel> addNewItems = e.AddedItems.OfType<ProjectInformationModel>();
             // Only a change that adds exactly two plots at once marks them. Adding one or three
             // leaves them unchecked, while removals below always unmark.
             if (addNewItems.Count() == 2)
@@ -55,7 +55,7 @@ namespace RasterTransAddin.MobileTerminal
                 });
             }
 
-            IEnumerable<SamplePlotClass> removeItems = e.RemovedItems.OfType<SamplePlotClass>();
+            IEnumerable<ProjectInformationModel> removeItems = e.RemovedItems.OfType<ProjectInformationModel>();
             removeItems.ToList().ForEach(unSelect_plot =>
             {
                 unSelect_plot.IsChecked = false;

@@ -1,6 +1,7 @@
 using EngineBase.Services;
 using System.Windows;
 using System.Windows.Controls;
+using DbPath = EngineBase.Services.DbPath;
 namespace RasterTransAddin.View
 {
     /// <summary>
@@ -28,8 +29,8 @@ namespace RasterTransAddin.View
                 return;
             }
             // The sheet name goes into the path unchanged. For example, sheet "A1" gives
-            // <root>\NewProject\A1\BaseInfo.db.
-            baseinfopath = foldPath + "\\NewProject\\" + SheetName.Text + "\\BaseInfo.db";
+            // <root>\新建数据\A1\BaseInfo.db.
+            baseinfopath = foldPath + "\\新建数据\\" + SheetName.Text + "\\BaseInfo.db";
             var petaDb = SamplePlotsHandle.CreateDbIfGetNull(baseinfopath);
             using (var tran = petaDb.GetTransaction())
             {

@@ -12,8 +12,8 @@ using System.IO;
 using EngineBase.Services;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.Devices;
-using TransProject.Control;
 using SourceDataStruct;
+using DbPath = EngineBase.Services.DbPath;
 
 namespace RasterTransAddin.View
 {

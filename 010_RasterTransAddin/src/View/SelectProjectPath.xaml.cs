@@ -14,6 +14,7 @@ using ICSharpCode.Core.Fluent;
 using EngineBase.GUI;
 using EngineBase.Services;
 using Microsoft.VisualBasic.Devices;
+using DbPath = EngineBase.Services.DbPath;
 
 namespace RasterTransAddin.View
 {

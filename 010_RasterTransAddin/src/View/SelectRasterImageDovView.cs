@@ -5,6 +5,7 @@ using EngineBase.Services;
 using MahApps.Metro.Controls;
 using ICSharpCode.Core;
 using ICSharpCode.Core.Fluent;
+using DbPath = EngineBase.Services.DbPath;
 
 
 namespace RasterTransAddin.View

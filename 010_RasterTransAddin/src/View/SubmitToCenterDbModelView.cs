@@ -19,6 +19,7 @@ using System.Windows.Forms;
 using SourceDataStruct;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using DbPath = EngineBase.Services.DbPath;
 
 namespace RasterTransAddin.View
 {

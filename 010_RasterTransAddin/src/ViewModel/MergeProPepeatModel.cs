@@ -2,9 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using ICSharpCode.Widgets;
 using EngineEntity;
-using EngineBase.MessageMgr;
-using EngineBase.BussinessMgr;
-using EngineBase.NotificationMgr;
 using EngineBase.ViewModel;
 
 

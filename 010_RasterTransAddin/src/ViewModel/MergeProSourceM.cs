@@ -5,9 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using ICSharpCode.Widgets;
 using EngineEntity;
-using EngineBase.MessageMgr;
-using EngineBase.BussinessMgr;
-using EngineBase.NotificationMgr;
 using RasterTransAddin.Model;
 
 namespace RasterTransAddin.ViewModel

@@ -17,11 +17,12 @@ using SourceDataStruct;
 using EngineBase.Services;
 using RasterTransAddin.View.MergeProjectPro;
 using Microsoft.VisualBasic;
+using DbPath = EngineBase.Services.DbPath;
 
 
 namespace RasterTransAddin.ViewModel
 {
-    public class MergeProViewModel : NotifyPropertyChanged
+    public class MergeProViewModel : Model.NotifyPropertyChanged
     {
         const string M_TabName = "DefTabTELSAVEL";
         const string M_DbExt = ".db";
@@ -594,9 +595,8 @@ namespace RasterTransAddin.ViewModel
                         var arr = n.Split('\\');
                         var pathName = arr[arr.Length - 1];
 
-                        // This is a substring test on "其他数据". Any folder whose whole name is part
-                        // of it, such as 其他 or 数据, is skipped as well.
-                        if ("其他数据".Contains(pathName)) continue;
+                        // Any folder whose name contains 其他数据 is skipped.
+                        if (pathName.Contains("其他数据")) continue;
 
                         // Tracks go through CopyDirectory3, which renames on a clash so both
                         // projects' tracks survive. 其他图层 is only collected here and merged layer

@@ -5,9 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using EngineBase.ViewModel;
 using EngineEntity;
-using EngineBase.MessageMgr;
-using EngineBase.BussinessMgr;
-using EngineBase.NotificationMgr;
 using ICSharpCode.Widgets;
 
 namespace RasterTransAddin.ViewModel

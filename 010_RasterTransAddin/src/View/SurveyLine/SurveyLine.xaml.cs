@@ -1,4 +1,3 @@
-using RasterTransAddin.Command;
 using System.Windows.Controls;
 
 namespace RasterTransAddin.View.SurveyLine

@@ -1,5 +1,4 @@
 using EngineBase.GUI;
-using RasterTransAddin.Command;
 
 namespace RasterTransAddin.View.SurveyLine
 {

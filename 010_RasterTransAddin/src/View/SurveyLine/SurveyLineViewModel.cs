@@ -1,4 +1,3 @@
-using RasterTransAddin.Command;
 using System;
 using System.Collections.Generic;
 using System.IO;

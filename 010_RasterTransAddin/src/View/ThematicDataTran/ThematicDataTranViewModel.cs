@@ -6,12 +6,10 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using EngineEntity.Model;
-using RasterTransAddin.Core.MEF;
-using RasterTransAddin.Core;
-using RasterTransAddin.Model.ProjectCatalog;
 using EngineBase.Util;
 using ICSharpCode.Widgets;
 using EngineBase.Services;
+using DbPath = EngineBase.Services.DbPath;
 namespace RasterTransAddin.View.ThematicDataTran
 {
     /// <summary>
@@ -633,7 +631,7 @@ namespace RasterTransAddin.View.ThematicDataTran
 
                     // The vector target system is fixed here and not read from the shapefile. Only
                     // the center longitude comes from the project, as read before the raster step.
-                    SSE.Datum = new GeoDatum() { a = 6378137.0, f = 198.257222101, Ellipse = EllipseType.USERDEFEllip };
+                    SSE.Datum = new GeoDatum() { a = 6378137.0, f = 298.257222101, Ellipse = EllipseType.USERDEFEllip };
                     SSE.nCenterLongitude = centerLongold;
                     SSE.fYOffSet = 500000.0f;
                     SSE.nCoorSys = 65536 + 256;
