@@ -6,8 +6,8 @@ using Microsoft.Win32;
 namespace EngineBase.Encryption
 {
     /// <summary>
-    /// 按本机网卡地址生成的机器码的保存与验证：注册码写入注册表或配置目录下的 .sre 文件，
-    /// 验证时与本机机器码比对。
+    /// 注册码的保存与验证：注册码写入注册表或配置目录下的 .sre 文件，
+    /// 验证时交给本程序的注册检查。
     /// </summary>
     public class SecretByMachineClass
     {
@@ -16,14 +16,6 @@ namespace EngineBase.Encryption
         private const string CodeFileName = "reg";
 
         private readonly ReadVolumeClass _readVolume = new ReadVolumeClass();
-
-        /// <summary>
-        /// 本机的机器码（网卡地址经 DES 变换）
-        /// </summary>
-        private string MachineCode()
-        {
-            return _readVolume.EncryptDES(_readVolume.MacAddress(), "TELSAVEL");
-        }
 
         /// <summary>
         /// 注册码写入注册表
@@ -57,13 +49,10 @@ namespace EngineBase.Encryption
         }
 
         /// <summary>
-        /// 保存的注册码（注册表，其次 .sre 文件）与本机机器码一致时为 true
+        /// 保存的注册码（注册表，其次 .sre 文件）经本程序的注册检查（RegisterCheck.dll）通过时为 true
         /// </summary>
         public bool Verification()
         {
-            string machineCode = MachineCode();
-            if (string.IsNullOrEmpty(machineCode))
-                return false;
             string saved = null;
             try
             {
@@ -76,12 +65,24 @@ namespace EngineBase.Encryption
             catch
             {
             }
-            if (saved == machineCode)
-                return true;
-            if (_readVolume.ReadAppStartRegInfo(CodeFileName) == machineCode)
-                return true;
-            string commonFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ConfigService.CurrentProductName, CodeFileName + ".sre");
-            return File.Exists(commonFile) && File.ReadAllText(commonFile, Encoding.Default).Trim() == machineCode;
+            if (string.IsNullOrEmpty(saved))
+                saved = _readVolume.ReadAppStartRegInfo(CodeFileName);
+            if (string.IsNullOrEmpty(saved))
+            {
+                string commonFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ConfigService.CurrentProductName, CodeFileName + ".sre");
+                if (File.Exists(commonFile))
+                    saved = File.ReadAllText(commonFile, Encoding.Default).Trim();
+            }
+            if (string.IsNullOrEmpty(saved))
+                return false;
+            try
+            {
+                return GetRegistUserCodeClass.CheckDriveSerialNumCodeAccess(saved);
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         private static void WriteSreFile(string dir, string code, string fileName)
