@@ -35,7 +35,7 @@ namespace RasterTransAddin.View
 
         #region 构造
 
-        private ByServeyDataView()
+        protected ByServeyDataView()
         {
             
         }

@@ -1,77 +1,33 @@
-using System.Collections.Generic;
-using System.ComponentModel;
-
 namespace RasterTransAddin.View
 {
     /// <summary>
-    /// Document view that shows converted projects in an IssuePlotControl, kept as a single shared
-    /// instance.
+    /// The project list of ByServeyDataView for converted projects, kept as a single shared
+    /// instance; as there, each GetInstance builds a new list control.
     /// </summary>
-    public class ByTranformDataView:EngineBase.GUI.WpfControlDocView
+    public class ByTranformDataView : ByServeyDataView
     {
-        #region 单例-得到本类的实例
-        /// <summary>
-        /// Each access builds a new IssuePlotControl, so items set through RefreshItems are dropped
-        /// on the next GetInstance; call RefreshItems after getting the instance.
-        /// </summary>
-        public static ByTranformDataView GetInstance
+        public static new ByTranformDataView GetInstance
         {
             get
             {
-                if (m_issueSamplePlotView == null)
+                if (m_Instance == null)
                 {
-                    m_issueSamplePlotView = new ByTranformDataView();
+                    m_Instance = new ByTranformDataView();
                 }
-                m_issueSamplePlotView.InitializeWinControl();
-                return m_issueSamplePlotView;
+                m_Instance.InitializeWinControl();
+                return m_Instance;
             }
         }
-        #endregion
-        #region 字段
-        IssuePlotControl m_issueCtrl = null;
-        private static ByTranformDataView m_issueSamplePlotView = null;
-        #endregion
-
-        #region 构造
+        private static ByTranformDataView m_Instance = null;
 
         private ByTranformDataView()
         {
-            
         }
 
         protected override void InitializeWinControl()
         {
+            base.InitializeWinControl();
             Title = "已转换数据";
-            this.IsDirty = false;
-            m_issueCtrl = new IssuePlotControl();
-            base.Content = m_issueCtrl;
         }
-
-        #endregion
-
-        #region 方法
-
-        public void RefreshItems(List<Model.ProjectCatalog> DataContext)
-        {
-            // The list is bound as given; later changes to the same List are not pushed to the
-            // view.
-            m_issueCtrl.m_listBoxPolt.ItemsSource = DataContext;
-        }
-        protected override void OnClosing(CancelEventArgs args)
-        {
-            // Clearing IsDirty before the base call keeps the host from treating the view as
-            // unsaved on close.
-            this.IsDirty = false;
-            base.OnClosing(args);
-        }
-
-        protected override void OnClosed()
-        {
-            if (m_issueCtrl != null)
-                m_issueCtrl = null;
-            base.OnClosed();
-        }
-
-        #endregion
     }
 }

@@ -894,7 +894,7 @@ namespace RasterTransAddin.View
                                 if (lat.Count > 1)
                                 {
                                     IntPtr hPoint = ShpHelper.SHPCreateSimpleObject(ShpHelper.ShapeType.PolyLine, lat.Count, lat.ToArray(), lon.ToArray(), null);
-                                    ShpHelper.SHPWriteObject(hShape, -1, hPoint);
+                                    ShpHelper.SHPWriteObject(hShape, counter, hPoint);
                                     try
                                     {
                                         ShpHelper.DBFWriteStringAttribute(hDbfAtrib, counter, 0, Path.GetFileNameWithoutExtension(_ImportData.DisplayItemName));

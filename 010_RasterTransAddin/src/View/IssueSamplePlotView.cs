@@ -1,77 +1,33 @@
-using System.Collections.Generic;
-using System.ComponentModel;
-
 namespace RasterTransAddin.View
 {
     /// <summary>
-    /// Document view that shows new projects in an IssuePlotControl, kept as a single shared
-    /// instance.
+    /// The project list of ByServeyDataView for new projects, kept as a single shared instance;
+    /// as there, each GetInstance builds a new list control.
     /// </summary>
-    public class IssueSamplePlotView:EngineBase.GUI.WpfControlDocView
+    public class IssueSamplePlotView : ByServeyDataView
     {
-        #region 单例-得到本类的实例
-        /// <summary>
-        /// Each access builds a new IssuePlotControl, so items set through RefreshItems are dropped
-        /// on the next GetInstance; call RefreshItems after getting the instance.
-        /// </summary>
-        public static IssueSamplePlotView GetInstance
+        public static new IssueSamplePlotView GetInstance
         {
             get
             {
-                if (m_issueSamplePlotView == null)
+                if (m_Instance == null)
                 {
-                    m_issueSamplePlotView = new IssueSamplePlotView();
+                    m_Instance = new IssueSamplePlotView();
                 }
-                m_issueSamplePlotView.InitializeWinControl();
-                return m_issueSamplePlotView;
+                m_Instance.InitializeWinControl();
+                return m_Instance;
             }
         }
-        #endregion
-        #region 字段
-        IssuePlotControl m_issueCtrl = null;
-        private static IssueSamplePlotView m_issueSamplePlotView = null;
-        #endregion
-
-        #region 构造
+        private static IssueSamplePlotView m_Instance = null;
 
         private IssueSamplePlotView()
         {
-            
         }
 
         protected override void InitializeWinControl()
         {
+            base.InitializeWinControl();
             Title = "新建数据";
-            this.IsDirty = false;
-            m_issueCtrl = new IssuePlotControl();
-            base.Content = m_issueCtrl;
         }
-
-        #endregion
-
-        #region 方法
-
-        public void RefreshItems(List<Model.ProjectCatalog> DataContext)
-        {
-            // The list is bound as given; later changes to the same List are not pushed to the
-            // view.
-            m_issueCtrl.m_listBoxPolt.ItemsSource = DataContext;
-        }
-        protected override void OnClosing(CancelEventArgs args)
-        {
-            // Clearing IsDirty before the base call keeps the host from treating the view as
-            // unsaved on close.
-            this.IsDirty = false;
-            base.OnClosing(args);
-        }
-
-        protected override void OnClosed()
-        {
-            if (m_issueCtrl != null)
-                m_issueCtrl = null;
-            base.OnClosed();
-        }
-
-        #endregion
     }
 }

@@ -61,13 +61,11 @@ namespace Program.Tests.RasterTransAddin
             Assert.False((bool)check.Invoke(model, new object[] { NewTempDir(), tableNames }));
         }
 
-        static string SurveyProject(string root, string name, params string[] rows)
+        static string SurveyProject(string root, string name, string insertRows)
         {
             string dir = Path.Combine(root, name);
             Directory.CreateDirectory(dir);
-            List<string> sqls = new List<string> { "CREATE TABLE DefTabTELSAVEL (rygid INTEGER PRIMARY KEY, 野外编号 TEXT, 灾害名称 TEXT)" };
-            sqls.AddRange(rows.Select(r => "INSERT INTO DefTabTELSAVEL VALUES (" + r + ")"));
-            Execute(Path.Combine(dir, "滑坡点.db"), sqls.ToArray());
+            Execute(Path.Combine(dir, "滑坡点.db"), "CREATE TABLE DefTabTELSAVEL (rygid INTEGER PRIMARY KEY, 野外编号 TEXT, 灾害名称 TEXT)", insertRows);
             return dir;
         }
 
@@ -79,8 +77,8 @@ namespace Program.Tests.RasterTransAddin
         public void MergeCheckFindsFieldNumbersBothProjectsHold()
         {
             string root = NewTempDir();
-            string first = SurveyProject(root, "prjA_A123", "1, 'HP001', '山体滑坡'", "2, 'HP002', '甲'");
-            string second = SurveyProject(root, "prjA_B456", "7, 'HP001', '山体滑坡'", "8, 'HP003', '乙'");
+            string first = SurveyProject(root, "prjA_A123", "INSERT INTO DefTabTELSAVEL VALUES (1, 'HP001', '山体滑坡'), (2, 'HP002', '甲')");
+            string second = SurveyProject(root, "prjA_B456", "INSERT INTO DefTabTELSAVEL VALUES (7, 'HP001', '山体滑坡'), (8, 'HP003', '乙')");
             MergeProViewModel merge = new MergeProViewModel();
             merge.MergeProSrcColl.Add(new MergeProSourceM(merge.MergeProSrcColl, first));
             merge.MergeProSrcColl.Add(new MergeProSourceM(merge.MergeProSrcColl, second));
