@@ -25,14 +25,7 @@ namespace FileMenuAddin
         [Flags]
         public enum ShellResolveFlags : uint
         {
-            NoUI = 0x1,
-            AnyMatch = 0x2,
-            Update = 0x4,
-            NoUpdate = 0x8,
-            NoSearch = 0x10,
-            NoTrack = 0x20,
-            NoLinkInfo = 0x40,
-            InvokeMsi = 0x80
+            NoUI = 0x1
         }
 
         /// <summary>
@@ -40,9 +33,7 @@ namespace FileMenuAddin
         /// </summary>
         public enum FileAccess : uint
         {
-            Read = 0x0,
-            Write = 0x1,
-            ReadWrite = 0x2
+            Read = 0x0
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]

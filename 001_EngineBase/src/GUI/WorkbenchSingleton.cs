@@ -78,11 +78,6 @@ namespace EngineBase.GUI
             SafeThreadCall(() => method(arg1));
         }
 
-        public static void SafeThreadCall<A, B>(Action<A, B> method, A arg1, B arg2)
-        {
-            SafeThreadCall(() => method(arg1, arg2));
-        }
-
         public static void SafeThreadCall<A, B, C>(Action<A, B, C> method, A arg1, B arg2, C arg3)
         {
             SafeThreadCall(() => method(arg1, arg2, arg3));

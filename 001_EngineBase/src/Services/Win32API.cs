@@ -50,17 +50,15 @@ namespace EngineBase.Services
             return Process.Start(info);
         }
 
+        [DllImport("User32.dll", EntryPoint = "FindWindow")]
+        private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+
         /// <summary>
-        /// 按进程名取已运行程序的主窗口句柄，无则为 0
+        /// 按窗口标题取已打开的顶层窗口句柄，无则为 0
         /// </summary>
-        public static int GetSpecificOpenedWindowHandle(string processName)
+        public static int GetSpecificOpenedWindowHandle(string windowName)
         {
-            foreach (Process one in Process.GetProcessesByName(processName))
-            {
-                if (one.MainWindowHandle != IntPtr.Zero)
-                    return one.MainWindowHandle.ToInt32();
-            }
-            return 0;
+            return FindWindow(null, windowName).ToInt32();
         }
 
         /// <summary>

@@ -1,36 +1,10 @@
-using System;
-using System.ComponentModel;
-
 namespace EngineBase.ThemeEx
 {
     /// <summary>
-    /// The application's current theme; windows follow its ThemeSource changes.
+    /// The application's appearance (theme) manager. SimpleWindow names it in a using alias only;
+    /// no caller uses a member of it.
     /// </summary>
-    public class AppearanceManager : INotifyPropertyChanged
+    public class AppearanceManager
     {
-        static readonly AppearanceManager current = new AppearanceManager();
-
-        Uri themeSource;
-
-        public static AppearanceManager Current
-        {
-            get { return current; }
-        }
-
-        public Uri ThemeSource
-        {
-            get { return themeSource; }
-            set
-            {
-                if (themeSource != value)
-                {
-                    themeSource = value;
-                    if (PropertyChanged != null)
-                        PropertyChanged(this, new PropertyChangedEventArgs("ThemeSource"));
-                }
-            }
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
     }
 }

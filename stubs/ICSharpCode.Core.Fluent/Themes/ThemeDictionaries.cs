@@ -1,12 +1,8 @@
-// Stand-in for ICSharpCode.Core.Fluent.Themes: the callers import the namespace; here it names the
-// style dictionary this assembly ships.
-using System;
-
+// Stand-in for the namespace ICSharpCode.Core.Fluent.Themes: the callers import it without using a
+// type of it, so it holds only this empty class (the styles are in themes/CustomizeGeneric.xaml).
 namespace ICSharpCode.Core.Fluent.Themes
 {
-    public static class ThemeDictionaries
+    internal static class ThemeDictionaries
     {
-        /// <summary>The dictionary with the CustomizeMenuItem style.</summary>
-        public static readonly Uri CustomizeGeneric = new Uri("pack://application:,,,/ICSharpCode.Core.Fluent;component/themes/CustomizeGeneric.xaml", UriKind.Absolute);
     }
 }

@@ -67,12 +67,6 @@ namespace ICSharpCode.Core
             get { return conditions; }
         }
 
-        /// <summary>The node of the codon's sub-items (null when it has none).</summary>
-        public AddInTreeNode SubItemNode
-        {
-            get { return subItemNode; }
-        }
-
         /// <summary>Builds the codon's sub-items (an empty list when it has none).</summary>
         public List<T> BuildSubItems<T>()
         {

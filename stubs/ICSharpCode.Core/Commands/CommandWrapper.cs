@@ -60,12 +60,6 @@ namespace ICSharpCode.Core
             get { return control; }
         }
 
-        /// <summary>The add-in's command (created when needed; null when the codon names none).</summary>
-        public AbstractCommand AddInCommand
-        {
-            get { return EnsureCommand(); }
-        }
-
         AbstractCommand EnsureCommand()
         {
             if (!commandCreated)

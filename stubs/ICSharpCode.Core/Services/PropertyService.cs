@@ -27,7 +27,6 @@ namespace ICSharpCode.Core
     public class PropertyServiceImpl : IPropertyService
     {
         readonly DirectoryName configDirectory;
-        readonly DirectoryName dataDirectory;
         readonly string propertiesName;
         readonly Properties properties = new Properties();
         readonly object saveLock = new object();
@@ -39,7 +38,6 @@ namespace ICSharpCode.Core
             if (string.IsNullOrEmpty(propertiesName))
                 throw new ArgumentNullException("propertiesName");
             this.configDirectory = configDirectory;
-            this.dataDirectory = dataDirectory;
             this.propertiesName = propertiesName;
             Load();
         }
@@ -49,11 +47,6 @@ namespace ICSharpCode.Core
         public DirectoryName ConfigDirectory
         {
             get { return configDirectory; }
-        }
-
-        public DirectoryName DataDirectory
-        {
-            get { return dataDirectory; }
         }
 
         string PropertiesFileName

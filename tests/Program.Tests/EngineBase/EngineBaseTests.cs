@@ -13,6 +13,24 @@ using EngineBase.Services.DbPath;
 using ICSharpCode.Core;
 using Xunit;
 
+namespace Program.Tests
+{
+    /// <summary>
+    /// The settings service (IConfigService) as a proxy that answers every (string) member with one
+    /// folder: ConfigServiceWrapper holds a WPF value and cannot load under Mono.
+    /// </summary>
+    internal class FolderConfig : RealProxy
+    {
+        readonly string _dir;
+        public FolderConfig(string dir) : base(typeof(IConfigService)) { _dir = dir; }
+        public override IMessage Invoke(IMessage msg)
+        {
+            IMethodCallMessage call = (IMethodCallMessage)msg;
+            return new ReturnMessage(_dir, null, 0, call.LogicalCallContext, call);
+        }
+    }
+}
+
 namespace Program.Tests.EngineBase
 {
     [CollectionDefinition("EngineBase core services", DisableParallelization = true)]
@@ -28,17 +46,6 @@ namespace Program.Tests.EngineBase
     [Collection("EngineBase core services")]
     public class EngineBaseTests
     {
-        class FolderConfig : RealProxy
-        {
-            readonly string _dir;
-            public FolderConfig(string dir) : base(typeof(IConfigService)) { _dir = dir; }
-            public override IMessage Invoke(IMessage msg)
-            {
-                IMethodCallMessage call = (IMethodCallMessage)msg;
-                return new ReturnMessage(_dir, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         static string NewFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

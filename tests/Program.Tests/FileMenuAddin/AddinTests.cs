@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,30 +11,12 @@ namespace Program.Tests.FileMenuAddin
 {
     public class AddinTests
     {
-        static AddIn LoadAddIn()
-        {
-            string dir = Path.GetDirectoryName(typeof(LoadThisAssembly).Assembly.Location);
-            return AddIn.Load(Path.Combine(dir, "FileMenuAddin.addin"));
-        }
-
-        [Fact]
-        public void EveryClassTheAddinNamesIsInTheAddinsAssembly()
-        {
-            AddIn addIn = LoadAddIn();
-            Codon[] codons = addIn.Paths.Values.SelectMany(p => p.Codons).Where(c => c.Properties.Contains("class")).ToArray();
-            Assert.NotEmpty(codons);
-            foreach (Codon codon in codons)
-            {
-                Type type = addIn.FindType(codon["class"]);
-                Assert.True(type != null, codon["class"]);
-                Assert.Equal("FileMenuAddin", type.Assembly.GetName().Name);
-            }
-        }
-
+        // (that every class the .addin names is in FileMenuAddin.dll is checked on the program folder, StartupApp tests)
         [Fact]
         public void AutostartRegistersTheStringsAndImagesTheAddinUses()
         {
-            AddIn addIn = LoadAddIn();
+            string dir = Path.GetDirectoryName(typeof(LoadThisAssembly).Assembly.Location);
+            AddIn addIn = AddIn.Load(Path.Combine(dir, "FileMenuAddin.addin"));
             foreach (Codon codon in addIn.Paths["/Workspace/Autostart"].Codons)
                 ((AbstractCommand)addIn.CreateObject(codon["class"])).Run();
 

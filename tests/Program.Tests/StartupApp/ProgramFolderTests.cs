@@ -84,6 +84,8 @@ namespace Program.Tests.StartupApp
                             }
                             Type type = addIn.FindType(codon["class"]);
                             Assert.True(type != null, path.Name + ": " + codon);
+                            // a service is registered under the interface its id names
+                            Assert.True(path.Name != "/Workspace/Services" || addIn.FindType(codon.Id) != null, codon.Id);
                             Assert.Contains(type.Assembly, addIn.Runtimes.Select(r => r.LoadedAssembly));
                         }
                 }
