@@ -10,17 +10,12 @@ namespace EngineBase
     /// </summary>
     public static class ConfigDirectorySet
     {
-        private static string _baseDirectory;
-        private static string _configureDirectory;
-        private static string _configXmlFileFullPath;
-
         /// <summary>
         /// 程序所在目录
         /// </summary>
         public static string BaseDirectory
         {
-            get { return _baseDirectory ?? AppDomain.CurrentDomain.BaseDirectory; }
-            set { _baseDirectory = value; }
+            get { return AppDomain.CurrentDomain.BaseDirectory; }
         }
 
         /// <summary>
@@ -36,8 +31,7 @@ namespace EngineBase
         /// </summary>
         public static string ConfigureDirectory
         {
-            get { return _configureDirectory ?? Path.Combine(ProductDataDirectory, "Config"); }
-            set { _configureDirectory = value; }
+            get { return Path.Combine(ProductDataDirectory, "Config"); }
         }
 
         /// <summary>
@@ -45,8 +39,7 @@ namespace EngineBase
         /// </summary>
         public static string ConfigXmlFileFullPath
         {
-            get { return _configXmlFileFullPath ?? Path.Combine(ConfigureDirectory, ConfigService.CurrentProductName + "Config"); }
-            set { _configXmlFileFullPath = value; }
+            get { return Path.Combine(ConfigureDirectory, "TelsavelConfigureInfo"); }
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace EngineBase
         {
             string ConStr = _dbSourStr + QueryDbFullPath;
             foreach (Database item in this.DbCollection)
-                if (item.Connection.ConnectionString == ConStr)
+                if (item.Connection != null && item.Connection.ConnectionString == ConStr)
                     return item;
             return null;
         }

@@ -40,7 +40,7 @@ namespace EngineBase.Services
         }
 
         /// <summary>
-        /// XML 字符串反序列化为对象
+        /// XML 字符串反序列化为对象；不能读作该类型时返回默认值（null）
         /// </summary>
         public static T XmlDeserialize<T>(string s, Encoding encoding)
         {
@@ -48,12 +48,19 @@ namespace EngineBase.Services
             using (MemoryStream ms = new MemoryStream(encoding.GetBytes(s)))
             using (StreamReader sr = new StreamReader(ms, encoding))
             {
-                return (T)mySerializer.Deserialize(sr);
+                try
+                {
+                    return (T)mySerializer.Deserialize(sr);
+                }
+                catch (System.InvalidOperationException)
+                {
+                    return default(T);
+                }
             }
         }
 
         /// <summary>
-        /// 读取文件并反序列化为对象
+        /// 读取文件并反序列化为对象；不能读作该类型时返回默认值（null）
         /// </summary>
         public static T XmlDeserializeFromFile<T>(string path, Encoding encoding)
         {

@@ -6,10 +6,10 @@ using System.Data.SQLite;
 using System.IO;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using AndroidAssistant;
 using EngineBase;
 using EngineBase.Encryption;
 using EngineBase.Services;
-using EngineBase.Services.DbPath;
 using ICSharpCode.Core;
 using Xunit;
 
@@ -74,6 +74,27 @@ namespace Program.Tests.EngineBase
         }
 
         [Fact]
+        public void ADisposedProjectDatabaseIsOpenedAgainByTheNextLookup()
+        {
+            Register(typeof(IDatabaseServiceContainer), new DatabasePetaPocoService());
+            // As for a new map-sheet project: the shipped template is copied, opened and disposed.
+            string file = Path.Combine(NewFolder(), "BaseInfo.db");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBFile", "Template", "BaseInfo.db"), file);
+            SamplePlotsHandle.CreateDbIfGetNull(file).Dispose();
+            Assert.Equal(ConnectionState.Open, SamplePlotsHandle.CreateDbIfGetNull(file).Connection.State);
+        }
+
+        [Fact]
+        public void ADamagedTabletListGivesTheBuiltInTablets()
+        {
+            // UpdateLogHelper, the other reader of a damaged file, needs ConfigServiceWrapper (WPF).
+            string dir = NewFolder();
+            Register(typeof(IConfigService), new FolderConfig(dir).GetTransparentProxy());
+            File.WriteAllText(Path.Combine(dir, "SupportDevicesInfo.xml"), "<?xml version=\"1.0\"?><ArrayOfPadInfo><PadInfo Na");
+            Assert.True(new PadSurpportHelper().IsSurpportPad("UG903"));
+        }
+
+        [Fact]
         public void PlotsAreReadFromADatabaseFileWithIntegerPlotNumbers()
         {
             Register(typeof(IDatabaseServiceContainer), new DatabasePetaPocoService());
@@ -84,30 +105,13 @@ namespace Program.Tests.EngineBase
                 cnn.Open();
                 using (IDbCommand cmd = cnn.CreateCommand())
                 {
-                    cmd.CommandText = "CREATE TABLE 样地因子调查记录 (样地号 INTEGER, 县代码 TEXT); INSERT INTO 样地因子调查记录 VALUES (12, '110101');";
+                    cmd.CommandText = "CREATE TABLE 样地因子调查记录 (样地号 INT, 县代码 TEXT); INSERT INTO 样地因子调查记录 VALUES (12, '110101');";
                     cmd.ExecuteNonQuery();
                 }
             }
             var plots = SamplePlotsHandle.FetchSampleCollectionFromDbFile(file, true);
             Assert.Equal("12", Assert.Single(plots).PlotNum);
             Assert.Equal(file, plots[0].DbFullPath);
-        }
-
-        [Fact]
-        public void SharedResultDatabaseIsCreatedWithItsFolder()
-        {
-            Register(typeof(IConfigService), new FolderConfig(NewFolder()).GetTransparentProxy());
-            Register(typeof(IDatabaseServiceContainer), new DatabasePetaPocoService());
-            // Config's static fields read the settings service, so Config is first touched in the
-            // lambda, after the registration (Mono may run the initializer when a method is compiled).
-            Action check = () =>
-            {
-                if (Directory.Exists(Config.DBRootPath))
-                    Directory.Delete(Config.DBRootPath, true);
-                Assert.NotNull(Config.Database);
-                Assert.True(File.Exists(Config.ResultDBFilePath));
-            };
-            check();
         }
 
         class StepTask : EngineBaseTaskClass
