@@ -122,16 +122,8 @@ namespace EngineBase
     /// </summary>
     public class AeRuntimeLevelChangedEventArgs : EventArgs
     {
-        private readonly AeRuntimeLicenseLevel _newLevel;
-
         public AeRuntimeLevelChangedEventArgs(AeRuntimeLicenseLevel newLevel)
         {
-            _newLevel = newLevel;
-        }
-
-        public AeRuntimeLicenseLevel NewLevel
-        {
-            get { return _newLevel; }
         }
     }
 }

@@ -254,7 +254,8 @@ namespace EngineBase.Services
                 {
                     while (reader.Read())
                     {
-                        var plotNum = Convert.ToInt32(reader["样地号"]);
+                        // This is an unboxing cast, so 样地号 must come back as Int32.
+                        var plotNum = (int)reader["样地号"];
                         var countyCode = reader["县代码"].ToString();
                         SamplePlotClass spc = new SamplePlotClass(plotNum.ToString());
                         // Every plot read here shares the one database file; DbBackFullPath is not

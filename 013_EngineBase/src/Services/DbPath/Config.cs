@@ -107,7 +107,6 @@ namespace EngineBase.Services.DbPath
                     // CreateDbIfGetNull returns null for a missing file, so an empty file is made
                     // first. Dispose releases the handle from File.Create so SQLite can open the
                     // file.
-                    CreateDirectory(_dbRootPath);
                     if (!File.Exists(ResultDBFilePath)) File.Create(ResultDBFilePath).Dispose();
                     _dataBase = SamplePlotsHandle.CreateDbIfGetNull(ResultDBFilePath);
                 }
