@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using ICSharpCode.Core.Fluent;
 
 namespace EngineBase.Util.LoadHistoryToolBar
@@ -35,6 +36,7 @@ namespace EngineBase.Util.LoadHistoryToolBar
         private const string SeparatorId = "-";
         private static List<ToolbarExClass> _toolbars;
         private static Dictionary<string, ContainerDock> _systemToolbarDockInfos;
+        private static readonly Dictionary<ToolBarEx, string> _pendingToolIds = new Dictionary<ToolBarEx, string>();
 
         /// <summary>
         /// 自定义工具条信息文件（不带扩展名）
@@ -121,7 +123,10 @@ namespace EngineBase.Util.LoadHistoryToolBar
                 else if (tool is ConditionalSeparator)
                     ids.Add(SeparatorId);
             }
-            ConfigService.SaveToXmlFile(TelsavelCustomizeToolbarInfoFullPath, new keyValuePair() { key = barEx.Header.ToString(), value = dock.ToString() + ";" + string.Join(",", ids) }, "ToolbarInfo");
+            string toolIds;
+            if (!_pendingToolIds.TryGetValue(barEx, out toolIds))
+                toolIds = string.Join(",", ids);
+            ConfigService.SaveToXmlFile(TelsavelCustomizeToolbarInfoFullPath, new keyValuePair() { key = barEx.Header.ToString(), value = dock.ToString() + ";" + toolIds }, "ToolbarInfo");
             if (!Toolbars.Exists(one => one.Bar == barEx))
                 Toolbars.Add(new ToolbarExClass(barEx));
         }
@@ -152,7 +157,7 @@ namespace EngineBase.Util.LoadHistoryToolBar
         }
 
         /// <summary>
-        /// 由保存的信息重建工具条：工具按 Id 从已创建的工具中克隆
+        /// 由保存的信息重建工具条：工具按 Id 从已创建的工具中克隆（工具尚未创建时，待主窗口空闲再克隆）
         /// </summary>
         private static ToolBarEx CreateToolBar(string header, string info)
         {
@@ -167,22 +172,40 @@ namespace EngineBase.Util.LoadHistoryToolBar
             bar.IsCloneBar = true;
             bar.IsCanVerticalLayoutThisToolBar = true;
             bar.IsCanSave = true;
-            if (parts.Length > 1)
+            if (parts.Length > 1 && ManageToolsService.Tools.Count > 0)
+                AddTools(bar, parts[1]);
+            else if (parts.Length > 1)
             {
-                foreach (string id in parts[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                // Start reads the bars before the main window has loaded, and the tools are built
+                // with its ribbon then: till the window is idle the bar keeps its saved tool ids,
+                // which SaveCreatedToolbarInfo writes back in place of its items.
+                _pendingToolIds[bar] = parts[1];
+                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, (Action)delegate
                 {
-                    if (id == SeparatorId)
-                    {
-                        bar.Items.Add(new ConditionalSeparator(null, null, true, null));
-                        continue;
-                    }
-                    ITool tool = ManageToolsService.Tools.Find(one => one.Codon != null && one.Codon.Id == id && one.IsCanClone);
-                    ICloneable cloneObject = tool == null ? null : tool.CloneObject as ICloneable;
-                    if (cloneObject != null)
-                        bar.Items.Add(cloneObject.Clone());
-                }
+                    _pendingToolIds.Remove(bar);
+                    AddTools(bar, parts[1]);
+                });
             }
             return bar;
+        }
+
+        /// <summary>
+        /// 按保存的工具Id（逗号分隔）把工具的克隆加入工具条
+        /// </summary>
+        private static void AddTools(ToolBarEx bar, string ids)
+        {
+            foreach (string id in ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (id == SeparatorId)
+                {
+                    bar.Items.Add(new ConditionalSeparator(null, null, true, null));
+                    continue;
+                }
+                ITool tool = ManageToolsService.Tools.Find(one => one.Codon != null && one.Codon.Id == id && one.IsCanClone);
+                ICloneable cloneObject = tool == null ? null : tool.CloneObject as ICloneable;
+                if (cloneObject != null)
+                    bar.Items.Add(cloneObject.Clone());
+            }
         }
     }
 }
