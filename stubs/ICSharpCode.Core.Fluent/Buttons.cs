@@ -1,7 +1,8 @@
 // Part of the ICSharpCode.Core.Fluent stand-in: the buttons built from codons -- a ribbon (or file
 // menu) button (CoreRibbonButton), a tile (Tile) and a tool bar button (ToolBarButton). Each shows
 // the codon's label, icon and tooltip, takes its state from the codon's conditions and runs the
-// codon's command when clicked. Ribbon and tool bar buttons are tools the tool manager can copy.
+// codon's command when clicked. Ribbon and tool bar buttons are tools the tool manager can copy;
+// they are named after the codon's id.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -20,6 +21,7 @@ namespace ICSharpCode.Core.Fluent
             this.codon = codon;
             this.caller = caller;
             this.conditions = conditions ?? codon.Conditions;
+            Name = codon.Id;
             Size = CodonItemHelper.GetSize(codon, global::Fluent.RibbonControlSize.Large);
             Icon = CodonItemHelper.CreateImage(CodonItemHelper.GetIcon(codon, "icon"), 16);
             LargeIcon = CodonItemHelper.CreateImage(CodonItemHelper.GetIcon(codon, "largeicon") ?? CodonItemHelper.GetIcon(codon, "icon"), 32);
@@ -137,6 +139,7 @@ namespace ICSharpCode.Core.Fluent
             this.codon = codon;
             this.caller = caller;
             this.conditions = conditions ?? codon.Conditions;
+            Name = codon.Id;
             Image image = CodonItemHelper.CreateImage(CodonItemHelper.GetIcon(codon, "icon"), 16);
             hasIcon = image != null;
             if (hasIcon)
