@@ -11,9 +11,10 @@ namespace Program.Tests.FileMenuAddin
 {
     public class AddinTests
     {
-        // (that every class the .addin names is in FileMenuAddin.dll is checked on the program folder, StartupApp tests)
+        // (that every class the .addin names is in FileMenuAddin.dll, and that its ${res:} keys resolve once
+        // its autostart has run, is checked on the program folder, StartupApp tests)
         [Fact]
-        public void AutostartRegistersTheStringsAndImagesTheAddinUses()
+        public void AutostartRegistersItsImagesAndItsEnglishStringsHoldEveryKey()
         {
             string dir = Path.GetDirectoryName(typeof(LoadThisAssembly).Assembly.Location);
             AddIn addIn = AddIn.Load(Path.Combine(dir, "FileMenuAddin.addin"));
@@ -27,10 +28,7 @@ namespace Program.Tests.FileMenuAddin
                 .SelectMany(v => Regex.Matches(v ?? "", @"\$\{res:([^}]+)\}").Cast<Match>().Select(m => m.Groups[1].Value)).ToArray();
             Assert.NotEmpty(keys);
             foreach (string key in keys)
-            {
-                Assert.False(string.IsNullOrEmpty(ResourceService.GetString(key)), key);
                 Assert.False(string.IsNullOrEmpty(english.GetString(key)), key);
-            }
             Assert.NotNull(ResourceService.GetImageResource("Icon_Separator"));
         }
     }

@@ -50,6 +50,7 @@ namespace Program.Tests.StartupApp
             AppDomain.CurrentDomain.AssemblyResolve += resolve;
             try
             {
+                // Start.LoadResources, cut to what the checks need: it is private, and Start.Main opens WPF windows (not in Mono)
                 Assembly exe = Assembly.LoadFrom(Path.Combine(folder, "StartupApp.exe"));
                 CoreStartup startup = new CoreStartup("StartupApp");
                 startup.StartCoreServices(new global::EngineBase.Services.PropertyService(DirectoryName.Create(settings),
