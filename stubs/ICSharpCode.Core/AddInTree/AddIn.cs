@@ -19,7 +19,6 @@ namespace ICSharpCode.Core
     ///   &lt;Path name="/Some/Path"&gt;
     ///     &lt;Codon id="..." .../&gt;                      (children of a codon form the path "/Some/Path/id")
     ///     &lt;Condition name="..." action="Exclude|Disable"&gt; codons &lt;/Condition&gt;
-    ///     &lt;ComplexCondition action="..."&gt; &lt;And|Or|Not&gt;...&lt;/...&gt; codons &lt;/ComplexCondition&gt;
     ///   &lt;/Path&gt;
     /// &lt;/AddIn&gt;
     /// </code>
@@ -207,31 +206,11 @@ namespace ICSharpCode.Core
             foreach (XmlNode node in parent.ChildNodes)
             {
                 XmlElement element = node as XmlElement;
-                if (element == null || (parent.Name == "ComplexCondition" && IsOperator(element)))
+                if (element == null)
                     continue;
                 if (element.Name == "Condition")
                 {
-                    conditions.Add(Condition.Read(element));
-                    Read(addIn, path, element, conditions);
-                    conditions.RemoveAt(conditions.Count - 1);
-                }
-                else if (element.Name == "ComplexCondition")
-                {
-                    ICondition condition = null;
-                    foreach (XmlNode child in element.ChildNodes)
-                    {
-                        XmlElement operand = child as XmlElement;
-                        if (operand != null && IsOperator(operand))
-                        {
-                            if (condition != null)
-                                throw new AddInLoadException("<ComplexCondition> needs exactly one And, Or or Not");
-                            condition = Condition.Read(operand);
-                        }
-                    }
-                    if (condition == null)
-                        throw new AddInLoadException("<ComplexCondition> needs one And, Or or Not");
-                    condition.Action = Condition.ParseAction(element.GetAttribute("action"));
-                    conditions.Add(condition);
+                    conditions.Add(new Condition(element.GetAttribute("name"), Condition.ReadAttributes(element)));
                     Read(addIn, path, element, conditions);
                     conditions.RemoveAt(conditions.Count - 1);
                 }
@@ -253,11 +232,6 @@ namespace ICSharpCode.Core
                 ExtensionPath subPath = addIn.GetOrCreatePath(path.Name + "/" + codon.Id);
                 Read(addIn, subPath, element, new List<ICondition>());
             }
-        }
-
-        static bool IsOperator(XmlElement element)
-        {
-            return element.Name == "And" || element.Name == "Or" || element.Name == "Not";
         }
 
         static bool HasElementChild(XmlElement element)

@@ -20,8 +20,6 @@ namespace ICSharpCode.Core
         static AddInTree()
         {
             doozers.Add("Class", new ClassDoozer());
-            doozers.Add("String", new StringDoozer());
-            doozers.Add("FileFilter", new FileFilterDoozer());
             doozers.Add("Service", new ServiceDoozer());
             doozers.Add("FiletypeAssociation", new FiletypeAssociationDoozer());
             doozers.Add("MenuItem", new MenuItemDoozer());

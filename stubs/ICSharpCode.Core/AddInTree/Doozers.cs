@@ -1,6 +1,6 @@
 // Stand-in for ICSharpCode.Core's doozers: IDoozer, BuildItemArgs and the built-in doozers
-// (Class, String, FileFilter, Service), plus the lazy wrappers for doozers and condition
-// evaluators that add-ins define in their <Runtime>.
+// (Class, Service), plus the lazy wrappers for doozers and condition evaluators that add-ins
+// define in their <Runtime>.
 using System;
 using System.Collections.Generic;
 
@@ -89,39 +89,6 @@ namespace ICSharpCode.Core
         public object BuildItem(BuildItemArgs args)
         {
             return args.AddIn.CreateObject(args.Codon["class"]);
-        }
-    }
-
-    /// <summary>
-    /// &lt;String id="..." text="..."/&gt;: the text, with ${...} parsed.
-    /// </summary>
-    internal class StringDoozer : IDoozer
-    {
-        public bool HandleConditions
-        {
-            get { return false; }
-        }
-
-        public object BuildItem(BuildItemArgs args)
-        {
-            return StringParser.Parse(args.Codon["text"]);
-        }
-    }
-
-    /// <summary>
-    /// &lt;FileFilter id="..." name="Text files" extensions="*.txt;*.log"/&gt;: the dialog filter
-    /// entry "name|extensions".
-    /// </summary>
-    internal class FileFilterDoozer : IDoozer
-    {
-        public bool HandleConditions
-        {
-            get { return false; }
-        }
-
-        public object BuildItem(BuildItemArgs args)
-        {
-            return StringParser.Parse(args.Codon["name"]) + "|" + args.Codon["extensions"];
         }
     }
 

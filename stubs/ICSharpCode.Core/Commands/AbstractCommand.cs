@@ -22,13 +22,8 @@ namespace ICSharpCode.Core
             }
         }
 
-        public event EventHandler OwnerChanged;
-
         protected virtual void OnOwnerChanged(EventArgs e)
         {
-            EventHandler handler = OwnerChanged;
-            if (handler != null)
-                handler(this, e);
         }
 
         public abstract void Run();
