@@ -541,9 +541,10 @@ namespace StatisticReportLib
                                 {
                                     // The root's filter ORs its children's filters, and each table
                                     // is searched with the whole expression. Remove trims the
-                                    // trailing " Or " (4 characters), so "A Or B Or " becomes "A
-                                    // Or B". With no child nodes the string is empty, Remove
-                                    // throws, and the outer catch shows the message.
+                                    // trailing " Or " (4 characters), so "A Or B Or " becomes "(A
+                                    // Or B)", kept whole when " And ..." is appended below. With
+                                    // no child nodes the string is empty, Remove throws, and the
+                                    // outer catch shows the message.
                                     feaLyrLis = (List<ITable>)currTreeNode.Tag;
 
                                     foreach (TreeNode relNode in currTreeNode.Nodes)
@@ -552,7 +553,7 @@ namespace StatisticReportLib
                                         filterStr += relTag.FilterStr + " Or ";
 
                                     }
-                                    filterStr = filterStr.Remove(filterStr.Length - 4);
+                                    filterStr = "(" + filterStr.Remove(filterStr.Length - 4) + ")";
                                     textStr = currTreeNode.Text;
 
                                 }

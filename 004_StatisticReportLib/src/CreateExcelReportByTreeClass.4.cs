@@ -96,7 +96,8 @@ namespace StatisticReportLib
             return legalFilterStrLis;
         }
         /// <summary>
-        /// Builds filters the same way as the overload above, without the empty-row check. Every
+        /// Builds filters like the overload above, without the empty-row check, but from all of the
+        /// node's ancestors, however deep the row tree (colMaxLevInt does not limit it). Every
         /// node yields exactly one entry, so entry i belongs to rowAllNodeLis[i], and the list
         /// itself is not changed.
         /// </summary>
@@ -106,24 +107,12 @@ namespace StatisticReportLib
             foreach (TreeNode curNode in rowAllNodeLis)
             {
                 string overAllFilterStr = string.Empty;
-                TreeNode mynewParent = curNode;
                 FoundationControlsClsLib.FieldDomainValueItemObj curTag = (FoundationControlsClsLib.FieldDomainValueItemObj)curNode.Tag;
-                int int_CurLevel = 0;
-                while (int_CurLevel < colMaxLevInt)
+                for (TreeNode parentNode = curNode.Parent; parentNode != null; parentNode = parentNode.Parent)
                 {
-                    TreeNode parentNode = mynewParent.Parent;
-                    if (parentNode != null)
-                    {
-                        FoundationControlsClsLib.FieldDomainValueItemObj obj = (FoundationControlsClsLib.FieldDomainValueItemObj)parentNode.Tag;
-                        if (obj != null)
-                            overAllFilterStr = overAllFilterStr + obj.FilterStr + " And ";
-                        mynewParent = parentNode;
-                    }
-                    else
-                    {
-                        int_CurLevel = colMaxLevInt;
-                    }
-                    int_CurLevel++;
+                    FoundationControlsClsLib.FieldDomainValueItemObj obj = (FoundationControlsClsLib.FieldDomainValueItemObj)parentNode.Tag;
+                    if (obj != null)
+                        overAllFilterStr = overAllFilterStr + obj.FilterStr + " And ";
                 }
                 if (curTag != null)
                     overAllFilterStr += curTag.FilterStr;

@@ -349,7 +349,7 @@ namespace StatisticReportLib
             domainValueItem = new FieldDomainValueItemObj("'2'", gChildNode.Text, "造林地类型");
             // Assigning instead of appending drops the constructor's filter. This row then counts
             // records with code 2 or code 3, not 2 alone.
-            domainValueItem.FilterStr = domainValueItem.FieldName + "='2' OR " + domainValueItem.FieldName + "='3'";
+            domainValueItem.FilterStr = "(" + domainValueItem.FieldName + "='2' OR " + domainValueItem.FieldName + "='3')";
             gChildNode.Tag = domainValueItem;
             childNode.Nodes.Add(gChildNode);
             gChildNode = new TreeNode("低产林\r\n改造地");
@@ -447,12 +447,12 @@ namespace StatisticReportLib
             // 海防林 gathers four project codes, 11, 21, 31 and 41, from different column groups. A
             // record with code 11 is counted in this row and also under the 江河湖海 column, whose
             // filter matches 11, 12 and 13.
-            domainValueItem.FilterStr = domainValueItem.FieldName + "='11' OR " + domainValueItem.FieldName + "='21' OR " + domainValueItem.FieldName + "='31' OR " + domainValueItem.FieldName + "='41'";
+            domainValueItem.FilterStr = "(" + domainValueItem.FieldName + "='11' OR " + domainValueItem.FieldName + "='21' OR " + domainValueItem.FieldName + "='31' OR " + domainValueItem.FieldName + "='41')";
             gChildNode.Tag = domainValueItem;
             childNode.Nodes.Add(gChildNode);
             gChildNode = new TreeNode("长防林");
             domainValueItem = new FieldDomainValueItemObj("'12'", gChildNode.Text, "工程类别");
-            domainValueItem.FilterStr = domainValueItem.FieldName + "='12' OR " + domainValueItem.FieldName + "='22' OR " + domainValueItem.FieldName + "='32' OR " + domainValueItem.FieldName + "='42'";
+            domainValueItem.FilterStr = "(" + domainValueItem.FieldName + "='12' OR " + domainValueItem.FieldName + "='22' OR " + domainValueItem.FieldName + "='32' OR " + domainValueItem.FieldName + "='42')";
             gChildNode.Tag = domainValueItem;
             childNode.Nodes.Add(gChildNode);
             gChildNode = new TreeNode("速丰林");
@@ -469,12 +469,12 @@ namespace StatisticReportLib
             // This filter and the one for 长防林 below repeat those under 人工造林. Only the parent 造林方式
             // node tells the two row groups apart.
             domainValueItem = new FieldDomainValueItemObj("'11'", gChildNode.Text, "工程类别");
-            domainValueItem.FilterStr = domainValueItem.FieldName + "='11' OR " + domainValueItem.FieldName + "='21' OR " + domainValueItem.FieldName + "='31' OR " + domainValueItem.FieldName + "='41'";
+            domainValueItem.FilterStr = "(" + domainValueItem.FieldName + "='11' OR " + domainValueItem.FieldName + "='21' OR " + domainValueItem.FieldName + "='31' OR " + domainValueItem.FieldName + "='41')";
             gChildNode.Tag = domainValueItem;
             childNode.Nodes.Add(gChildNode);
             gChildNode = new TreeNode("长防林");
             domainValueItem = new FieldDomainValueItemObj("'12'", gChildNode.Text, "工程类别");
-            domainValueItem.FilterStr = domainValueItem.FieldName + "='12' OR " + domainValueItem.FieldName + "='22' OR " + domainValueItem.FieldName + "='32' OR " + domainValueItem.FieldName + "='42'";
+            domainValueItem.FilterStr = "(" + domainValueItem.FieldName + "='12' OR " + domainValueItem.FieldName + "='22' OR " + domainValueItem.FieldName + "='32' OR " + domainValueItem.FieldName + "='42')";
             gChildNode.Tag = domainValueItem;
             childNode.Nodes.Add(gChildNode);
             rootTreeNode.Nodes.Add(childNode);

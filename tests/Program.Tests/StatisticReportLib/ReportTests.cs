@@ -3,6 +3,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -81,9 +82,11 @@ namespace Program.Tests.StatisticReportLib
             {
                 ISheet sheet = new HSSFWorkbook(file).GetSheetAt(0);
                 // Columns 特殊, 重点, 一般 公益林 (保护等级 1, 2, 3) follow the five row-label columns.
-                NPOI.SS.UserModel.IRow unit = RowOf(sheet, "某县", 5), first = RowOf(sheet, "一级", 5);
+                // The first 国家 row is 一级/国有/天然/国家: deeper than the header, it keeps the 一级 condition.
+                NPOI.SS.UserModel.IRow unit = RowOf(sheet, "某县", 5), first = RowOf(sheet, "一级", 5), leaf = RowOf(sheet, "国家", 5);
                 Assert.Equal(new[] { 4.0, 4.0, 7.0 }, Enumerable.Range(5, 3).Select(c => unit.GetCell(c).NumericCellValue));
                 Assert.Equal(new[] { 4.0, 4.0, 0.0 }, Enumerable.Range(5, 3).Select(c => first.GetCell(c).NumericCellValue));
+                Assert.Equal(new[] { 4.0, 4.0, 0.0 }, Enumerable.Range(5, 3).Select(c => leaf.GetCell(c).NumericCellValue));
             }
         }
 
@@ -91,7 +94,8 @@ namespace Program.Tests.StatisticReportLib
         public void CreateSingleCountryReportTable_WritesAWorkbookThroughExcel()
         {
             ITable table = MapTable("某县_ZL", "营造林方式 TEXT, 造林地类型 TEXT, 工程类别 TEXT, 面积 REAL",
-                new object[] { "1", "1", "11", 2.0 }, new object[] { "1", "1", "21", 3.0 }, new object[] { "1", "4", "11", 5.0 });
+                new object[] { "1", "1", "11", 2.0 }, new object[] { "1", "1", "21", 3.0 }, new object[] { "1", "4", "11", 5.0 },
+                new object[] { "1", "3", "21", 1.0 }, new object[] { "2", "3", "11", 4.0 });
             string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
             CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(new TreeNode("某县") { Tag = table }, null);
             report.ResetCreateForestTable2();
@@ -102,8 +106,36 @@ namespace Program.Tests.StatisticReportLib
             {
                 ISheet sheet = new HSSFWorkbook(file).GetSheetAt(0);
                 // 合计, 江河湖海 (工程类别 11-12), 绿色通道 (21-22) follow the three row-label columns.
-                NPOI.SS.UserModel.IRow row = RowOf(sheet, "宜林地", 3);
+                NPOI.SS.UserModel.IRow row = RowOf(sheet, "宜林地", 3), renewed = RowOf(sheet, "更新迹地", 3);
                 Assert.Equal(new[] { 5.0, 2.0, 3.0 }, Enumerable.Range(3, 3).Select(c => row.GetCell(c).NumericCellValue));
+                // 更新迹地 (造林地类型 2 or 3) stays under 人工造林: the 封山育林 row on type 3 is not in it.
+                Assert.Equal(new[] { 1.0, 0.0, 1.0 }, Enumerable.Range(3, 3).Select(c => renewed.GetCell(c).NumericCellValue));
+            }
+        }
+
+        [Fact]
+        public void CheckCreatFroestComRatioFrm_TotalRowKeepsEachConditionOverAllCounties()
+        {
+            // Columns: 县区代码, 乡镇代码, 上报面积, 核实面积, 核实成活率 and the six management flags.
+            string columns = "县区代码 TEXT, 乡镇代码 TEXT, 上报面积 REAL, 核实面积 REAL, 核实成活率 INTEGER, 规划设计 INTEGER, "
+                + "档案建立 INTEGER, 小班分布图 INTEGER, 自查验收 INTEGER, 管护 INTEGER, 抚育 INTEGER, Shape POLYGON";
+            IMap map = new MapClass();
+            map.AddLayer(new FeatureLayerClass { Name = "甲县_ZL", FeatureClass = (IFeatureClass)MapTable("甲县_ZL", columns,
+                new object[] { "01", "0101", 5.0, 4.0, 1, 1, 1, 1, 1, 1, 1, 4.0 }, new object[] { "01", "0101", 3.0, 3.0, 0, 0, 0, 0, 0, 0, 0, 3.0 }) });
+            map.AddLayer(new FeatureLayerClass { Name = "乙县_ZL", FeatureClass = (IFeatureClass)MapTable("乙县_ZL", columns,
+                new object[] { "02", "0201", 2.0, 2.0, 1, 1, 1, 1, 1, 1, 1, 2.0 }) });
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            using (CheckCreatFroestComRatioFrm form = new CheckCreatFroestComRatioFrm(map, ZLHC_Report_Type.Area))
+            {
+                form.Show();
+                AcceptSaveDialog(xls);
+                ((Button)form.Controls.Find("okBtn", true)[0]).PerformClick();
+            }
+            using (FileStream file = File.OpenRead(xls))
+            {
+                // 上报合格面积, 核实合格面积 and 作业设计面积 of the 合计 row count only the rows that qualify.
+                NPOI.SS.UserModel.IRow total = RowOf(new HSSFWorkbook(file).GetSheetAt(0), "合计", 3);
+                Assert.Equal(new[] { 7.0, 6.0, 6.0 }, new[] { 3, 6, 10 }.Select(c => total.GetCell(c).NumericCellValue));
             }
         }
 
