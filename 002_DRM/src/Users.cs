@@ -28,11 +28,8 @@ namespace DRM
             }
             set
             { 
-                if(_userModels != value)
-                {
-                    _userModels = value;
-                    OnUserModelsChangeEvent();
-                }
+                _userModels = value;
+                OnUserModelsChangeEvent();
             }
         }
         

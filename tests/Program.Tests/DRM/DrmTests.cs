@@ -46,6 +46,24 @@ namespace Program.Tests.DRM
             Assert.False(users.IsSuperUserPrivilege);
         }
 
+        // AddModel/UpdateModel/RemoveModel change the store's own list and hand it back to Models;
+        // their messages are WPF (Mono cannot load them), so the test takes the same two steps.
+        [Fact]
+        public void UsersChangedInTheStoreReachSignIn()
+        {
+            UserClass users = Store();
+            users.AllUsers.Add(new UserModel { userName = "ann", passWord = "owl" });
+            users.AllUsers[1] = new UserModel { userName = "tom", passWord = "dog" };
+            users.Models = users.AllUsers;
+            users.ValidateUser(new KeyValuePair<string, string>("ann", "owl"));
+            Assert.True(users.IsUserPassValidate);
+            users.ValidateUser(new KeyValuePair<string, string>("tom", "cat"));
+            Assert.False(users.IsUserPassValidate);
+            users.AllUsers.RemoveAt(1);
+            users.Models = users.AllUsers;
+            Assert.Throws<KeyNotFoundException>(() => users.ValidateUser(new KeyValuePair<string, string>("tom", "dog")));
+        }
+
         [Fact]
         public void DatabaseHelperRunsAParameterisedQueryOnASQLiteFile()
         {
