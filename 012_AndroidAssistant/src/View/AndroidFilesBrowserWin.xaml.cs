@@ -1593,11 +1593,13 @@ namespace AndroidAssistant.View
         /// Checks that the item still exists and detaches it from its parent when it does not. The
         /// ref is set to null so the caller's selection is cleared. When the link is down or the
         /// device is a removable drive, the local file system is asked; otherwise the device is
-        /// asked. Items without a parent are never removed and report true.
+        /// asked. Items without a parent are never removed and report true, and so does the back
+        /// row, which has no FullPath to check.
         /// </summary>
         private bool CheckSelectedItemExist(ref AndroidBrowserItem item)
         {
             if (item == null) return false;
+            if (item.FullPath == null) return true;
             if (!PcAdrdCommHelper.IsConnectedAndroid || PcAdrdCommHelper.ConnectedType == AndroidConnectedType.Removable)
             {
                 if (!Directory.Exists(item.FullPath) && !File.Exists(item.FullPath))
