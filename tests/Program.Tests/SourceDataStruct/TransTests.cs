@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Text;
+using EngineBase.Services;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using SourceDataStruct;
@@ -79,21 +82,15 @@ namespace Program.Tests.SourceDataStruct
         }
 
         [Fact]
-        public void Trans2WritesTheConfiguredTableWithRenamedColumns()
+        public void Trans2WritesTheTableOfTheShippedRules()
         {
             IDbConnection origin = NewDb("CREATE TABLE DefTabTELSAVEL (野外编号 TEXT, 点类型 TEXT)",
                 "INSERT INTO DefTabTELSAVEL VALUES ('D001', '滑坡'), ('D002', '崩塌')");
             IDbConnection target = NewDb();
-            TableConfig rule = new TableConfig
-            {
-                Name = "DefTabTELSAVEL",
-                SheetName = "调查点",
-                FieldItem = new List<FieldItem>
-                {
-                    new FieldItem { DBname = "野外编号", MDBName = "编号", DataType = "VarChar(50)" },
-                    new FieldItem { DBname = "点类型", MDBName = "类型", DataType = "VarChar(50)" }
-                }
-            };
+            // As the layer export reads them: the shipped Template/XMLRule.xml, the rule of the layer 调查点.
+            DbfToExcelConfigation rules = XmlHelper.XmlDeserializeFromFile<DbfToExcelConfigation>(
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template", "XMLRule.xml"), Encoding.UTF8);
+            TableConfig rule = rules.Tables.Single(t => t.SheetName == "调查点");
             Dictionary<string, string> fieldInfo = new Dictionary<string, string>();
             Dictionary<string, object> fieldTypes = new Dictionary<string, object>();
             rule.FieldItem.ForEach(f => { fieldInfo.Add(f.DBname, f.MDBName); fieldTypes.Add(f.DBname, f.DataType); });
@@ -101,7 +98,7 @@ namespace Program.Tests.SourceDataStruct
 
             new Db2DbPlotsTrans(origin, target, 1).Trans2(fieldInfo, fieldTypes, rule, null, null, ref saved, true);
 
-            Assert.Equal(new[] { "D001|滑坡", "D002|崩塌" }, Rows(target, "select 编号, 类型 from 调查点 order by rowid"));
+            Assert.Equal(new[] { "D001|滑坡", "D002|崩塌" }, Rows(target, "select 野外编号, 点类型 from 调查点 order by rowid"));
             origin.Close();
             target.Close();
         }
