@@ -1,6 +1,8 @@
-// Stand-in for Xceed.Wpf.AvalonDock.DockingManager: the control that shows a layout model. Here it
-// keeps the layout, the active content (a layout content or the object one shows), a floating
-// window control per floating window of the layout, and the theme.
+// Stand-in for Xceed.Wpf.AvalonDock.DockingManager: the control that shows a layout model (its
+// default style, in Themes/Generic.xaml, shows the root panel). Here it keeps the layout, the
+// active content (a layout content or the object one shows), a floating window control per floating
+// window of the layout, shown over the manager's window while the model holds content, and the
+// theme.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -32,6 +34,11 @@ namespace Xceed.Wpf.AvalonDock
         private bool _settingActiveContent;
 
         public event EventHandler ActiveContentChanged;
+
+        static DockingManager()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(DockingManager), new FrameworkPropertyMetadata(typeof(DockingManager)));
+        }
 
         public DockingManager()
         {
@@ -75,12 +82,12 @@ namespace Xceed.Wpf.AvalonDock
             LayoutRoot newLayout = e.NewValue as LayoutRoot;
             if (oldLayout != null && oldLayout.Manager == manager)
                 oldLayout.Manager = null;
-            manager._floatingWindows.Clear();
+            manager.CloseFloatingWindows(c => true);
             if (newLayout != null)
             {
                 newLayout.Manager = manager;
                 foreach (LayoutFloatingWindow window in newLayout.FloatingWindows)
-                    manager._floatingWindows.Add(CreateFloatingWindowControl(window));
+                    manager.AddFloatingWindow(window);
             }
             manager.OnLayoutActiveContentChanged();
         }
@@ -138,24 +145,44 @@ namespace Xceed.Wpf.AvalonDock
         {
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                _floatingWindows.Clear();
+                CloseFloatingWindows(c => true);
                 foreach (LayoutFloatingWindow window in Layout.FloatingWindows)
-                    _floatingWindows.Add(CreateFloatingWindowControl(window));
+                    AddFloatingWindow(window);
                 return;
             }
             if (e.OldItems != null)
                 foreach (LayoutFloatingWindow window in e.OldItems)
-                    _floatingWindows.RemoveAll(c => c.Model == window);
+                    CloseFloatingWindows(c => c.Model == window);
             if (e.NewItems != null)
                 foreach (LayoutFloatingWindow window in e.NewItems)
-                    _floatingWindows.Add(CreateFloatingWindowControl(window));
+                    AddFloatingWindow(window);
         }
 
-        private static LayoutFloatingWindowControl CreateFloatingWindowControl(LayoutFloatingWindow window)
+        /// <summary>
+        /// Makes the window control of a floating window model and shows it over the manager's
+        /// window, unless the model holds no content yet (a caller that fills it later floats the
+        /// content into a new one).
+        /// </summary>
+        private void AddFloatingWindow(LayoutFloatingWindow window)
         {
-            if (window is LayoutAnchorableFloatingWindow)
-                return new LayoutAnchorableFloatingWindowControl((LayoutAnchorableFloatingWindow)window);
-            return new LayoutDocumentFloatingWindowControl((LayoutDocumentFloatingWindow)window);
+            LayoutFloatingWindowControl control = window is LayoutAnchorableFloatingWindow
+                ? (LayoutFloatingWindowControl)new LayoutAnchorableFloatingWindowControl((LayoutAnchorableFloatingWindow)window)
+                : new LayoutDocumentFloatingWindowControl((LayoutDocumentFloatingWindow)window);
+            _floatingWindows.Add(control);
+            if (window.Descendents().OfType<LayoutContent>().Any())
+            {
+                control.Owner = Window.GetWindow(this);
+                control.ShowInTaskbar = false;
+                control.Show();
+            }
+        }
+
+        private void CloseFloatingWindows(Predicate<LayoutFloatingWindowControl> match)
+        {
+            foreach (LayoutFloatingWindowControl control in _floatingWindows.FindAll(match))
+                if (control.IsVisible)
+                    control.Close();
+            _floatingWindows.RemoveAll(match);
         }
 
         private static void OnThemeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -15,6 +15,11 @@ namespace Fluent
             "IsOpen", typeof(bool), typeof(Backstage),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
+        static Backstage()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(Backstage), new FrameworkPropertyMetadata(typeof(Backstage)));
+        }
+
         public object Header
         {
             get { return GetValue(HeaderProperty); }

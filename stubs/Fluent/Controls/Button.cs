@@ -18,6 +18,11 @@ namespace Fluent
         public static readonly DependencyProperty SizeProperty = DependencyProperty.Register(
             "Size", typeof(RibbonControlSize), typeof(Button), new FrameworkPropertyMetadata(RibbonControlSize.Large));
 
+        static Button()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(Button), new FrameworkPropertyMetadata(typeof(Button)));
+        }
+
         public object Header
         {
             get { return GetValue(HeaderProperty); }
@@ -44,7 +49,7 @@ namespace Fluent
 
         private static void OnHeaderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Without a ribbon template the header is what the button shows.
+            // The header is the content, which the template shows beside (or, when Large, under) the icon.
             Button button = (Button)d;
             if (button.Content == null || button.Content == e.OldValue)
                 button.Content = e.NewValue;

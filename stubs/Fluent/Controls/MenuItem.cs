@@ -13,6 +13,11 @@ namespace Fluent
         public static readonly DependencyProperty TargetProperty = DependencyProperty.Register(
             "Target", typeof(UIElement), typeof(QuickAccessMenuItem), new FrameworkPropertyMetadata(null));
 
+        static QuickAccessMenuItem()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(QuickAccessMenuItem), new FrameworkPropertyMetadata(typeof(QuickAccessMenuItem)));
+        }
+
         public QuickAccessMenuItem()
         {
             IsCheckable = true;

@@ -1,6 +1,6 @@
 // Stand-in for Fluent.Ribbon: the ribbon control, keeping its tabs, contextual groups, application
-// menu, quick access items, tool bar items and selected tab; Ribbon.Localization holds the culture
-// of the ribbon's own texts.
+// menu, quick access items, tool bar items and selected tab (its default style, in
+// Themes/Generic.xaml, shows them); Ribbon.Localization holds the culture of the ribbon's own texts.
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows;
@@ -22,6 +22,11 @@ namespace Fluent
         private readonly ObservableCollection<RibbonContextualTabGroup> _contextualGroups = new ObservableCollection<RibbonContextualTabGroup>();
         private readonly ObservableCollection<QuickAccessMenuItem> _quickAccessItems = new ObservableCollection<QuickAccessMenuItem>();
         private readonly ObservableCollection<UIElement> _toolBarItems = new ObservableCollection<UIElement>();
+
+        static Ribbon()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(Ribbon), new FrameworkPropertyMetadata(typeof(Ribbon)));
+        }
 
         public static RibbonLocalization Localization
         {

@@ -1,12 +1,13 @@
-// Stand-in for Fluent.RibbonTabItem and Fluent.RibbonContextualTabGroup: a ribbon tab (a header
-// and its groups, which it shows side by side) and a group of contextual tabs.
+// Stand-in for Fluent.RibbonTabItem and Fluent.RibbonContextualTabGroup: a ribbon tab (a tab of the
+// ribbon's tab control: a header and its groups, which it shows side by side) and a group of
+// contextual tabs.
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace Fluent
 {
-    public class RibbonTabItem : HeaderedContentControl
+    public class RibbonTabItem : TabItem
     {
         private readonly ObservableCollection<RibbonGroupBox> _groups = new ObservableCollection<RibbonGroupBox>();
         private readonly StackPanel _groupsPanel = new StackPanel { Orientation = Orientation.Horizontal };

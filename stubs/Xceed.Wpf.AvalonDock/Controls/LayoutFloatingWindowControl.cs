@@ -1,6 +1,8 @@
 // Stand-in for Xceed.Wpf.AvalonDock.Controls.LayoutFloatingWindowControl and its anchorable and
-// document kinds: the window that shows a floating window model.
+// document kinds: the window that shows a floating window model (its panes, or its document with
+// the document's title).
 using System.Windows;
+using System.Windows.Data;
 using Xceed.Wpf.AvalonDock.Layout;
 
 namespace Xceed.Wpf.AvalonDock.Controls
@@ -25,6 +27,7 @@ namespace Xceed.Wpf.AvalonDock.Controls
         internal LayoutAnchorableFloatingWindowControl(LayoutAnchorableFloatingWindow model)
             : base(model)
         {
+            SetBinding(ContentProperty, new Binding("RootPanel") { Source = model });
         }
     }
 
@@ -33,6 +36,8 @@ namespace Xceed.Wpf.AvalonDock.Controls
         internal LayoutDocumentFloatingWindowControl(LayoutDocumentFloatingWindow model)
             : base(model)
         {
+            SetBinding(ContentProperty, new Binding("RootDocument") { Source = model });
+            SetBinding(TitleProperty, new Binding("RootDocument.Title") { Source = model });
         }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the AvalonDock layout model interfaces (Xceed.Wpf.AvalonDock.Layout): elements
-// with a parent, containers with children, groups with ordered children, panes and the root.
+// with a parent, containers with children, groups with ordered children, elements with a docked
+// size, panes and the root.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Xceed.Wpf.AvalonDock.Layout
@@ -28,6 +30,12 @@ namespace Xceed.Wpf.AvalonDock.Layout
     public interface ILayoutOrientableGroup : ILayoutGroup
     {
         Orientation Orientation { get; set; }
+    }
+
+    public interface ILayoutPositionableElement : ILayoutElement
+    {
+        GridLength DockWidth { get; set; }
+        GridLength DockHeight { get; set; }
     }
 
     public interface ILayoutPanelElement : ILayoutElement

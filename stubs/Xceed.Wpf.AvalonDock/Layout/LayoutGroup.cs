@@ -82,7 +82,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
     }
 
     /// <summary>A group with the size it takes when docked and when floating.</summary>
-    public abstract class LayoutPositionableGroup<T> : LayoutGroup<T> where T : class, ILayoutElement
+    public abstract class LayoutPositionableGroup<T> : LayoutGroup<T>, ILayoutPositionableElement where T : class, ILayoutElement
     {
         private GridLength _dockWidth = new GridLength(1.0, GridUnitType.Star);
         private GridLength _dockHeight = new GridLength(1.0, GridUnitType.Star);
