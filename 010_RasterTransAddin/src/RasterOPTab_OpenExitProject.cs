@@ -18,18 +18,17 @@ namespace RasterTransAddin
     public class RasterOPTab_OpenExitProject : AbstractCommand
     {
         /// <summary>
-        /// Builds one catalog entry per subfolder of BaseProjectPath and reads the project name
-        /// from that folder's BaseInfo.db.
+        /// Builds one catalog entry per subfolder of BaseProjectPath\新建数据 and reads the project
+        /// name from that folder's BaseInfo.db.
         /// </summary>
         public override void Run()
         {
             List<ProjectCatalog> lPcat = new List<ProjectCatalog>();
 
-            FileSystemInfo fsinfo = new DirectoryInfo(EngineBase.Services.DbPath.Config.BaseProjectPath + "\\");
+            FileSystemInfo fsinfo = new DirectoryInfo(EngineBase.Services.DbPath.Config.BaseProjectPath + "\\新建数据\\");
             DirectoryInfo directoryInfo = fsinfo as DirectoryInfo;
 
-            // GetFileSystemInfos throws DirectoryNotFoundException if BaseProjectPath does not
-            // exist.
+            // GetFileSystemInfos throws DirectoryNotFoundException if that folder does not exist.
             FileSystemInfo[] fileSystemInfo = directoryInfo.GetFileSystemInfos();
             foreach (FileSystemInfo curFileSystem in fileSystemInfo)
             {
@@ -52,7 +51,15 @@ namespace RasterTransAddin
                     lPcat.Add(projectCatalog);
                 }
             }
+            ShowProjects(lPcat);
+        }
 
+        /// <summary>
+        /// Opens the list view (WPF) on the projects read; apart from Run, so that Run compiles where
+        /// WPF can't be loaded.
+        /// </summary>
+        static void ShowProjects(List<ProjectCatalog> lPcat)
+        {
             IWorkbench workbench = EngineBase.GUI.FluentWorkbench.Instance;
             IssueSamplePlotView dovView = IssueSamplePlotView.GetInstance;
             workbench.ShowView(dovView, Orientation.Horizontal);

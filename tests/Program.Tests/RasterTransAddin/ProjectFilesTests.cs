@@ -1,8 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using System.Text;
+using EngineBase;
+using EngineBase.Services;
+using EngineBase.Services.DbPath;
+using EngineEntity.Model;
+using ICSharpCode.Core;
+using Program.Tests.StartupApp;
 using RasterTransAddin;
 using Xunit;
 
@@ -15,6 +22,81 @@ namespace Program.Tests.RasterTransAddin
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>
+        /// Runs a job in an application domain based at the test output, which holds DBFile as the
+        /// program's folder does, with the core's settings and database services. The code joins its
+        /// base folder and "DBFile" or "数据目录" as a Windows base ends with a separator; Mono's test
+        /// domain's base ends without one, a new domain's keeps it.
+        /// </summary>
+        internal static void InOutputFolder(CrossAppDomainDelegate job)
+        {
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            AppDomain domain = AppDomain.CreateDomain("program folder", null, setup);
+            try
+            {
+                domain.SetData("job", job);
+                domain.DoCallBack(() =>
+                {
+                    SD.InitializeForUnitTests();
+                    IServiceContainer container = (IServiceContainer)ServiceSingleton.ServiceProvider;
+                    container.AddService(typeof(IConfigService), new FolderConfig(AppDomain.CurrentDomain.BaseDirectory).GetTransparentProxy());
+                    container.AddService(typeof(IDatabaseServiceContainer), new DatabasePetaPocoService());
+                    try
+                    {
+                        ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))();
+                    }
+                    catch (Exception e)
+                    {
+                        // xunit's exceptions don't cross domains
+                        AppDomain.CurrentDomain.SetData("failure", e.ToString());
+                    }
+                });
+                Assert.True(domain.GetData("failure") == null, (string)domain.GetData("failure"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>
+        /// The program folder holds the folders of the three project lists under 数据目录.
+        /// </summary>
+        [Fact]
+        public void ProgramFolderHoldsTheProjectListFolders()
+        {
+            foreach (string list in new[] { "新建数据", "已转换数据", "已调查数据" })
+                Assert.True(Directory.Exists(Path.Combine(ProgramFolderTests.ProgramFolder(), "数据目录", list)), list);
+        }
+
+        /// <summary>
+        /// 打开已有项目 reads the name of each project new-project makes (数据目录\新建数据\&lt;sheet&gt;
+        /// with the template's BaseInfo.db and the project's row), then opens its list view: WPF, whose
+        /// assembly is the first thing missing here.
+        /// </summary>
+        [Fact]
+        public void OpenExistingProjectReadsTheProjectsUnderNewData()
+        {
+            InOutputFolder(() =>
+            {
+                string project = Path.Combine(Config.BaseProjectPath, "新建数据", Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(project);
+                try
+                {
+                    File.Copy(Path.Combine(Config.DBRootPath, "Template", "BaseInfo.db"), Path.Combine(project, "BaseInfo.db"));
+                    SamplePlotsHandle.CreateDbIfGetNull(Path.Combine(project, "BaseInfo.db")).Insert(new BaseInfoModel { ProjectName = "滑坡调查", MapSheetName = "H49" });
+
+                    Exception e = Record.Exception(() => new RasterOPTab_OpenExitProject().Run());
+                    Assert.Contains("PresentationFramework", e.Message);
+                }
+                finally
+                {
+                    Directory.Delete(project, true);
+                }
+            });
         }
 
         [Fact]

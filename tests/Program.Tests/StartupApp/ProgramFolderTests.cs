@@ -25,7 +25,7 @@ namespace Program.Tests.StartupApp
         };
 
         /// <summary>011_StartupApp/bin/&lt;configuration&gt; of the tree the tests were built in.</summary>
-        static string ProgramFolder()
+        internal static string ProgramFolder()
         {
             string testDir = Path.GetDirectoryName(new Uri(typeof(ProgramFolderTests).Assembly.CodeBase).LocalPath);
             string root = testDir;
