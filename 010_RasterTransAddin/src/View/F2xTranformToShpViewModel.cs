@@ -888,13 +888,13 @@ namespace RasterTransAddin.View
                                 }
                                 catch { }
 
-                                // A line needs at least two vertices. Shorter logs are skipped
-                                // without using up a record number, so counter stays the same
-                                // index in the .shp and the .dbf.
+                                // A line needs at least two vertices. Shorter logs are skipped.
+                                // Each longer one is appended to the .shp as a new shape (-1),
+                                // so counter, its .dbf record, is the index it gets there.
                                 if (lat.Count > 1)
                                 {
                                     IntPtr hPoint = ShpHelper.SHPCreateSimpleObject(ShpHelper.ShapeType.PolyLine, lat.Count, lat.ToArray(), lon.ToArray(), null);
-                                    ShpHelper.SHPWriteObject(hShape, counter, hPoint);
+                                    ShpHelper.SHPWriteObject(hShape, -1, hPoint);
                                     try
                                     {
                                         ShpHelper.DBFWriteStringAttribute(hDbfAtrib, counter, 0, Path.GetFileNameWithoutExtension(_ImportData.DisplayItemName));
