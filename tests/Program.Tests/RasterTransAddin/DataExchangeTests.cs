@@ -4,8 +4,8 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using EngineEntity;
+using System.Windows.Forms;
+using EngineBase.Services.DbPath;
 using RasterTransAddin.Model;
 using RasterTransAddin.View;
 using RasterTransAddin.ViewModel;
@@ -33,32 +33,45 @@ namespace Program.Tests.RasterTransAddin
         }
 
         /// <summary>
-        /// A folder is accepted for submitting only when every database in it has a table of its
-        /// name in the central database.
+        /// 提交至中心库: a project folder (the template's BaseInfo.db with the project's row) is added
+        /// under its project name, ticked and submitted into the table of the same name in the
+        /// program's central DBFile\DBbase.db. The message box that reports it is answered.
         /// </summary>
         [Fact]
-        public void SubmitAcceptsOnlyFoldersWhoseDatabasesTheCentralDatabaseHolds()
+        public void SubmittedProjectLandsInTheCentralDatabase()
         {
-            string central = Path.Combine(NewTempDir(), "DBbase.db");
-            Execute(central, "CREATE TABLE BaseInfo (项目名称 TEXT)", "CREATE TABLE 滑坡点 (野外编号 TEXT)");
-            string project = NewTempDir();
-            Execute(Path.Combine(project, "BaseInfo.db"), "CREATE TABLE DefTabTELSAVEL (项目名称 TEXT)");
-            Execute(Path.Combine(project, "滑坡点.db"), "CREATE TABLE DefTabTELSAVEL (野外编号 TEXT)");
-
-            SubmitToCenterDbModelView model = new SubmitToCenterDbModelView();
-            MethodInfo tables = typeof(SubmitToCenterDbModelView).GetMethod("GetAllTableNameInDB", BindingFlags.NonPublic | BindingFlags.Instance);
-            MethodInfo check = typeof(SubmitToCenterDbModelView).GetMethod("CheckData", BindingFlags.NonPublic | BindingFlags.Instance);
-            List<string> tableNames;
-            using (Database db = new Database("data source=" + central, "System.Data.SQLite"))
+            ProjectFilesTests.InOutputFolder(() =>
             {
-                db.OpenSharedConnection();
-                tableNames = (List<string>)tables.Invoke(model, new object[] { db });
-            }
-
-            Assert.True((bool)check.Invoke(model, new object[] { project, tableNames }));
-            Execute(Path.Combine(project, "崩塌点.db"), "CREATE TABLE DefTabTELSAVEL (野外编号 TEXT)");
-            Assert.False((bool)check.Invoke(model, new object[] { project, tableNames }));
-            Assert.False((bool)check.Invoke(model, new object[] { NewTempDir(), tableNames }));
+                string name = Guid.NewGuid().ToString("N"), project = NewTempDir();
+                File.Copy(Path.Combine(Config.DBRootPath, "Template", "BaseInfo.db"), Path.Combine(project, "BaseInfo.db"));
+                Execute(Path.Combine(project, "BaseInfo.db"), "INSERT INTO DefTabTELSAVEL (项目名称, 图幅名称) VALUES ('" + name + "', 'H49')");
+                SubmitToCenterDbModelView model = SubmitToCenterDbModelView.CreateInstance();
+                model.ImportDataPath = project;
+                model.AddtionalInfoToImportDataMethod();
+                model.SelectedAllCommandMethod();
+                Timer timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Close());
+                timer.Start();
+                try
+                {
+                    model.SubMitToCentralMethod();
+                    Assert.Equal(name, Assert.Single(model.CurrentCenterDbData).ProjectName);
+                    using (IDbCommand command = Config.Database.Connection.CreateCommand())
+                    {
+                        command.CommandText = "SELECT 图幅名称 FROM BaseInfo WHERE 项目名称 = '" + name + "'";
+                        Assert.Equal("H49", command.ExecuteScalar());
+                    }
+                }
+                finally
+                {
+                    timer.Stop();
+                    using (IDbCommand command = Config.Database.Connection.CreateCommand())
+                    {
+                        command.CommandText = "DELETE FROM BaseInfo WHERE 项目名称 = '" + name + "'";
+                        command.ExecuteNonQuery();
+                    }
+                }
+            });
         }
 
         static string SurveyProject(string root, string name, string insertRows)
