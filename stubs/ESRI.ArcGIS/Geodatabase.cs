@@ -10,7 +10,6 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         esriFieldTypeSmallInteger = 0,
         esriFieldTypeInteger = 1,
-        esriFieldTypeSingle = 2,
         esriFieldTypeDouble = 3,
         esriFieldTypeString = 4,
         esriFieldTypeDate = 5,
@@ -20,9 +19,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public enum esriWorkspaceType
     {
-        esriFileSystemWorkspace = 0,
-        esriLocalDatabaseWorkspace = 1,
-        esriRemoteDatabaseWorkspace = 2
+        esriLocalDatabaseWorkspace = 1
     }
 
     public enum esriDatasetType
@@ -131,13 +128,11 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IFeatureWorkspace
     {
         ITable OpenTable(string Name);
-        IFeatureClass OpenFeatureClass(string Name);
     }
 
     public interface IWorkspaceFactory
     {
         IWorkspace Open(IPropertySet ConnectionProperties, int hWnd);
-        IWorkspace OpenFromFile(string fileName, int hWnd);
     }
 
     public interface IWorkspaceEdit

@@ -6,14 +6,12 @@ namespace ESRI.ArcGIS.Geometry
     {
         esriGeometryNull = 0,
         esriGeometryPoint = 1,
-        esriGeometryMultipoint = 2,
         esriGeometryPolyline = 3,
         esriGeometryPolygon = 4
     }
 
     public interface IGeometry
     {
-        esriGeometryType GeometryType { get; }
     }
 
     public interface IPolygon : IGeometry
@@ -32,11 +30,6 @@ namespace ESRI.ArcGIS.Geometry
         public PolygonClass(double area)
         {
             m_Area = area;
-        }
-
-        public esriGeometryType GeometryType
-        {
-            get { return esriGeometryType.esriGeometryPolygon; }
         }
 
         public double Area

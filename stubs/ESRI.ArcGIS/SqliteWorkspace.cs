@@ -71,11 +71,6 @@ namespace ESRI.ArcGIS.Geodatabase
             return new SqliteTable(this, Name);
         }
 
-        public IFeatureClass OpenFeatureClass(string Name)
-        {
-            return new SqliteTable(this, Name);
-        }
-
         // Rows are written by Store at once, so an edit session only marks the state.
         public bool IsBeingEdited()
         {

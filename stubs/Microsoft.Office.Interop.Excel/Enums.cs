@@ -4,14 +4,12 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlHAlign
     {
         xlHAlignCenter = -4108,
-        xlHAlignGeneral = 1,
         xlHAlignLeft = -4131,
         xlHAlignRight = -4152
     }
 
     public enum XlVAlign
     {
-        xlVAlignBottom = -4107,
         xlVAlignCenter = -4108,
         xlVAlignTop = -4160
     }
@@ -19,7 +17,6 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlOrientation
     {
         xlDownward = -4170,
-        xlHorizontal = -4128,
         xlUpward = -4171,
         xlVertical = -4166
     }

@@ -27,12 +27,6 @@ namespace EngineBase.Properties
             }
         }
 
-        internal static CultureInfo Culture
-        {
-            get { return resourceCulture; }
-            set { resourceCulture = value; }
-        }
-
         internal static Bitmap message
         {
             get { return (Bitmap)ResourceManager.GetObject("message", resourceCulture); }

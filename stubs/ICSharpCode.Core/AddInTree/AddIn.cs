@@ -35,12 +35,6 @@ namespace ICSharpCode.Core
             Enabled = true;
         }
 
-        /// <summary>The attributes of the &lt;AddIn&gt; element.</summary>
-        public Properties Properties
-        {
-            get { return properties; }
-        }
-
         public string Name
         {
             get { return properties["name"]; }

@@ -29,8 +29,6 @@ namespace ICSharpCode.Core
     /// </summary>
     public interface ICondition
     {
-        string Name { get; }
-
         ConditionFailedAction Action { get; set; }
 
         bool IsValid(object caller);
@@ -38,8 +36,7 @@ namespace ICSharpCode.Core
 
     /// <summary>
     /// A &lt;Condition name="..." action="Exclude|Disable|Nothing" .../&gt; element: its evaluator is
-    /// looked up by name in <see cref="AddInTree.ConditionEvaluators"/>; the other attributes are
-    /// in <see cref="Properties"/>.
+    /// looked up by name in <see cref="AddInTree.ConditionEvaluators"/>.
     /// </summary>
     public class Condition : ICondition
     {
@@ -53,21 +50,6 @@ namespace ICSharpCode.Core
             this.name = name;
             this.properties = properties ?? new Properties();
             Action = ParseAction(this.properties["action"]);
-        }
-
-        public string Name
-        {
-            get { return name; }
-        }
-
-        public Properties Properties
-        {
-            get { return properties; }
-        }
-
-        public string this[string key]
-        {
-            get { return properties[key]; }
         }
 
         public ConditionFailedAction Action { get; set; }

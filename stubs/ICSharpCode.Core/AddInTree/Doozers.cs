@@ -104,11 +104,6 @@ namespace ICSharpCode.Core
             this.codon = codon;
         }
 
-        public Codon Codon
-        {
-            get { return codon; }
-        }
-
         /// <summary>The full name of the service type (the codon's id).</summary>
         public string ServiceTypeName
         {

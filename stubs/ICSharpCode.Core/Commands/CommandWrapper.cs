@@ -45,21 +45,6 @@ namespace ICSharpCode.Core
                 EnsureCommand();
         }
 
-        public Codon Codon
-        {
-            get { return codon; }
-        }
-
-        public object Caller
-        {
-            get { return caller; }
-        }
-
-        public object Control
-        {
-            get { return control; }
-        }
-
         AbstractCommand EnsureCommand()
         {
             if (!commandCreated)

@@ -57,7 +57,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public interface ILayoutRoot
     {
-        DockingManager Manager { get; }
         LayoutPanel RootPanel { get; }
         LayoutAnchorSide TopSide { get; }
         LayoutAnchorSide LeftSide { get; }

@@ -35,11 +35,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
             }
         }
 
-        public bool IsVisible
-        {
-            get { return _rootPanel != null && _rootPanel.IsVisible; }
-        }
-
         public override IEnumerable<ILayoutElement> Children
         {
             get

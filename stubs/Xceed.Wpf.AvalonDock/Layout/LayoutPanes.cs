@@ -35,15 +35,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
     {
         private Orientation _orientation;
 
-        public LayoutDocumentPaneGroup()
-        {
-        }
-
-        public LayoutDocumentPaneGroup(LayoutDocumentPane documentPane)
-        {
-            Children.Add(documentPane);
-        }
-
         public Orientation Orientation
         {
             get { return _orientation; }
@@ -58,15 +49,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public class LayoutDocumentPane : LayoutPositionableGroup<LayoutContent>, ILayoutDocumentPane
     {
-        public LayoutDocumentPane()
-        {
-        }
-
-        public LayoutDocumentPane(LayoutContent firstChild)
-        {
-            Children.Add(firstChild);
-        }
-
         public bool IsVisible
         {
             get { return true; }

@@ -1,5 +1,3 @@
-using EngineBase.GUI;
-
 namespace EngineBase.Services.StatusBar
 {
     /// <summary>
@@ -15,23 +13,13 @@ namespace EngineBase.Services.StatusBar
     }
 
     /// <summary>
-    /// The status bar service of the Fluent main window: WpfStatusBarService's, except that the
-    /// online mode is shown in the JobName item, as the Fluent bar has no mode item.
+    /// The status bar service of the Fluent main window: WpfStatusBarService's.
     /// </summary>
     public class FluentStatusBarService : WpfStatusBarService, IStatusBarService
     {
-        readonly FluentBaseStatusBar statusBar;
-
         public FluentStatusBarService(FluentBaseStatusBar _statusBar)
             : base(_statusBar)
         {
-            this.statusBar = _statusBar;
-        }
-
-        public new void SetOnlineMode(bool onlineMode)
-        {
-            statusBar.JobNameOtherPosition.Content = onlineMode ? SystemStringService.GetResourceString("StatusBarService.Modes.Online")
-                : SystemStringService.GetResourceString("StatusBarService.Modes.Offline");
         }
     }
 }
