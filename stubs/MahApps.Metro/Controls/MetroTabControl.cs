@@ -14,7 +14,6 @@ namespace MahApps.Metro.Controls
 
         public class TabItemClosingEventArgs : CancelEventArgs
         {
-            public MetroTabItem ClosingTabItem { get; private set; }
         }
     }
 

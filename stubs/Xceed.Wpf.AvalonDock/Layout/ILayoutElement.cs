@@ -40,7 +40,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public interface ILayoutPanelElement : ILayoutElement
     {
-        bool IsVisible { get; }
     }
 
     public interface ILayoutPane : ILayoutContainer

@@ -1,7 +1,6 @@
 // Stand-in for the AvalonDock layout groups and panes (Xceed.Wpf.AvalonDock.Layout): LayoutPanel,
 // LayoutDocumentPaneGroup, LayoutDocumentPane, LayoutAnchorablePaneGroup, LayoutAnchorablePane,
 // LayoutAnchorGroup and LayoutAnchorSide, each a plain group of its children.
-using System.Linq;
 using System.Windows.Controls;
 
 namespace Xceed.Wpf.AvalonDock.Layout
@@ -24,11 +23,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
             get { return _orientation; }
             set { _orientation = value; RaisePropertyChanged("Orientation"); }
         }
-
-        public bool IsVisible
-        {
-            get { return Children.Any(c => c.IsVisible); }
-        }
     }
 
     public class LayoutDocumentPaneGroup : LayoutPositionableGroup<ILayoutDocumentPane>, ILayoutDocumentPane, ILayoutOrientableGroup
@@ -40,19 +34,10 @@ namespace Xceed.Wpf.AvalonDock.Layout
             get { return _orientation; }
             set { _orientation = value; RaisePropertyChanged("Orientation"); }
         }
-
-        public bool IsVisible
-        {
-            get { return true; }
-        }
     }
 
     public class LayoutDocumentPane : LayoutPositionableGroup<LayoutContent>, ILayoutDocumentPane
     {
-        public bool IsVisible
-        {
-            get { return true; }
-        }
     }
 
     public class LayoutAnchorablePaneGroup : LayoutPositionableGroup<ILayoutAnchorablePane>, ILayoutAnchorablePane, ILayoutOrientableGroup
@@ -73,11 +58,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
             get { return _orientation; }
             set { _orientation = value; RaisePropertyChanged("Orientation"); }
         }
-
-        public bool IsVisible
-        {
-            get { return Children.Any(c => c.IsVisible); }
-        }
     }
 
     public class LayoutAnchorablePane : LayoutPositionableGroup<LayoutAnchorable>, ILayoutAnchorablePane
@@ -89,11 +69,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
         public LayoutAnchorablePane(LayoutAnchorable anchorable)
         {
             Children.Add(anchorable);
-        }
-
-        public bool IsVisible
-        {
-            get { return Children.Any(c => c.IsVisible); }
         }
     }
 
