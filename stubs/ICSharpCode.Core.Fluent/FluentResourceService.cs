@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 namespace ICSharpCode.Core.Fluent

@@ -2,7 +2,6 @@
 // a command item (CoreMenuItem), a sub-menu (CoreMenu) and a file menu (backstage) tab
 // (CoreBackstageTabItem). Each takes its header, icon and tooltip from the codon and its state
 // from the codon's conditions; clicking runs the codon's command.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;

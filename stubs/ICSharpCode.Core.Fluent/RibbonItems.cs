@@ -2,7 +2,6 @@
 // tab (CoreRibbonTabItem, from a <Tab> codon) with its groups (CoreRibbonGroupBox, from <Group>
 // codons) of buttons, a group of contextual tabs (CoreContextualTabGroup), and the quick access
 // entries (FQuickAccessMenuItem) of the buttons whose codon asks for one.
-using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 

@@ -1,5 +1,3 @@
-using System;
-
 namespace FoundationControlsClsLib
 {
     /// <summary>

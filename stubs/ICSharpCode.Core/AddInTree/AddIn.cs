@@ -158,7 +158,7 @@ namespace ICSharpCode.Core
             ExtensionPath path;
             if (!paths.TryGetValue(pathName, out path))
             {
-                path = new ExtensionPath(pathName, this);
+                path = new ExtensionPath(pathName);
                 paths.Add(pathName, path);
             }
             return path;
@@ -171,23 +171,16 @@ namespace ICSharpCode.Core
     public sealed class ExtensionPath
     {
         readonly string name;
-        readonly AddIn addIn;
         readonly List<Codon> codons = new List<Codon>();
 
-        public ExtensionPath(string name, AddIn addIn)
+        public ExtensionPath(string name)
         {
             this.name = name;
-            this.addIn = addIn;
         }
 
         public string Name
         {
             get { return name; }
-        }
-
-        public AddIn AddIn
-        {
-            get { return addIn; }
         }
 
         public List<Codon> Codons

@@ -1,6 +1,5 @@
 // Stand-in for Xceed.Wpf.AvalonDock.Layout.LayoutElement: the base of every layout model element,
 // holding its parent; the root is found by walking up the parents.
-using System;
 using System.ComponentModel;
 using System.Windows;
 

@@ -1,7 +1,6 @@
 // Stand-in for Xceed.Wpf.AvalonDock.Layout.LayoutGroup<T> and LayoutPositionableGroup<T>: a
 // layout element whose children are a plain observable collection; adding a child makes this
 // group its parent (taking it out of its former parent), removing it clears the parent.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
