@@ -6,14 +6,12 @@ using System.Text;
 namespace EngineBase.Encryption
 {
     /// <summary>
-    /// 字符串加密解密：SKey 用于配置文件中每一项的值，DES 用于注册文件
+    /// 字符串加密解密：SKey 用于配置文件中每一项的值（DES 用于注册文件，见实现类）
     /// </summary>
     public interface IStringEncryptionDecryption
     {
         string SKeyEncrypt(string plainText);
         string SKeyDecrypt(string cipherText);
-        string DESEncrypt(string plainText);
-        string DESDecrypt(string cipherText);
     }
 
     /// <summary>

@@ -3,12 +3,11 @@ using System.Windows;
 namespace EngineBase.Services
 {
     /// <summary>
-    /// When a DismissPopup event closes popups: always, or only those the mouse is not over.
+    /// When a DismissPopup event closes popups.
     /// </summary>
     public enum DismissPopupMode
     {
-        Always,
-        MouseNotOver
+        Always
     }
 
     public delegate void DismissPopupEventHandler(object sender, DismissPopupEventArgs e);
