@@ -13,9 +13,6 @@ namespace ICSharpCode.Core.Fluent
         private readonly Codon codon;
         private readonly object caller;
 
-        /// <summary>Raised by OnToolBarExChanged when the bar was closed or changed.</summary>
-        public event EventHandler ToolBarExChanged;
-
         public ToolBarEx()
         {
             Dock = ContainerDock.Top;
@@ -60,9 +57,6 @@ namespace ICSharpCode.Core.Fluent
 
         public void OnToolBarExChanged(EventArgs e)
         {
-            EventHandler handler = ToolBarExChanged;
-            if (handler != null)
-                handler(this, e ?? EventArgs.Empty);
         }
 
         public void UpdateText()

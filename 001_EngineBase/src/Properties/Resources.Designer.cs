@@ -1,7 +1,6 @@
 namespace EngineBase.Properties
 {
     using System.Drawing;
-    using System.Globalization;
     using System.Resources;
 
     /// <summary>
@@ -10,8 +9,6 @@ namespace EngineBase.Properties
     internal class Resources
     {
         private static ResourceManager resourceMan;
-
-        private static CultureInfo resourceCulture;
 
         internal Resources()
         {
@@ -29,37 +26,37 @@ namespace EngineBase.Properties
 
         internal static Bitmap message
         {
-            get { return (Bitmap)ResourceManager.GetObject("message", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("message"); }
         }
 
         internal static Bitmap error
         {
-            get { return (Bitmap)ResourceManager.GetObject("error", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("error"); }
         }
 
         internal static Bitmap warning
         {
-            get { return (Bitmap)ResourceManager.GetObject("warning", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("warning"); }
         }
 
         internal static Bitmap question
         {
-            get { return (Bitmap)ResourceManager.GetObject("question", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("question"); }
         }
 
         internal static Bitmap input
         {
-            get { return (Bitmap)ResourceManager.GetObject("input", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("input"); }
         }
 
         internal static string TopMost
         {
-            get { return ResourceManager.GetString("TopMost", resourceCulture); }
+            get { return ResourceManager.GetString("TopMost"); }
         }
 
         internal static string TopMostCancel
         {
-            get { return ResourceManager.GetString("TopMostCancel", resourceCulture); }
+            get { return ResourceManager.GetString("TopMostCancel"); }
         }
     }
 }
