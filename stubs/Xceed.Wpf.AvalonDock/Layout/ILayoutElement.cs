@@ -40,7 +40,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public interface ILayoutPanelElement : ILayoutElement
     {
-        bool IsVisible { get; }
     }
 
     public interface ILayoutPane : ILayoutContainer
@@ -57,7 +56,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public interface ILayoutRoot
     {
-        DockingManager Manager { get; }
         LayoutPanel RootPanel { get; }
         LayoutAnchorSide TopSide { get; }
         LayoutAnchorSide LeftSide { get; }
