@@ -88,8 +88,6 @@ namespace ICSharpCode.Core
                     return;
                 foreach (Runtime runtime in addIn.Runtimes)
                 {
-                    foreach (KeyValuePair<string, string> pair in runtime.DefinedDoozers)
-                        doozers[pair.Key] = new LazyDoozer(runtime, pair.Value);
                     foreach (KeyValuePair<string, string> pair in runtime.DefinedConditionEvaluators)
                         conditionEvaluators[pair.Key] = new LazyConditionEvaluator(runtime, pair.Value);
                 }

@@ -152,46 +152,6 @@ namespace ICSharpCode.Core
     }
 
     /// <summary>
-    /// A doozer that an add-in defines in its &lt;Runtime&gt;; created on first use.
-    /// </summary>
-    internal sealed class LazyDoozer : IDoozer
-    {
-        readonly Runtime runtime;
-        readonly string className;
-        IDoozer doozer;
-
-        public LazyDoozer(Runtime runtime, string className)
-        {
-            this.runtime = runtime;
-            this.className = className;
-        }
-
-        IDoozer Doozer
-        {
-            get
-            {
-                if (doozer == null)
-                {
-                    doozer = runtime.CreateInstance(className) as IDoozer;
-                    if (doozer == null)
-                        throw new CoreException("Doozer class " + className + " not found in " + runtime.Assembly);
-                }
-                return doozer;
-            }
-        }
-
-        public bool HandleConditions
-        {
-            get { return Doozer.HandleConditions; }
-        }
-
-        public object BuildItem(BuildItemArgs args)
-        {
-            return Doozer.BuildItem(args);
-        }
-    }
-
-    /// <summary>
     /// A condition evaluator that an add-in defines in its &lt;Runtime&gt;; created on first use.
     /// </summary>
     internal sealed class LazyConditionEvaluator : IConditionEvaluator

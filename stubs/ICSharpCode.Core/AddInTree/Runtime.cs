@@ -1,5 +1,5 @@
-// Stand-in for ICSharpCode.Core.Runtime: an add-in's <Import assembly="..."> with the doozers and
-// condition evaluators it defines; the assembly is loaded when first needed.
+// Stand-in for ICSharpCode.Core.Runtime: an add-in's <Import assembly="..."> with the condition
+// evaluators it defines; the assembly is loaded when first needed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,6 @@ namespace ICSharpCode.Core
     {
         readonly string assembly;
         readonly string hintPath;
-        readonly Dictionary<string, string> definedDoozers = new Dictionary<string, string>();
         readonly Dictionary<string, string> definedConditionEvaluators = new Dictionary<string, string>();
         readonly object loadLock = new object();
         Assembly loadedAssembly;
@@ -34,12 +33,6 @@ namespace ICSharpCode.Core
         public string Assembly
         {
             get { return assembly; }
-        }
-
-        /// <summary>Doozer names and their classes.</summary>
-        public IDictionary<string, string> DefinedDoozers
-        {
-            get { return definedDoozers; }
         }
 
         /// <summary>Condition evaluator names and their classes.</summary>
@@ -106,17 +99,9 @@ namespace ICSharpCode.Core
                 string className = element.GetAttribute("class");
                 if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(className))
                     throw new AddInLoadException("<" + element.Name + "> needs name and class");
-                switch (element.Name)
-                {
-                    case "Doozer":
-                        runtime.definedDoozers[name] = className;
-                        break;
-                    case "ConditionEvaluator":
-                        runtime.definedConditionEvaluators[name] = className;
-                        break;
-                    default:
-                        throw new AddInLoadException("Unknown element <" + element.Name + "> in <Import>");
-                }
+                if (element.Name != "ConditionEvaluator")
+                    throw new AddInLoadException("Unknown element <" + element.Name + "> in <Import>");
+                runtime.definedConditionEvaluators[name] = className;
             }
             return runtime;
         }

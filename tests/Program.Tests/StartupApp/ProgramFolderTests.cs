@@ -71,7 +71,7 @@ namespace Program.Tests.StartupApp
                 foreach (AddIn addIn in AddInTree.AddIns)
                 {
                     foreach (Runtime runtime in addIn.Runtimes)
-                        foreach (string name in runtime.DefinedConditionEvaluators.Values.Concat(runtime.DefinedDoozers.Values))
+                        foreach (string name in runtime.DefinedConditionEvaluators.Values)
                             Assert.True(runtime.FindType(name) != null, name);
                     foreach (ExtensionPath path in addIn.Paths.Values)
                         foreach (Codon codon in path.Codons)
