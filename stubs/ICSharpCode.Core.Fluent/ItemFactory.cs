@@ -1,12 +1,11 @@
 // Part of the ICSharpCode.Core.Fluent stand-in: turns the descriptors the core's doozers build
 // (MenuItem, ToolbarItem, Tab, Group, Tile, BackstageTab codons) into WPF and Fluent ribbon items.
-// A <MenuItem>'s type attribute picks the control: Separator, Menu, CheckBox, TabItem (a file
-// menu tab), Tile, Button (a ribbon button), otherwise a command item. Objects other doozers
+// A <MenuItem>'s type attribute picks the control: Separator, Menu, Button (a ribbon button),
+// otherwise a command item. Objects other doozers
 // build are passed on as they are.
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Input;
 
 namespace ICSharpCode.Core.Fluent
 {
@@ -49,18 +48,10 @@ namespace ICSharpCode.Core.Fluent
                     return new ConditionalSeparator(codon, caller, false, descriptor.Conditions);
                 case "Menu":
                     return new CoreMenu(codon, caller, descriptor.Conditions, CreateMenuItems(descriptor.SubItems, inputBindingOwner));
-                case "TabItem":
-                    return new CoreBackstageTabItem(codon, caller, descriptor.Conditions);
-                case "Tile":
-                    return new Tile(codon, caller, descriptor.Conditions);
                 case "Button":
                     return CreateRibbonButton(descriptor);
                 default:
-                    CoreMenuItem menuItem = new CoreMenuItem(codon, caller, descriptor.Conditions);
-                    if (codon["type"] == "CheckBox")
-                        menuItem.IsCheckable = true;
-                    AddShortcut(menuItem, codon, inputBindingOwner);
-                    return menuItem;
+                    return new CoreMenuItem(codon, caller, descriptor.Conditions);
             }
         }
 
@@ -135,23 +126,6 @@ namespace ICSharpCode.Core.Fluent
             CoreRibbonButton button = new CoreRibbonButton(descriptor.Codon, descriptor.Caller, descriptor.Conditions);
             FQuickAccessMenuItems.Add(button);
             return button;
-        }
-
-        /// <summary>Binds the codon's shortcut (e.g. "Ctrl+S") to the item's command on the input binding owner.</summary>
-        private static void AddShortcut(CoreMenuItem menuItem, Codon codon, UIElement inputBindingOwner)
-        {
-            string shortcut = codon["shortcut"];
-            if (string.IsNullOrEmpty(shortcut) || inputBindingOwner == null || menuItem.Command == null)
-                return;
-            try
-            {
-                KeyGesture gesture = (KeyGesture)new KeyGestureConverter().ConvertFromInvariantString(shortcut);
-                inputBindingOwner.InputBindings.Add(new KeyBinding(menuItem.Command, gesture));
-            }
-            catch (System.Exception ex)
-            {
-                LoggingService.Info("Shortcut " + shortcut + " of " + codon + " not bound: " + ex.Message);
-            }
         }
     }
 }
