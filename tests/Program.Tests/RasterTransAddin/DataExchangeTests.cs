@@ -32,6 +32,17 @@ namespace Program.Tests.RasterTransAddin
             }
         }
 
+        static IDbCommand Command(IDbConnection connection, string sql, string name)
+        {
+            IDbCommand command = connection.CreateCommand();
+            command.CommandText = sql;
+            IDbDataParameter parameter = command.CreateParameter();
+            parameter.ParameterName = "@name";
+            parameter.Value = name;
+            command.Parameters.Add(parameter);
+            return command;
+        }
+
         /// <summary>
         /// 提交至中心库: a project folder (the template's BaseInfo.db with the project's row) is added
         /// under its project name, ticked and submitted into the table of the same name in the
@@ -44,7 +55,11 @@ namespace Program.Tests.RasterTransAddin
             {
                 string name = Guid.NewGuid().ToString("N"), project = NewTempDir();
                 File.Copy(Path.Combine(Config.DBRootPath, "Template", "BaseInfo.db"), Path.Combine(project, "BaseInfo.db"));
-                Execute(Path.Combine(project, "BaseInfo.db"), "INSERT INTO DefTabTELSAVEL (项目名称, 图幅名称) VALUES ('" + name + "', 'H49')");
+                using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(project, "BaseInfo.db")))
+                {
+                    conn.Open();
+                    Command(conn, "INSERT INTO DefTabTELSAVEL (项目名称, 图幅名称) VALUES (@name, 'H49')", name).ExecuteNonQuery();
+                }
                 SubmitToCenterDbModelView model = SubmitToCenterDbModelView.CreateInstance();
                 model.ImportDataPath = project;
                 model.AddtionalInfoToImportDataMethod();
@@ -56,20 +71,14 @@ namespace Program.Tests.RasterTransAddin
                 {
                     model.SubMitToCentralMethod();
                     Assert.Equal(name, Assert.Single(model.CurrentCenterDbData).ProjectName);
-                    using (IDbCommand command = Config.Database.Connection.CreateCommand())
-                    {
-                        command.CommandText = "SELECT 图幅名称 FROM BaseInfo WHERE 项目名称 = '" + name + "'";
+                    using (IDbCommand command = Command(Config.Database.Connection, "SELECT 图幅名称 FROM BaseInfo WHERE 项目名称 = @name", name))
                         Assert.Equal("H49", command.ExecuteScalar());
-                    }
                 }
                 finally
                 {
                     timer.Stop();
-                    using (IDbCommand command = Config.Database.Connection.CreateCommand())
-                    {
-                        command.CommandText = "DELETE FROM BaseInfo WHERE 项目名称 = '" + name + "'";
+                    using (IDbCommand command = Command(Config.Database.Connection, "DELETE FROM BaseInfo WHERE 项目名称 = @name", name))
                         command.ExecuteNonQuery();
-                    }
                 }
             });
         }
