@@ -52,9 +52,9 @@ namespace RasterTransAddin
         /// </summary>
         public delegate void FunctionProcessDelegate(string message, int pre);
         /// <summary>
-        /// The relative library path is resolved when the first call loads it, so the process
-        /// working directory decides where it is looked up. LPStr marshals paths in the system ANSI
-        /// code page.
+        /// The relative library path is resolved when the first call loads it, from the declaring
+        /// assembly's folder (AddIns\RasterTransAddin\, so the program folder's Extern\) or else
+        /// from the process working directory. LPStr marshals paths in the system ANSI code page.
         /// </summary>
         [DllImport(@"..\..\Extern\TELSAVELDataTrans.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern bool TransXlsTabToDB([MarshalAs(UnmanagedType.LPStr)]String szXlsFile, [MarshalAs(UnmanagedType.LPStr)]string szDBFile, [MarshalAs(UnmanagedType.LPStr)]String szTabName,FunctionProcessDelegate fp);
