@@ -41,6 +41,26 @@ namespace Xceed.Wpf.AvalonDock.Layout
         {
         }
 
+        /// <summary>
+        /// Puts child into a container's one-child slot: the old child loses this parent, the new one
+        /// leaves its old parent and gets this one; then propertyName is raised.
+        /// </summary>
+        protected void SetSingleChild<T>(ref T slot, T child, string propertyName) where T : LayoutElement
+        {
+            if (slot == child)
+                return;
+            if (slot != null && slot.Parent == this)
+                slot.Parent = null;
+            slot = child;
+            if (child != null)
+            {
+                if (child.Parent != null && child.Parent != this)
+                    child.Parent.RemoveChild(child);
+                child.Parent = (ILayoutContainer)this;
+            }
+            RaisePropertyChanged(propertyName);
+        }
+
         protected void RaisePropertyChanged(string propertyName)
         {
             if (PropertyChanged != null)

@@ -18,21 +18,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
         public LayoutAnchorablePaneGroup RootPanel
         {
             get { return _rootPanel; }
-            set
-            {
-                if (_rootPanel == value)
-                    return;
-                if (_rootPanel != null && _rootPanel.Parent == this)
-                    _rootPanel.Parent = null;
-                _rootPanel = value;
-                if (_rootPanel != null)
-                {
-                    if (_rootPanel.Parent != null && _rootPanel.Parent != this)
-                        _rootPanel.Parent.RemoveChild(_rootPanel);
-                    _rootPanel.Parent = this;
-                }
-                RaisePropertyChanged("RootPanel");
-            }
+            set { SetSingleChild(ref _rootPanel, value, "RootPanel"); }
         }
 
         public override IEnumerable<ILayoutElement> Children
@@ -63,21 +49,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
         public LayoutDocument RootDocument
         {
             get { return _rootDocument; }
-            set
-            {
-                if (_rootDocument == value)
-                    return;
-                if (_rootDocument != null && _rootDocument.Parent == this)
-                    _rootDocument.Parent = null;
-                _rootDocument = value;
-                if (_rootDocument != null)
-                {
-                    if (_rootDocument.Parent != null && _rootDocument.Parent != this)
-                        _rootDocument.Parent.RemoveChild(_rootDocument);
-                    _rootDocument.Parent = this;
-                }
-                RaisePropertyChanged("RootDocument");
-            }
+            set { SetSingleChild(ref _rootDocument, value, "RootDocument"); }
         }
 
         public override IEnumerable<ILayoutElement> Children

@@ -35,21 +35,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
         public LayoutPanel RootPanel
         {
             get { return _rootPanel; }
-            set
-            {
-                if (_rootPanel == value)
-                    return;
-                if (_rootPanel != null && _rootPanel.Parent == this)
-                    _rootPanel.Parent = null;
-                _rootPanel = value;
-                if (_rootPanel != null)
-                {
-                    if (_rootPanel.Parent != null && _rootPanel.Parent != this)
-                        _rootPanel.Parent.RemoveChild(_rootPanel);
-                    _rootPanel.Parent = this;
-                }
-                RaisePropertyChanged("RootPanel");
-            }
+            set { SetSingleChild(ref _rootPanel, value, "RootPanel"); }
         }
 
         public LayoutAnchorSide TopSide { get { return _topSide; } }
