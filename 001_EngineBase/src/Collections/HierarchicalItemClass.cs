@@ -58,14 +58,14 @@ namespace EngineBase.Collections
             }
         }
 
-        [XmlAttribute]
+        [XmlIgnore]
         public HierarchicalItemClass Parent
         {
             get { return _parent; }
             set { _parent = value; }
         }
 
-        [XmlAttribute]
+        [XmlArray]
         public HierarchicalNodesList<HierarchicalItemClass> Children
         {
             get { return _Children; }
