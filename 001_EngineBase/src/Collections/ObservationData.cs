@@ -711,7 +711,7 @@ namespace EngineBase.Collections
                     {//查看是否需要添加节点
                         foreach (var child in data.NextLevelDatas)
                         {
-                            if (dataValue == null) result.Add(data);
+                            if (dataValue == null) result.Add(child);
                             else if (child.DataValue != null && child.DataValue.Equals(dataValue))
                             {
                                 result.Add(child);
@@ -837,7 +837,7 @@ namespace EngineBase.Collections
                 {//查看是否需要添加节点
                     foreach (var child in item.NextLevelDatas)
                     {
-                        if (dataValue == null) result.Add(item);
+                        if (dataValue == null) result.Add(child);
                         else if (child.DataValue != null && child.DataValue.Equals(dataValue))
                         {
                             result.Add(child);
