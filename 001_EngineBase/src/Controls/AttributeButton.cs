@@ -149,7 +149,7 @@ namespace EngineBase.Controls
                     reTip += button.ErrorTips[key] + "\n";
                 button.ToolTip = GetTip(reTip);
             }
-            else button.ToolTip = _normalTip;
+            else button.ToolTip = button._normalTip;
             // The border follows every change of CheckValid from here, so callers need no separate
             // UpdateValidity call after setting it.
             button.UpdateValidity();
@@ -191,11 +191,11 @@ namespace EngineBase.Controls
 
         #region NormalTip
         /// <summary>
-        /// Static, so every AttributeButton shares it. The NormalTip last assigned through the
-        /// property on any instance is what all instances restore on their tooltip, text box,
-        /// spinners and tree list when input becomes valid.
+        /// Held per instance. The NormalTip last assigned through the property on this instance
+        /// is what it restores on its tooltip, text box, spinners and tree list when input
+        /// becomes valid.
         /// </summary>
-        static private object _normalTip = null;
+        private object _normalTip = null;
         public static readonly DependencyProperty NormalTipProperty =
         DependencyProperty.Register("NormalTip", typeof(object), typeof(AttributeButton),
         new FrameworkPropertyMetadata(null) { BindsTwoWayByDefault = true });
@@ -660,7 +660,7 @@ namespace EngineBase.Controls
                     this.AddErrorInfo(ErrorType.OverLengthError, "输入文本超出字符长度，最大长度为："+TextMaxLength+"，请确认输入！", true);
                     this.ShowError(ErrorType.OverLengthError);
                 }
-                else
+                else if (ButtonType == AttributeButtonType.TextInput || this.CheckValid)
                 {
                     (sender as TextBox).ToolTip = _normalTip;
                     (sender as TextBox).Background = System.Windows.Media.Brushes.Transparent;
@@ -670,7 +670,7 @@ namespace EngineBase.Controls
             AttributeButton aab = this;
             // innerCheck true makes the empty check read _txtBox.Text directly instead of the
             // bound BindingValue.
-            aab.CheckValidity(true);
+            if (CheckValid) aab.CheckValidity(true);
         }
         #endregion TextBox
         #region Spinner
@@ -1118,9 +1118,9 @@ namespace EngineBase.Controls
                     if (!CanSetNull && IsEnabled && Visibility == System.Windows.Visibility.Visible)
                     {
                         CheckValid = true;
-                        // A null date passes. Only a non-null value whose text trims to empty is
-                        // flagged.
-                        if (bindingdata.BindingValue != null)
+                        // A null date, or a value whose text trims to empty, is flagged.
+                        if (bindingdata.BindingValue == null) CheckValid = false;
+                        else
                         {
                             string dataStr = DateTime.Now.ToShortDateString();
                             if (string.IsNullOrEmpty(bindingdata.BindingValue.ToString().Trim())) CheckValid = false;
@@ -1196,7 +1196,7 @@ namespace EngineBase.Controls
                     }
                     break;
             }
-            // On success the per-instance NormalTip is restored, not the shared _normalTip used by
+            // On success the NormalTip property is restored, not the _normalTip field used by
             // the input handlers.
             if (CheckValid)
             {
