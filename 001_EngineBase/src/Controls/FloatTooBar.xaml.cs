@@ -225,9 +225,10 @@ namespace EngineBase.Controls
                 }
             }
 
-            for (int i = 0; i < FloatToolBarTray.ToolBars.Count; i++)
+            List<ToolBar> bars = FloatToolBarTray.ToolBars.ToList();
+            for (int i = 0; i < bars.Count; i++)
             {
-                AddFloatToolBar(FloatToolBarTray.ToolBars[i]);
+                AddFloatToolBar(bars[i]);
             }
 
             UpdatethisSize();
@@ -359,7 +360,7 @@ namespace EngineBase.Controls
                     }
                 }
 
-                if (!hasCanReSizeControl)
+                if (!hasCanReSizeControl && ((ToolBarEx)FloatToolBarTray.ToolBars[0]).IsCanVerticalLayoutThisToolBar)
                     canVerticalLayout = true;
             }
 
@@ -524,7 +525,7 @@ namespace EngineBase.Controls
                 // it came from.
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -545,7 +546,7 @@ namespace EngineBase.Controls
             {
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -563,7 +564,7 @@ namespace EngineBase.Controls
             {
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -583,7 +584,7 @@ namespace EngineBase.Controls
             {
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -603,7 +604,7 @@ namespace EngineBase.Controls
             {
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -622,7 +623,7 @@ namespace EngineBase.Controls
             {
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -642,7 +643,7 @@ namespace EngineBase.Controls
             {
                 if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner == null)
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
-                else if ((SelectBar as ToolBarEx).DockOwner is ToolContainer)
+                else if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer)
                     _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer;
 
 
@@ -737,6 +738,10 @@ namespace EngineBase.Controls
 
         void FloatTooBar_Closing(object sender, CancelEventArgs e)
         {
+            if (SelectBar != null)
+                SelectBar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
+            foreach (ToolBar bar in FloatToolBarTray.ToolBars)
+                bar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
             // Only the first bar decides what happens on close. A bar that can really be closed is
             // discarded; any other bar goes back to its owner.
             if (FloatToolBarTray.ToolBars.Count > 0)
