@@ -261,9 +261,10 @@ namespace EngineBase.Controls
 			}
             // Each pass through AddFloatToolBar detaches a bar from this tray and adds it back
             // with the style for the current orientation.
-            for (int i = 0; i < _toolBarTray.ToolBars.Count; i++)
+            var bars = _toolBarTray.ToolBars.ToList();
+            for (int i = 0; i < bars.Count; i++)
             {
-                AddFloatToolBar(_toolBarTray.ToolBars[i]);
+                AddFloatToolBar(bars[i]);
             }
         }
 
@@ -353,7 +354,7 @@ namespace EngineBase.Controls
 						}
 					}
 
-					if (!hasCanReSizeControl)
+					if (!hasCanReSizeControl && (this._toolBarTray.ToolBars[0] as ICSharpCode.Core.Fluent.ToolBarEx).IsCanVerticalLayoutThisToolBar)
 						canVerticalLayout = true;
 				}
 			}
@@ -528,7 +529,7 @@ namespace EngineBase.Controls
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
                 else
                 {
-                    if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+                    if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
                         _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
                 }
 
@@ -552,7 +553,7 @@ namespace EngineBase.Controls
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
                 else
                 {
-                    if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+                    if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
                         _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
                 }
 
@@ -573,7 +574,7 @@ namespace EngineBase.Controls
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
                 else
                 {
-                    if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+                    if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
                         _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
                 }
 
@@ -594,7 +595,7 @@ namespace EngineBase.Controls
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
                 else
                 {
-                    if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+                    if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
                         _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
                 }
 
@@ -615,7 +616,7 @@ namespace EngineBase.Controls
 					(SelectBar as ToolBarEx).DockOwner = _dockOwner;
 				else
 				{
-					if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+					if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
 						_dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
 				}
 				
@@ -636,7 +637,7 @@ namespace EngineBase.Controls
                     (SelectBar as ToolBarEx).DockOwner = _dockOwner;
                 else
                 {
-                    if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+                    if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
                         _dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
                 }
 
@@ -657,7 +658,7 @@ namespace EngineBase.Controls
 					(SelectBar as ToolBarEx).DockOwner = _dockOwner;
 				else
 				{
-					if ((SelectBar as ToolBarEx).DockOwner is ToolContainer2)
+					if (SelectBar is ToolBarEx && (SelectBar as ToolBarEx).DockOwner is ToolContainer2)
 						_dockOwner = (SelectBar as ToolBarEx).DockOwner as ToolContainer2;
 				}
 
@@ -695,6 +696,10 @@ namespace EngineBase.Controls
         /// </summary>
         void FloatTooBar_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (SelectBar != null)
+				SelectBar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
+			foreach (ToolBar bar in _toolBarTray.ToolBars)
+				bar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
 			if (_toolBarTray.ToolBars.Count > 0)
 			{
 				if (ToolContainer2.FloatBars.Contains(this))
