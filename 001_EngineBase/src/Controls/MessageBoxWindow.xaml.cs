@@ -30,8 +30,8 @@ namespace EngineBase.Controls
         /// This is the growth limit for Win_Loaded: the primary screen's working area less 10. For
         /// example, a 1920×1040 working area allows at most 1910×1030.
         /// </summary>
-        private double maxWidth = Screen.PrimaryScreen.WorkingArea.Width - 10;
-        private double maxHeight = Screen.PrimaryScreen.WorkingArea.Height - 10;
+        private double maxWidth = SystemParameters.WorkArea.Width - 10;
+        private double maxHeight = SystemParameters.WorkArea.Height - 10;
 
         private string _messageBoxTitle;
         private string _messageBoxText;

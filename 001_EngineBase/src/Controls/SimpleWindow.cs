@@ -40,7 +40,7 @@ namespace EngineBase.Controls
         /// The starting position is near the right edge, for example 1820 on a 1920 wide working
         /// area.
         /// </summary>
-        protected double _left = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - 100;
+        protected double _left = SystemParameters.WorkArea.Width - 100;
         protected AutoHideSide _isAutoHide = AutoHideSide.NoHide;
         public SimpleWindow()
         {
@@ -115,7 +115,7 @@ namespace EngineBase.Controls
                     this.Left = 2;
                     break;
                 case AutoHideSide.Right:
-                    this.Left = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - 62;
+                    this.Left = SystemParameters.WorkArea.Width - 62;
                     break;
             }
         }
@@ -144,9 +144,9 @@ namespace EngineBase.Controls
                     this.Left = -50;
                     _isAutoHide = AutoHideSide.Left;
                 }
-                else if (this.Left > System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - 80)
+                else if (this.Left > SystemParameters.WorkArea.Width - 80)
                 {
-                    this.Left = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - 10;
+                    this.Left = SystemParameters.WorkArea.Width - 10;
                     _isAutoHide = AutoHideSide.Right;
                 }
                 // The saved position is what RestoreFloatUILocation returns to, including the

@@ -28,8 +28,8 @@ namespace EngineBase.Services
                 if (_notifyMessageMgr == null)
                 {
                     _notifyMessageMgr = new NotifyMessageManager(
-                        Screen.PrimaryScreen.WorkingArea.Width,
-                        Screen.PrimaryScreen.WorkingArea.Height,
+                        System.Windows.SystemParameters.WorkArea.Width,
+                        System.Windows.SystemParameters.WorkArea.Height,
                         300,
                         150,
                         WorkbenchSingleton.MainWindow as MetroWindow);

@@ -344,7 +344,7 @@ namespace EngineBase.Services
                 _showYPoint = this.Top + this.Height;
                 // Pins the right edge to the right of the primary screen's working area, e.g. 1920
                 // wide with a 300 px window gives Left 1620.
-                _showXPoint = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - this.Width;
+                _showXPoint = SystemParameters.WorkArea.Width - this.Width;
                 double t = Top;
                 // A 500 ms slide-out gives 50 ms per step.
                 int time = this._showOutTime / 10;
