@@ -379,8 +379,8 @@ namespace EngineBase.Controls
                         foreach (ToolBar TempBar in BarTemp.FloatToolBarTray.ToolBars)
                         {
                             // Unlike the docked trays above, float windows also match on equal
-                            // header text. Both headers must be non-null here.
-                            if (TempBar.Header.ToString() == bar.Header.ToString())
+                            // header text. A bar without a header matches by reference only.
+                            if (TempBar.Header != null && bar.Header != null && TempBar.Header.ToString() == bar.Header.ToString())
                             {
                                 //删除该工具条对于的位置信息
                                 EngineBase.Util.LoadHistoryToolBar.LoadHistoryToolBarService.RemoveToolbarInfo(bar);
@@ -522,7 +522,7 @@ namespace EngineBase.Controls
                     {
                         foreach (ToolBar TempBar in BarTemp.FloatToolBarTray.ToolBars)
                         {
-                            if (TempBar.Header.ToString() == bar.Header.ToString())
+                            if (TempBar.Header != null && bar.Header != null && TempBar.Header.ToString() == bar.Header.ToString())
                             {
                                 return true;
                             }
@@ -556,6 +556,18 @@ namespace EngineBase.Controls
                     // Unhooked here and hooked again below, so a bar moving between trays keeps
                     // exactly one mouse-down handler.
                     bar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
+                    FloatTooBar floatToolBarTray = EngineBase.DragDrop.Utils.FindVisualParent<FloatTooBar>(parent);
+                    if (floatToolBarTray != null)
+                    {
+                        try
+                        {
+                            floatToolBarTray.Close();
+                        }
+                        catch
+                        {
+                            // The float window may itself be closing and docking this bar back; it cannot be closed again then.
+                        }
+                    }
                 }
             }
             if (!tray.ToolBars.Contains(bar))
@@ -765,7 +777,7 @@ namespace EngineBase.Controls
                         if (childTemp != null)
                             childTemp.UpdateText();
                     }
-                    if (floatBarTemp.FloatToolBarTray.ToolBars.Count > 0)
+                    if (floatBarTemp.FloatToolBarTray.ToolBars.Count > 0 && floatBarTemp.FloatToolBarTray.ToolBars[0].Header != null)
                         floatBarTemp.Title = floatBarTemp.FloatToolBarTray.ToolBars[0].Header.ToString();
                 }
             }
@@ -797,8 +809,8 @@ namespace EngineBase.Controls
                     else
                     {
                         bar.Visibility = System.Windows.Visibility.Collapsed;
-                        // Each item is cast to Control, so every item on a docked bar must be one.
-                        foreach (Control barclass in bar.Items)
+                        // Each item is cast to UIElement, so every item on a docked bar must be one.
+                        foreach (UIElement barclass in bar.Items)
                         {
                             if (barclass.Visibility == System.Windows.Visibility.Visible)
                             {
@@ -829,7 +841,7 @@ namespace EngineBase.Controls
                     else
                     {
                         bar.Visibility = System.Windows.Visibility.Collapsed;
-                        foreach (Control barclass in bar.Items)
+                        foreach (UIElement barclass in bar.Items)
                         {
                             if (barclass.Visibility == System.Windows.Visibility.Visible)
                             {
@@ -860,7 +872,7 @@ namespace EngineBase.Controls
                     else
                     {
                         bar.Visibility = System.Windows.Visibility.Collapsed;
-                        foreach (Control barclass in bar.Items)
+                        foreach (UIElement barclass in bar.Items)
                         {
                             if (barclass.Visibility == System.Windows.Visibility.Visible)
                             {
@@ -891,7 +903,7 @@ namespace EngineBase.Controls
                     else
                     {
                         bar.Visibility = System.Windows.Visibility.Collapsed;
-                        foreach (Control barclass in bar.Items)
+                        foreach (UIElement barclass in bar.Items)
                         {
                             if (barclass.Visibility == System.Windows.Visibility.Visible)
                             {
@@ -943,7 +955,7 @@ namespace EngineBase.Controls
                     else
                     {
                         bar.Visibility = System.Windows.Visibility.Collapsed;
-                        foreach (Control barclass in bar.Items)
+                        foreach (UIElement barclass in bar.Items)
                         {
                             //bar打开再关闭后控件可能为空，需先判断
                             if (barclass != null && barclass.Visibility == System.Windows.Visibility.Visible)
@@ -1108,7 +1120,7 @@ namespace EngineBase.Controls
                             hasCanReSizeControl = false;
                     }
                 }
-                if (!hasCanReSizeControl)
+                if (!hasCanReSizeControl && ((ToolBarEx)SelectBar).IsCanVerticalLayoutThisToolBar)
                     canVerticalLayout = true;
             }
             //判断鼠标右击产生菜单样式

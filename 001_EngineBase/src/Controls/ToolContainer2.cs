@@ -332,7 +332,7 @@ namespace EngineBase.Controls
                         foreach (ToolBar tb in tempBar.FloatToolBarTray.ToolBars)
                         {
                             ToolBar temToolBar = tb as ToolBar;
-                            if (temToolBar.Header.ToString() == bar.Header.ToString())
+                            if (temToolBar.Header != null && bar.Header != null && temToolBar.Header.ToString() == bar.Header.ToString())
                             {
                                 LoadHistoryToolBarService.RemoveToolbarInfo(bar);
                                 tempBar.FloatToolBarTray.ToolBars.Remove(temToolBar);
@@ -468,7 +468,7 @@ namespace EngineBase.Controls
                         foreach (ToolBar tb in tempBar.FloatToolBarTray.ToolBars)
                         {
                             ToolBar temToolBar = tb as ToolBar;
-                            if (temToolBar.Header.ToString() == bar.Header.ToString())
+                            if (temToolBar.Header != null && bar.Header != null && temToolBar.Header.ToString() == bar.Header.ToString())
                             {
                                return true;
                             }
@@ -500,6 +500,12 @@ namespace EngineBase.Controls
                         LoadHistoryToolBarService.RemoveToolbarInfo((ToolBarEx)bar); 
                     ((ToolBarTray)dpo).ToolBars.Remove(bar);
                     bar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
+                    FloatTooBar2 floatForm = dpo.FindVisualParent<FloatTooBar2>();
+                    if (floatForm != null)
+                    {
+                        try { floatForm.Close(); }
+                        catch { }
+                    }
                 }
             }
             
@@ -636,7 +642,7 @@ namespace EngineBase.Controls
                                 (ob as IStatusUpdate).UpdateText();
                         }
 
-                        if (fmtoolbar.FloatToolBarTray.ToolBars.Count > 0)
+                        if (fmtoolbar.FloatToolBarTray.ToolBars.Count > 0 && fmtoolbar.FloatToolBarTray.ToolBars[0].Header != null)
                             fmtoolbar.Title = fmtoolbar.FloatToolBarTray.ToolBars[0].Header.ToString();
                     }
                 }
@@ -667,7 +673,7 @@ namespace EngineBase.Controls
                     else
                     {
                         temBar.Visibility = Visibility.Collapsed;
-                        foreach (Control ctrol in temBar.Items)
+                        foreach (UIElement ctrol in temBar.Items)
                         {
                             if (ctrol.Visibility == Visibility.Visible)
                             {
@@ -698,7 +704,7 @@ namespace EngineBase.Controls
                     else
                     {
                         temBar.Visibility = Visibility.Collapsed;
-                        foreach (Control ctrol in temBar.Items)
+                        foreach (UIElement ctrol in temBar.Items)
                         {
                             if (ctrol.Visibility == Visibility.Visible)
                             {
@@ -729,7 +735,7 @@ namespace EngineBase.Controls
                     else
                     {
                         temBar.Visibility = Visibility.Collapsed;
-                        foreach (Control ctrol in temBar.Items)
+                        foreach (UIElement ctrol in temBar.Items)
                         {
                             if (ctrol.Visibility == Visibility.Visible)
                             {
@@ -760,7 +766,7 @@ namespace EngineBase.Controls
                     else
                     {
                         temBar.Visibility = Visibility.Collapsed;
-                        foreach (Control ctrol in temBar.Items)
+                        foreach (UIElement ctrol in temBar.Items)
                         {
                             if (ctrol.Visibility == Visibility.Visible)
                             {
@@ -797,7 +803,7 @@ namespace EngineBase.Controls
                         else
                         {
                             temBar.Visibility = Visibility.Collapsed;
-                            foreach (Control ctrol in temBar.Items)
+                            foreach (UIElement ctrol in temBar.Items)
                             {
                                 if (ctrol != null && ctrol.Visibility == Visibility.Visible)
                                 {
@@ -931,7 +937,7 @@ namespace EngineBase.Controls
 
                 } 
             
-                if (!hasCanReSizeControl) canVerticalLayout = true;
+                if (!hasCanReSizeControl && ((ToolBarEx)SelectBar).IsCanVerticalLayoutThisToolBar) canVerticalLayout = true;
             }
 
             if (e.ChangedButton == MouseButton.Right)
