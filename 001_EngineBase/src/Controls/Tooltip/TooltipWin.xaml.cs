@@ -79,8 +79,10 @@ namespace EngineBase.Controls.Tooltip
         /// </summary>
         private void TooltipWin_LocationChanged(object sender, EventArgs e)
         {
-            int SystemWidth = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width;
-            int SystemHeight = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
+            // The primary work area in device-independent units, the units of Left, Top, Width
+            // and Height.
+            double SystemWidth = SystemParameters.WorkArea.Width;
+            double SystemHeight = SystemParameters.WorkArea.Height;
             try
             {
                 if (Top < 0) Top = 0;
@@ -114,6 +116,7 @@ namespace EngineBase.Controls.Tooltip
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
+            if (_timer != null) _timer.Stop();
             _instance = null;
         }
         /// <summary>
@@ -144,9 +147,13 @@ namespace EngineBase.Controls.Tooltip
             {
                 _instance.imgTip.Source = imageSource;
             }
-            // The cursor position comes in screen pixels. The tip is placed 5 px to the right of
-            // it, and the assignment triggers the screen-edge clamp.
+            // The cursor position comes in screen pixels and is converted to device-independent
+            // units. The tip is placed 5 units to the right of it, and the assignment triggers the
+            // screen-edge clamp.
             var point = new Point(System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y);
+            var source = PresentationSource.FromVisual(_instance);
+            if (source != null && source.CompositionTarget != null)
+                point = source.CompositionTarget.TransformFromDevice.Transform(point);
             _instance.Left = point.X + 5;
             _instance.Top = point.Y;
             _instance.UpdateLayout();
