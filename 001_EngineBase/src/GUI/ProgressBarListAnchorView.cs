@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using ICSharpCode.Core;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Windows;
 
 namespace EngineBase.GUI
 {
@@ -23,6 +24,7 @@ namespace EngineBase.GUI
 
         private IPropertyService propertyService = null;
         private ProgressBarListViewCtrl proBarLisViewCtrl;
+        private EventHandler _requerySuggestedHandler;
 
         /// <summary>
         /// Creates the panel on first use; OnClosed resets the instance, so the next call builds a
@@ -48,7 +50,8 @@ namespace EngineBase.GUI
 
             // RequerySuggested fires on input and focus changes; refreshing the items then keeps
             // the displayed progress current.
-            CommandManager.RequerySuggested += new EventHandler(CommandManager_RequerySuggested);
+            _requerySuggestedHandler = new EventHandler(CommandManager_RequerySuggested);
+            CommandManager.RequerySuggested += _requerySuggestedHandler;
 
             //多语言更新处理
             propertyService = ICSharpCode.Core.ServiceSingleton.GetRequiredService<IPropertyService>(true);
@@ -289,7 +292,9 @@ namespace EngineBase.GUI
         /// </summary>
         public void listViewProgressCtrl_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            _selectTask = ((ListView)sender).SelectedItem as IEngineBaseTask;
+            var source = e.OriginalSource as DependencyObject;
+            var clickedItem = source != null ? ItemsControl.ContainerFromElement((ListView)sender, source) as ListViewItem : null;
+            _selectTask = clickedItem != null ? clickedItem.Content as IEngineBaseTask : ((ListView)sender).SelectedItem as IEngineBaseTask;
             if (e.ChangedButton == MouseButton.Right)
             {
                 _contextMenu = new ContextMenu();
