@@ -21,6 +21,10 @@ namespace EngineBase.GUI
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool DestroyIcon(IntPtr hIcon);
 
+        [DllImport("gdi32")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public ResourceServiceImage(string resourceName)
         {
             if (resourceName == null)
@@ -65,7 +69,16 @@ namespace EngineBase.GUI
             try
             {
                 IntPtr hBitmap = bitMap.GetHbitmap();
-                BitmapSource image = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                BitmapSource image;
+                try
+                {
+                    image = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    // GetHbitmap creates a native handle that the bitmap source does not own.
+                    DeleteObject(hBitmap);
+                }
                 // Frozen images are read-only and can be used from threads other than the one that
                 // created them.
                 image.Freeze();
