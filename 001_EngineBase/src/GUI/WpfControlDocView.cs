@@ -158,7 +158,8 @@ namespace EngineBase.GUI
         private bool VerifyClose()
         {
             // Prompts only when the view is dirty and the config allows it. Cancel (null) keeps
-            // the view open. Yes saves and No discards, and both let the close continue.
+            // the view open. Yes saves and lets the close continue only when the save succeeds;
+            // No discards and lets the close continue.
             if (this.IsDirty && ConfigService.IsShowDocViewClosingTip)
             {
                 bool? dr = WpfMessageService.SafeThreadShowQuestion("界面 - [ " + Title.Trim(new char[] { '*' }) + " ] 的内容已更改，是否在关闭前保存?", "保存更改", false);
@@ -168,7 +169,8 @@ namespace EngineBase.GUI
                 {
                     if (dr == true)
                     {
-                        this.Save();
+                        if (!this.Save())
+                            return false;
                     }
                     else if (dr == false)
                     {
@@ -274,7 +276,7 @@ namespace EngineBase.GUI
             {
                 if (Save(_primaryfileName))
                 {
-                    _isDirty = false;
+                    IsDirty = false;
                     return true;
                 }
                 else
@@ -330,7 +332,7 @@ namespace EngineBase.GUI
                     _primaryfileName = new FileName(sf.FileName);
                     if (Save(sf.FileName))
                     {
-                        _isDirty = false;
+                        IsDirty = false;
                         return true;
                     }
                 }
