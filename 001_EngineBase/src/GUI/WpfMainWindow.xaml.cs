@@ -1125,7 +1125,7 @@ namespace EngineBase.GUI
                             }
                             win.Resources.MergedDictionaries.Add(new ResourceDictionary()
                             {
-                                Source = new Uri("p./EngineBase;Component/Themes/Generic.xaml", UriKind.Relative)
+                                Source = new Uri("./EngineBase;Component/Themes/Generic.xaml", UriKind.Relative)
 
                             });
                             win.Resources.MergedDictionaries.Add(new ResourceDictionary()
@@ -1344,7 +1344,7 @@ namespace EngineBase.GUI
             this._updateOnceTitle = false;
             Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new ThreadStart(UpdateControlsText));
             StatusBar.SetMessage(SystemStringService.GetResourceString("MainWindow.StatusBar.ReadyMessage"));
-            this.Title += SystemStringService.GetResourceString(this.TitleConfigPath);
+            this.Title = SystemStringService.GetResourceString(this.TitleConfigPath);
         }
     }
     /// <summary>
