@@ -1123,6 +1123,8 @@ namespace EngineBase.GUI
                                 default:
                                     break;
                             }
+                            if (!string.IsNullOrEmpty(StyleStr))
+                                win.Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri(StyleStr, UriKind.Relative) });
                             win.Resources.MergedDictionaries.Add(new ResourceDictionary()
                             {
                                 Source = new Uri("./EngineBase;Component/Themes/Generic.xaml", UriKind.Relative)

@@ -1388,6 +1388,9 @@ namespace EngineBase.GUI
                     // Order matters because a later merged dictionary overrides earlier ones on
                     // duplicate keys. The colour dictionary added last for each theme therefore
                     // takes precedence over the MahApps accent and base styles.
+                    if (!string.IsNullOrEmpty(StyleStr))
+                        win.Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri(StyleStr, System.UriKind.Relative), });
+
                     win.Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri("./EngineBase;Component/Themes/Generic.xaml", System.UriKind.Relative), });
 
                     win.Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri("pack://application:,,,/ICSharpCode.Core.Fluent;Component/themes/CustomizeGeneric.xaml"), });
