@@ -138,7 +138,10 @@ namespace EngineBase.Logging
             {
                 Services.XmlHelper.XmlSerializeToFile(_logs, _logFile, Encoding.UTF8);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LoggingService.Error("Failed to save update logs to " + _logFile, ex);
+            }
         }
 
         public void AddUpdateLog(UpdateLog log)

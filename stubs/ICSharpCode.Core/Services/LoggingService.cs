@@ -10,6 +10,8 @@ namespace ICSharpCode.Core
     public interface ILoggingService
     {
         void Info(object message);
+
+        void Error(object message, Exception exception);
     }
 
     /// <summary>
@@ -29,6 +31,11 @@ namespace ICSharpCode.Core
         public void Info(object message)
         {
             Write("INFO", message);
+        }
+
+        public void Error(object message, Exception exception)
+        {
+            Write("ERROR", message + Environment.NewLine + exception);
         }
 
         void Write(string level, object message)
@@ -56,6 +63,11 @@ namespace ICSharpCode.Core
         public static void Info(object message)
         {
             Service.Info(message);
+        }
+
+        public static void Error(object message, Exception exception)
+        {
+            Service.Error(message, exception);
         }
     }
 }
