@@ -9,14 +9,14 @@ namespace EngineBase
     /// </summary>
     public interface IWpfMessageService
     {
-        bool? ShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = false);
+        bool? ShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = true);
         bool? ShowMessageEx(string message, string title, bool twoButton = true, Window owner = null);
         bool? ShowError(string message, string title, Window owner = null);
         bool? ShowWarning(string message, string title, Window owner = null);
         bool? ShowException(Exception ex, string title, Window owner = null);
         bool? ShowQuestion(string message, string title, bool twoButton = true, Window owner = null);
         bool? ShowQuestionEx(string message, string title, bool twoButton = true, Window owner = null);
-        bool? SafeThreadShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = false);
+        bool? SafeThreadShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = true);
         bool? SafeThreadShowMessageEx(string message, string title, bool twoButton = true, Window owner = null);
         bool? SafeThreadShowError(string message, string title, Window owner = null);
         bool? SafeThreadShowWarning(string message, string title, Window owner = null);

@@ -14,7 +14,7 @@ namespace EngineBase
     /// </summary>
     public class WpfMessageServiceXmpl : IWpfMessageService
     {
-        public bool? ShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = false)
+        public bool? ShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = true)
         {
             return WpfMessageBox.ShowMessage(message, title, twoButton, owner, show);
         }
@@ -49,7 +49,7 @@ namespace EngineBase
             return WpfMessageBox.ShowQuestionEx(message, title, twoButton, owner);
         }
         
-        public bool? SafeThreadShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = false)
+        public bool? SafeThreadShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = true)
         {
             return WpfMessageBox.SafeThreadShowMessage(message, title, twoButton, owner, show);
         }
@@ -169,7 +169,7 @@ namespace EngineBase
             return Service.ShowError(message, title, owner);
         }
 
-        public static bool? ShowMessage(string message, string title = "消息", bool twoButton = true, Window owner = null, bool show = false)
+        public static bool? ShowMessage(string message, string title = "消息", bool twoButton = true, Window owner = null, bool show = true)
         {
             return Service.ShowMessage(message, title, twoButton, owner, show);
         }
@@ -208,7 +208,7 @@ namespace EngineBase
             return Service.SafeThreadShowError(message, title, owner);
         }
 
-        public static bool? SafeThreadShowMessage(string message, string title = "消息", bool twoButton = true, Window owner = null, bool show = false)
+        public static bool? SafeThreadShowMessage(string message, string title = "消息", bool twoButton = true, Window owner = null, bool show = true)
         {
             return Service.SafeThreadShowMessage(message, title, twoButton, owner, show);
         }

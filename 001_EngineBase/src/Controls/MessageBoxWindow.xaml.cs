@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
@@ -36,6 +37,7 @@ namespace EngineBase.Controls
         private string _messageBoxTitle;
         private string _messageBoxText;
         private string _imageSource;
+        private Window _blurredWindow;
 
         private string _okBtnTTip;
         private string _yesBtnTTip;
@@ -383,14 +385,17 @@ namespace EngineBase.Controls
                         this.UpdateLayout();
                     }
 
-                    // The first window in Application.Windows is blurred with radius 6 while the
-                    // dialog is open. Any exception in this handler is swallowed, so the dialog
-                    // still opens at whatever size it had reached.
+                    // The owner, or else the first other open window, is blurred with radius 6
+                    // while the dialog is open. Any exception in this handler is swallowed, so the
+                    // dialog still opens at whatever size it had reached.
                     BlurEffect effect = new BlurEffect();
                     effect.Radius = 6;
                     effect.KernelType = KernelType.Gaussian;
-                    if (Application.Current != null && Application.Current.Windows.Count > 0)
-                        Application.Current.Windows[0].Effect = effect;
+                    _blurredWindow = Owner;
+                    if (_blurredWindow == null && Application.Current != null)
+                        _blurredWindow = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w != this);
+                    if (_blurredWindow != null)
+                        _blurredWindow.Effect = effect;
                 }
                 catch
                 { }
@@ -402,11 +407,12 @@ namespace EngineBase.Controls
         /// </summary>
         private void Win_Closed(object sender, EventArgs e)
         {
-            // This clears any effect on that first window, not only the blur set in Win_Loaded.
-            // Failures, such as having no application, are ignored.
+            // This clears any effect on the window blurred in Win_Loaded, not only that blur.
+            // Failures are ignored.
             try
             {
-                Application.Current.Windows[0].Effect = null;
+                if (_blurredWindow != null)
+                    _blurredWindow.Effect = null;
             }
             catch
             {

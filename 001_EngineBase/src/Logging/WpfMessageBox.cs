@@ -43,14 +43,13 @@ namespace EngineBase.Logging
         private static System.Windows.Threading.Dispatcher dispatcherDefault;
         private static WpfMessageBoxControl messageBoxContrl = null;
         /// <summary>
-        /// Shared by every open box. The button handlers read it at click time, so the box
-        /// configured last decides what each button returns.
+        /// Set on each box before it is shown. The button handlers read it at click time.
         /// </summary>
-        static MessageBoxType MessageType;
+        MessageBoxType MessageType;
         /// <summary>
-        /// Shared across all calls. Every Show method returns this on the way out, so a call that
-        /// throws inside its try, or a ShowMessage call with show false, returns whatever the
-        /// previous dialog left here.
+        /// Shared across all calls. Every Show method returns this on the way out, so a ShowError,
+        /// ShowWarning or ShowException call that throws inside its try, or a ShowMessage call with
+        /// show false, returns whatever the previous dialog left here.
         /// </summary>
         private static Nullable<bool> _result = null;
         /// <summary>
@@ -70,6 +69,7 @@ namespace EngineBase.Logging
 
         IWindowLocation location = new ConfigServiceWrapper();
         bool _isOwnerNull = true;
+        Window _blurredWindow;
         /// <summary>
         /// The Window.SourceInitialized event handler.
         /// </summary>
@@ -173,7 +173,7 @@ namespace EngineBase.Logging
         /// <param name="title">消息标题</param>
         /// <param name="twoButton">是否显示两个按钮(默认)，否则只显示一个按钮</param>
         /// <param name="owner">L新窗体的父窗体</param>
-        public static Nullable<bool> ShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = false)
+        public static Nullable<bool> ShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = true)
         {
             try
             {
@@ -192,7 +192,7 @@ namespace EngineBase.Logging
                     // Focus starts on Cancel. Enter and Escape both act on the focused button, so
                     // either key returns false.
                     win.btnThird.Focus();
-                    MessageType = MessageBoxType.MessageOkCancel;
+                    win.MessageType = MessageBoxType.MessageOkCancel;
                 }
                 else
                 {
@@ -200,7 +200,7 @@ namespace EngineBase.Logging
                     win.btnThird.Content = OKContent;
                     win.btnThird.Focus();
                     win.btnSecond.Visibility = Visibility.Collapsed;
-                    MessageType = MessageBoxType.Default;
+                    win.MessageType = MessageBoxType.Default;
                 }
                 // With show false the window is built but never shown, and the method returns the
                 // _result left by the previous call.
@@ -210,7 +210,7 @@ namespace EngineBase.Logging
                     _result = win.DialogResult;
                 }
             }
-            catch { }
+            catch { _result = default(Nullable<bool>); }
             return _result;
         }
 
@@ -235,7 +235,7 @@ namespace EngineBase.Logging
                 win.btnSecond.Visibility = Visibility.Collapsed;
                 // In this mode the third button returns true, so a confirmed error box returns
                 // true.
-                MessageType = MessageBoxType.Error;
+                win.MessageType = MessageBoxType.Error;
                 win.ShowDialog();
 
                 _result = win.DialogResult;
@@ -263,7 +263,7 @@ namespace EngineBase.Logging
                 win.btnThird.Content = OKContent;
                 win.btnThird.Focus();
                 win.btnSecond.Visibility = Visibility.Collapsed;
-                MessageType = MessageBoxType.Warn;
+                win.MessageType = MessageBoxType.Warn;
                 win.ShowDialog();
                 _result = win.DialogResult;
             }
@@ -292,7 +292,7 @@ namespace EngineBase.Logging
                 win.btnThird.Content = OKContent;
                 win.btnThird.Focus();
                 win.btnSecond.Visibility = Visibility.Collapsed;
-                MessageType = MessageBoxType.Warn;
+                win.MessageType = MessageBoxType.Warn;
                 win.ShowDialog();
                 _result = win.DialogResult;
             }
@@ -323,7 +323,7 @@ namespace EngineBase.Logging
                     win.btnFirst.Visibility = Visibility.Collapsed;
                     win.btnSecond.Content = YesContent;
                     win.btnThird.Content = NoContent;
-                    MessageType = MessageBoxType.QuestionYesNo;
+                    win.MessageType = MessageBoxType.QuestionYesNo;
                 }
                 else
                 {
@@ -331,7 +331,7 @@ namespace EngineBase.Logging
                     win.btnSecond.Content = NoContent;
                     win.btnThird.Content = CancelContent;
                     
-                    MessageType = MessageBoxType.QuestionYesNoCancel;
+                    win.MessageType = MessageBoxType.QuestionYesNoCancel;
                 }
                 // Focus starts on No or on Cancel, so Enter or Escape gives the negative answer.
                 win.btnThird.Focus();
@@ -346,7 +346,7 @@ namespace EngineBase.Logging
                 }
                 _result = win.DialogResult;
             }
-            catch { }
+            catch { _result = default(Nullable<bool>); }
             return _result;
         }
 
@@ -384,13 +384,13 @@ namespace EngineBase.Logging
                 win.btnThird.Content = CancelContent;
                 if (!string.IsNullOrEmpty(button2Content))
                     win.btnThird.Content = button2Content;
-                MessageType = MessageBoxType.Input;
+                win.MessageType = MessageBoxType.Input;
                 win.ShowDialog();
                 // The typed text is copied back whichever button closed the box, Cancel included.
                 input = wpfInputBox.Input;
                 _result = win.DialogResult;
             }
-            catch { }
+            catch { _result = default(Nullable<bool>); }
             return _result;
         }
         /// <summary>
@@ -424,7 +424,7 @@ namespace EngineBase.Logging
                 win.btnThird.Content = CancelContent;
                 if (!string.IsNullOrEmpty(button3Content))
                     win.btnThird.Content = button3Content;
-                MessageType = MessageBoxType.InputYesNoCancel;
+                win.MessageType = MessageBoxType.InputYesNoCancel;
                 win.ShowDialog();
 
                 input = wpfInputBox.Input;
@@ -439,7 +439,7 @@ namespace EngineBase.Logging
                 }
                 _result = win.DialogResult;
             }
-            catch { }
+            catch { _result = default(Nullable<bool>); }
             return _result;
         }
 
@@ -472,7 +472,7 @@ namespace EngineBase.Logging
                         win.btnSecond.Content = OKContent;
                         win.btnThird.Content = CancelContent;
                         win.btnThird.Focus();
-                        MessageType = MessageBoxType.MessageOkCancel;
+                        win.MessageType = MessageBoxType.MessageOkCancel;
                     }
                     else
                     {
@@ -480,14 +480,14 @@ namespace EngineBase.Logging
                         win.btnThird.Content = OKContent;
                         win.btnThird.Focus();
                         win.btnSecond.Visibility = Visibility.Collapsed;
-                        MessageType = MessageBoxType.Default;
+                        win.MessageType = MessageBoxType.Default;
                     }
 
                     win.ShowDialog();
                     _result = win.DialogResult;
                     // The check box is two-state and the code never sets it to null, so .Value
                     // does not throw. Dictionary.Add throws on a duplicate key, and the catch
-                    // would then return _result.
+                    // would then return null.
                     if (win.chbIsNotShowNextTime.IsChecked.Value)
                         _historyMessages.Add(message, _result);
                 }
@@ -495,7 +495,7 @@ namespace EngineBase.Logging
                 if (_historyMessages.Keys.Contains(message))
                     return _historyMessages[message];
             }
-            catch { }
+            catch { _result = default(Nullable<bool>); }
             return _result;
         }
 
@@ -525,14 +525,14 @@ namespace EngineBase.Logging
                         win.btnFirst.Visibility = Visibility.Collapsed;
                         win.btnSecond.Content = YesContent;
                         win.btnThird.Content = NoContent;
-                        MessageType = MessageBoxType.QuestionYesNo;
+                        win.MessageType = MessageBoxType.QuestionYesNo;
                     }
                     else
                     {
                         win.btnFirst.Content = YesContent;
                         win.btnSecond.Content = NoContent;
                         win.btnThird.Content = CancelContent;
-                        MessageType = MessageBoxType.QuestionYesNoCancel;
+                        win.MessageType = MessageBoxType.QuestionYesNoCancel;
                     }
                     win.btnThird.Focus();
                     win.ShowDialog();
@@ -553,7 +553,7 @@ namespace EngineBase.Logging
                 if (_historyMessages.Keys.Contains(message))
                     return _historyMessages[message];
             }
-            catch { }
+            catch { _result = default(Nullable<bool>); }
             return _result;
         }
 
@@ -565,7 +565,7 @@ namespace EngineBase.Logging
         /// <param name="title">消息标题</param>
         /// <param name="twoButton">是否显示两个按钮(默认)，否则只显示一个按钮</param>
         /// <param name="owner">L新窗体的父窗体</param>
-        public static Nullable<bool> SafeThreadShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = false)
+        public static Nullable<bool> SafeThreadShowMessage(string message, string title, bool twoButton = true, Window owner = null, bool show = true)
         {
             try
             {
@@ -862,10 +862,13 @@ namespace EngineBase.Logging
                 BlurEffect blurEffect = new BlurEffect();
                 blurEffect.Radius = 8; //调整半径进入模糊 高斯 
                 blurEffect.KernelType = KernelType.Gaussian; //调整高斯模式 
-                // Windows[0] is the first window in the application's collection. The blur goes on
-                // it whoever the owner is, and OnClosed clears it.
-                if (Application.Current != null && Application.Current.Windows.Count > 0)
-                    Application.Current.Windows[0].Effect = blurEffect;
+                // The blur goes on the owner, or else on the first other open window, and
+                // OnClosed clears it.
+                _blurredWindow = Owner;
+                if (_blurredWindow == null && Application.Current != null)
+                    _blurredWindow = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w != this);
+                if (_blurredWindow != null)
+                    _blurredWindow.Effect = blurEffect;
                 // Resets the height to the XAML value each time the box loads.
                 this.Height = 255;
 
@@ -991,9 +994,9 @@ namespace EngineBase.Logging
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            // Any box that closes clears the blur, even while another box is still open.
-            if (Application.Current != null && Application.Current.Windows.Count > 0)
-                Application.Current.Windows[0].Effect = null;
+            // A box that closes clears the blur it applied, even while another box is still open.
+            if (_blurredWindow != null)
+                _blurredWindow.Effect = null;
         }
     }
     
