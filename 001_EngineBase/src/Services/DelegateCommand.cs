@@ -35,6 +35,10 @@ namespace EngineBase.Services
             // A null execute delegate is accepted by the constructor and throws only here.
             _execute( parameter );
         }
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
     }
 }
