@@ -126,6 +126,7 @@ namespace EngineBase.Services
                     if ( value == -1 )//出错啦
                     {
                         _taskStatus = TaskItemStatusEnum.ErroStop;
+                        OnPropertyChanged( new PropertyChangedEventArgs( "TaskStatus" ) );
                         if ( this.TaskRunType == TaskItemRunTypeEnum.AnotherProcess )
                         {
                             try
@@ -150,6 +151,7 @@ namespace EngineBase.Services
                     else if ( value == -2 )//任务取消
                     {
                         _taskStatus = TaskItemStatusEnum.Canceled;
+                        OnPropertyChanged( new PropertyChangedEventArgs( "TaskStatus" ) );
 
                         if ( this.TaskRunType == TaskItemRunTypeEnum.AnotherProcess )//辅助进程
                         {

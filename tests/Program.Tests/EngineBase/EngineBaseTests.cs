@@ -127,11 +127,13 @@ namespace Program.Tests.EngineBase
             task.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
             task.ProcessStep = 10;
             Assert.Equal(TaskItemStatusEnum.Running, task.TaskStatus);
+            changed.Clear();
             task.Cancel();
             task.ProcessStep = 50;
             Assert.Equal(TaskItemStatusEnum.Canceled, task.TaskStatus);
             Assert.Equal(-2, task.ProcessStep);
             Assert.Contains("IsCancelTask", changed);
+            Assert.Contains("TaskStatus", changed);
         }
 
         [Fact]
