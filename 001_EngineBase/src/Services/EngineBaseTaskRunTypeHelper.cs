@@ -52,6 +52,9 @@ namespace EngineBase.Services
                 RunTypesCombination = combinationType;
                 // null selects index 0, which is always the automatic entry.
                 RunType = defaultRunTyle;
+                var oldOwner = EngineBaseTaskRunTypeSelectControl.Instance.Parent as ContentControl;
+                if (oldOwner != null)
+                    oldOwner.Content = null;
                 _instance.Content = EngineBaseTaskRunTypeSelectControl.Instance;
                 return _instance.ShowDialog();
             }
@@ -411,7 +414,8 @@ namespace EngineBase.Services
             {
                 var item = cmbTypes.SelectedItem as EngineBaseTaskRunTypeClss;
                 txbDetail.Text = item.RunTypeDetail;
-                _defaultRuntype = item.EngineBaseTaskRunType;
+                if (!item.AutoSelectRunType)
+                    _defaultRuntype = item.EngineBaseTaskRunType;
             }
         }
 
