@@ -6,13 +6,16 @@ namespace EngineBase.Services.ProgressUI
 {
     public partial class CircularProgressBar : UserControl
     {
-        public CircularProgressBar()
+        static CircularProgressBar()
         {
-            InitializeComponent();
-
             // Sets the default frame rate of every Timeline to 20 per second, the spinner's
             // rotation included.
             Timeline.DesiredFrameRateProperty.OverrideMetadata(typeof(Timeline), new FrameworkPropertyMetadata { DefaultValue = 20 });
+        }
+
+        public CircularProgressBar()
+        {
+            InitializeComponent();
         }
     }
 }
