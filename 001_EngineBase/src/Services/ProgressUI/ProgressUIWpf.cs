@@ -108,6 +108,7 @@ namespace EngineBase.Services.ProgressUI
                 _lastDescription = txbProgress.Text;
             };
             timer.Start();
+            Closed += (s, ee) => timer.Stop();
             //避免切换窗口时，被遮挡
             if (Visibility == Visibility.Visible)
             {
