@@ -123,6 +123,7 @@ namespace EngineBase.Services.ProgressUI
                     _lastDescription = this.txbProgress.Text;
                 });
                 timer.Start();
+                this.Closed += (cs, ce) => timer.Stop();
 
                 // The window starts hidden; the first Update makes it visible.
                 if (this.Visibility == System.Windows.Visibility.Visible)
