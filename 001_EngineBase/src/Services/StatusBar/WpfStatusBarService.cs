@@ -63,9 +63,9 @@ namespace EngineBase.Services.StatusBar
                     new StringTagPair("Line", String.Format("{0,-10}", x)),
                     new StringTagPair("Column", String.Format("{0,-10}", y)),
                     new StringTagPair("Unit", String.Format("{0,-5}", unit)));
-                // The new text goes in front of what the cursor panel already shows. Calling this
-                // after SetCaretPosition therefore shows both positions, this one first.
-                statusBar.CursorStatusBarPanel.Content = tempStr + " " + statusBar.CursorStatusBarPanel.Content;
+                // The new text replaces what JobNameOtherPosition shows. The cursor panel set by
+                // SetCaretPosition is left as it is.
+                statusBar.JobNameOtherPosition.Content = tempStr;
             }
         }
 
