@@ -265,6 +265,10 @@ namespace DRM
                         });
 
                     }
+                    else
+                    {
+                        this._userPrivilege.RemoveAll(p => p.privilege == UserPrivileges.ALL);
+                    }
                     _userRole = value;
                 }
             }
