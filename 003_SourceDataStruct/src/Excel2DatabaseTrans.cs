@@ -97,7 +97,7 @@ namespace SourceDataStruct
                 TargetDbConn.Open();
             using (FileStream fs = new FileStream(SourceXlsFile, FileMode.Open, FileAccess.Read))
             {
-                string ext = Path.GetExtension(SourceXlsFile);
+                string ext = Path.GetExtension(SourceXlsFile).ToLowerInvariant();
                 if (ext == ".xls")
                     wk = new HSSFWorkbook(fs);  //Excel97-2003
                 else if (ext == ".xlsx")

@@ -63,9 +63,9 @@ namespace DRM.Core
         public static string GetConnectionString(DataProvider dataProvider, string dbSource)
         {
             string connString = "";
-            // The OleDb checks below compare this extension exactly against lower-case literals.
-            // An upper-case extension falls through to the final directory-based branch.
-            string fileExtension = Path.GetExtension(dbSource);
+            // The extension is lower-cased so the OleDb checks below match it regardless of case.
+            // An unrecognised extension falls through to the final directory-based branch.
+            string fileExtension = (Path.GetExtension(dbSource) ?? "").ToLowerInvariant();
             switch (dataProvider)
             {
                 // No string is built for SqlServer or Odbc; the caller has to supply a full
