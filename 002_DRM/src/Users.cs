@@ -76,7 +76,8 @@ namespace DRM
                 _IsUserPassValidate = false;
                 return;
             }
-            string passWord = UserPasswordDic[userPassWord.Key];
+            string passWord;
+            UserPasswordDic.TryGetValue(userPassWord.Key, out passWord);
 
             if (String.IsNullOrEmpty(passWord))
             {

@@ -61,7 +61,18 @@ namespace Program.Tests.DRM
             Assert.False(users.IsUserPassValidate);
             users.AllUsers.RemoveAt(1);
             users.Models = users.AllUsers;
-            Assert.Throws<KeyNotFoundException>(() => users.ValidateUser(new KeyValuePair<string, string>("tom", "dog")));
+            users.ValidateUser(new KeyValuePair<string, string>("tom", "dog"));
+            Assert.False(users.IsUserPassValidate);
+        }
+
+        [Fact]
+        public void ADemotedSuperuserLosesTheAllPrivilege()
+        {
+            UserModel model = new UserModel { userName = "ann", passWord = "owl",
+                userRole = new UserRoleModel { role = UserRoles.SUPERUSER, IsHasthisRole = true } };
+            Assert.Contains(model.userPrivilegeList, p => p.privilege == UserPrivileges.ALL);
+            model.userRole = new UserRoleModel { role = UserRoles.USER, IsHasthisRole = true };
+            Assert.DoesNotContain(model.userPrivilegeList, p => p.privilege == UserPrivileges.ALL);
         }
 
         [Fact]
