@@ -236,6 +236,8 @@ namespace DRM.View
                 }
                 catch
                 {
+                    if (xmldoc.DocumentElement == null)
+                        xmldoc.LoadXml("<Nodes/>");
                 }
             }
             else
@@ -348,6 +350,8 @@ namespace DRM.View
                 }
                 catch
                 {
+                    if (xmldoc.DocumentElement == null)
+                        xmldoc.LoadXml("<Nodes/>");
                 }
             }
             else
@@ -362,7 +366,7 @@ namespace DRM.View
             xe.SetAttribute("SID", CurrentOracleConnectObj.SID);
             xe.SetAttribute("Server", CurrentOracleConnectObj.Server);
             xe.SetAttribute("User", CurrentOracleConnectObj.User);
-            xe.SetAttribute("Password", CurrentOracleConnectObj.Password);
+            xe.SetAttribute("Password", _isSaveUserNameAndPassword ? CurrentOracleConnectObj.Password : "");
 
             xmldoc.DocumentElement.AppendChild(xe);
             xmldoc.Save(path + ".xml");
@@ -449,13 +453,13 @@ namespace DRM.View
 
         public static string checkErorChar(string displayName)
         {
-            int nErorCharIndex = displayName.IndexOfAny(new char[] { '@', '.', ' ', '!', '#', '$', '%', '^', '&', '*', ',', '[', ']', '+', '=', ':', ';' });
+            int nErorCharIndex = displayName.IndexOfAny(new char[] { '@', '.', ' ', '!', '#', '$', '%', '^', '&', '*', ',', '[', ']', '+', '=', ':', ';', '/', '\\', '(', ')', '"', '\'' });
             while (nErorCharIndex > 0 || nErorCharIndex == 0)
             {
                 string strtem = displayName;
                 displayName = strtem.Substring(0, nErorCharIndex) + "_" + strtem.Substring(nErorCharIndex + 1);
 
-                nErorCharIndex =displayName.IndexOfAny(new char[] { '@', '.', ' ', '!', '#', '$', '%', '^', '&', '*', ',', '[', ']', '+', '=', ':', ';' });
+                nErorCharIndex =displayName.IndexOfAny(new char[] { '@', '.', ' ', '!', '#', '$', '%', '^', '&', '*', ',', '[', ']', '+', '=', ':', ';', '/', '\\', '(', ')', '"', '\'' });
             }
             return "ConnectTo_"+displayName;
         }
