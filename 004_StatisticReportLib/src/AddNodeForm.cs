@@ -114,6 +114,7 @@ namespace StatisticReportLib
                 comboxFieldValues.Enabled = true;
                 cmboxFields.Enabled = true;
                 addNodeTextBox.Enabled = false;
+                getFieldValueCheckBox.Enabled = true;
              
             }
             ///输入方式时候控件不可修改
@@ -155,8 +156,8 @@ namespace StatisticReportLib
             if (nodeName != string.Empty)
             {
                 TreeNode pAddNode = new TreeNode(nodeName);
-                // Tag keeps the chosen FieldDomainValueItemObj, or null when no value is selected.
-                pAddNode.Tag = comboxFieldValues.SelectedItem;
+                // Tag keeps the chosen FieldDomainValueItemObj, or null when no value is selected or the name is typed.
+                pAddNode.Tag = addNodeTextBox.Enabled ? null : comboxFieldValues.SelectedItem;
 
                 // The caller's window title decides this. "添加同级节点" adds a sibling, which needs
                 // pTreeNode to have a parent. Any other title adds a child.
