@@ -391,8 +391,13 @@ namespace StatisticReportLib
                                 }
                                 // Leaves the whole handler, not just this township, when neither
                                 // area field exists. The workbook is then neither shown nor saved,
-                                // and the release after the try block does not run.
-                                if (updateTagValIndex == -1) return;
+                                // and Excel is closed and released before leaving.
+                                if (updateTagValIndex == -1)
+                                {
+                                    _Application.Quit();
+                                    if (System.Runtime.InteropServices.Marshal.IsComObject(_Application)) System.Runtime.InteropServices.Marshal.ReleaseComObject(_Application);
+                                    return;
+                                }
                                 ICursor currItemCursor = currTable.Search(queryfilter, false);
                                 IRow currrow = null;
                                 while ((currrow = currItemCursor.NextRow()) != null)
@@ -414,9 +419,10 @@ namespace StatisticReportLib
                                     {
                                         string text = treenode.Text;
                                         //合格面积只写合格小班的值
-                                        if (text == "合格面积" && survivTagVal == "1")
+                                        if (text == "合格面积")
                                         {
-                                            exprocess.WriteExcel(startRow, tempColStart, 1, updVal.ToString(), ref _Worksheet);
+                                            if (survivTagVal == "1")
+                                                exprocess.WriteExcel(startRow, tempColStart, 1, updVal.ToString(), ref _Worksheet);
                                         }
                                         else
                                         {
@@ -1204,21 +1210,24 @@ namespace StatisticReportLib
                 curFeat.Store();
 
             }
+            bool saveOk = true;
             try
             {
-                // Failures while ending the session are swallowed, and the completion message
-                // appears either way.
+                // A failure while ending the session is reported, and the completion message is
+                // then not shown.
                 edwk.StopEditOperation();
                 edwk.StopEditing(true);
             }
-            catch
+            catch (Exception ex)
             {
+                saveOk = false;
+                MessageBox.Show(ex.Message);
             }
             if (System.Runtime.InteropServices.Marshal.IsComObject(cursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
             if (System.Runtime.InteropServices.Marshal.IsComObject(edwk)) System.Runtime.InteropServices.Marshal.ReleaseComObject(edwk);
             if (fworkspFactory != null && System.Runtime.InteropServices.Marshal.IsComObject(fworkspFactory)) System.Runtime.InteropServices.Marshal.ReleaseComObject(fworkspFactory);
 
-            MessageBox.Show("造林数据已按核实成活率更新完成！", "更新完成", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            if (saveOk) MessageBox.Show("造林数据已按核实成活率更新完成！", "更新完成", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         protected override void Dispose(bool disposing)

@@ -38,6 +38,14 @@ namespace Microsoft.Office.Interop.Excel
         {
             get { return m_Function; }
         }
+
+        /// <summary>
+        /// Ends Excel: its workbooks are dropped unsaved.
+        /// </summary>
+        public void Quit()
+        {
+            m_Workbooks = new Workbooks();
+        }
     }
 
     public class ApplicationClass : Application
