@@ -127,9 +127,9 @@ namespace StatisticReportLib
 
             //excel空出的行列单元格
             rowIndx = Levelcount + 2;
-            // This adds to the current colIndx rather than setting it, so the first value column
-            // depends on what colIndx held before the call.
-            colIndx += m_RowFieldStrLis.Count + 1;
+            // colIndx is set afresh for each report, so the first value column does not depend on
+            // an earlier report built with this instance.
+            colIndx = m_RowFieldStrLis.Count + 1;
             // Saved so that every table and every block restarts at the same first value column.
             int ColStoreIndx = colIndx;
 
@@ -548,7 +548,9 @@ namespace StatisticReportLib
                 int rowIndex = exceedRow[i] - 1;
                 pDataTable.Rows[rowIndex].Delete();
             }
-            for (int i = rowIndx; i < pDataTable.Rows.Count; i++)//删除最后多余的行
+            // Deleted from the end, so every surplus row goes. The first blank row after the data
+            // stays as the last row, which NPOIDataGridviewShowToExcel does not write.
+            for (int i = pDataTable.Rows.Count - 1; i >= rowIndx - exceedRow.Count; i--)//删除最后多余的行
             {
                 pDataTable.Rows[i].Delete();
             }

@@ -95,9 +95,9 @@ namespace StatisticReportLib
                 // Data starts below the two leading rows and the column heading levels. With
                 // titleDeepth 3 the first data row is 5.
                 rowIndx = 2 + titleDeepth;//起始行位置           
-                // This adds to the current colIndx rather than assigning it. The first value
-                // column therefore lies Count + 1 columns past wherever colIndx stood before.
-                colIndx += m_RowFieldStrLis.Count + 1;//起始列号
+                // colIndx is set afresh for each report, so the first value column lies Count + 1
+                // columns in, whatever an earlier report left in it.
+                colIndx = m_RowFieldStrLis.Count + 1;//起始列号
                 // These start positions are saved because every export pass resets colIndx to
                 // icolIndx, and both values are used again when the sheet is written.
                 int icolIndx = colIndx;//起始列位置
@@ -382,7 +382,7 @@ namespace StatisticReportLib
                 // first column.
                 pDataTable.Columns.RemoveAt(0);//删除行标题
 
-                for (int i = rowIndx; i < pDataTable.Rows.Count; i++)
+                for (int i = pDataTable.Rows.Count - 1; i >= rowIndx; i--)
                 {
                     pDataTable.Rows[i].Delete();
                 }

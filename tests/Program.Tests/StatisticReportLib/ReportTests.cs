@@ -114,6 +114,78 @@ namespace Program.Tests.StatisticReportLib
         }
 
         [Fact]
+        public void CreateReportTable_EndsTheSheetOnTheLastDataRow()
+        {
+            ITable table = MapTable("某县_GYL", "生态等级 TEXT, 林木所有权 TEXT, 起源 TEXT, 事权 TEXT, 保护等级 INTEGER, 面积 REAL",
+                new object[] { "一级", "国有", "天然", "国家", 1, 2.5 }, new object[] { "二级", "国有", "天然", "国家", 3, 7.0 });
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            using (Form host = new Form())
+            {
+                IntPtr handle = host.Handle;
+                CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(UnitTree(table), xls);
+                report.ParentFrm = host;
+                report.CalculFieldName = "面积";
+                report.CreateReportTable(RTableRowHeadType.GongYiReTable3, xls);
+            }
+            using (FileStream file = File.OpenRead(xls))
+            {
+                ISheet sheet = new HSSFWorkbook(file).GetSheetAt(0);
+                // Both 国家 rows (under 一级 and under 二级) are written, and no blank rows follow the
+                // last one.
+                int[] leaves = Enumerable.Range(0, sheet.LastRowNum + 1)
+                    .Where(r => sheet.GetRow(r) != null && sheet.GetRow(r).Cells.Any(c => c.ToString() == "国家")).ToArray();
+                Assert.Equal(2, leaves.Length);
+                Assert.Equal(sheet.LastRowNum, leaves[1]);
+            }
+        }
+
+        [Fact]
+        public void CreateReportTable_CountsBambooStemsByAgeOverTheArea()
+        {
+            // 林木株数 is per hectare, as in the 杂竹 and 竹林 株数 columns: 2 ha at 3000 give 0.6 (万株).
+            ITable table = MapTable("某县_ZY", "森林起源 TEXT, 林种 TEXT, 优势树种组 TEXT, 龄级 TEXT, 林木株数 REAL, 面积 REAL",
+                new object[] { "人工", "用材林", "401", "1", 3000.0, 2.0 });
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            using (Form host = new Form())
+            {
+                IntPtr handle = host.Handle;
+                CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(UnitTree(table), xls);
+                report.ParentFrm = host;
+                report.CalculFieldName = "面积";
+                report.CreateReportTable(RTableRowHeadType.SourceReTable12, xls);
+            }
+            using (FileStream file = File.OpenRead(xls))
+            {
+                // Value columns after the three row-label columns: 合计 面积, 株数; 毛竹 面积, 株数 小计,
+                // 幼龄竹, 壮龄竹, 老龄竹; 杂竹 面积, 株数.
+                NPOI.SS.UserModel.IRow row = RowOf(new HSSFWorkbook(file).GetSheetAt(0), "用材林", 3);
+                Assert.Equal(0.6, row.GetCell(7).NumericCellValue, 6);
+            }
+        }
+
+        [Fact]
+        public void CreateSingleCountryReportTable_SecondReportKeepsTheValueColumns()
+        {
+            ITable table = MapTable("某县_ZL", "营造林方式 TEXT, 造林地类型 TEXT, 工程类别 TEXT, 面积 REAL",
+                new object[] { "1", "1", "11", 2.0 }, new object[] { "1", "1", "21", 3.0 });
+            string first = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            string second = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(new TreeNode("某县") { Tag = table }, null);
+            report.ResetCreateForestTable2();
+            report.CalculFieldName = "面积";
+            AcceptSaveDialog(first);
+            report.CreateSingleCountryReportTable();
+            AcceptSaveDialog(second);
+            report.CreateSingleCountryReportTable();
+            using (FileStream file = File.OpenRead(second))
+            {
+                // 合计, 江河湖海 and 绿色通道 stay right after the three row-label columns.
+                NPOI.SS.UserModel.IRow row = RowOf(new HSSFWorkbook(file).GetSheetAt(0), "宜林地", 3);
+                Assert.Equal(new[] { 5.0, 2.0, 3.0 }, Enumerable.Range(3, 3).Select(c => row.GetCell(c).NumericCellValue));
+            }
+        }
+
+        [Fact]
         public void CheckCreatFroestComRatioFrm_TotalRowKeepsEachConditionOverAllCounties()
         {
             // Columns: 县区代码, 乡镇代码, 上报面积, 核实面积, 核实成活率 and the six management flags.
