@@ -102,10 +102,12 @@ namespace StatisticReportLib
                             if (pTreeNode1.Text == "株数")
                             {
                                 string zhushuArea = m_calculateFieldName;
-                                zhushuArea = zhushuFieldStrDic[pTreeNode1.Parent.Text];
-                                // Tree counts are shown in units of ten thousand, e.g. a raw sum
-                                // of 25000 is written as 2.5.
-                                pTotalValue = pGetFeatAndSum.sumofFeature(refCalculTable, curFilter, m_calculateFieldName, isEmptyIndxList) / 10000;
+                                if (zhushuFieldStrDic.ContainsKey(pTreeNode1.Parent.Text))
+                                    zhushuArea = zhushuFieldStrDic[pTreeNode1.Parent.Text];
+                                // As for the other 株数 columns, the count field is weighted by
+                                // area and shown in units of ten thousand, e.g. 2 × 12500 is
+                                // written as 2.5.
+                                pTotalValue = pGetFeatAndSum.WeightValueSumFeatures(refCalculTable, curFilter, calculateFieldStrDic[areaText], new List<string> { zhushuArea }, isEmptyIndxList) / 10000;
                             }
                             else
                                 pTotalValue = pGetFeatAndSum.sumofFeature(refCalculTable, curFilter, m_calculateFieldName, isEmptyIndxList);
@@ -469,8 +471,9 @@ namespace StatisticReportLib
                             if (pTreeNode1.Text == "株数")
                             {
                                 string zhushuArea = m_calculateFieldName;
-                                zhushuArea = zhushuFieldStrDic[pTreeNode1.Parent.Text];
-                                pTotalValue = pGetFeatAndSum.sumofFeature(refCalculTable, curFilter, m_calculateFieldName, isEmptyIndxList) / 10000;
+                                if (zhushuFieldStrDic.ContainsKey(pTreeNode1.Parent.Text))
+                                    zhushuArea = zhushuFieldStrDic[pTreeNode1.Parent.Text];
+                                pTotalValue = pGetFeatAndSum.WeightValueSumFeatures(refCalculTable, curFilter, calculateFieldStrDic[areaText], new List<string> { zhushuArea }, isEmptyIndxList) / 10000;
                             }
                             else
                                 pTotalValue = pGetFeatAndSum.sumofFeature(refCalculTable, curFilter, m_calculateFieldName, isEmptyIndxList);
