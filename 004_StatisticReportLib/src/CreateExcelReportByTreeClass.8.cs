@@ -60,7 +60,7 @@ namespace StatisticReportLib
             rootTreeNode.Nodes.Add(childNode);
             childNode = new TreeNode("其他");
             domainValueItem = new FieldDomainValueItemObj("'0'", childNode.Text, "树种");
-            domainValueItem.FilterStr = "树种='01' And 树种='02' And 树种='03' And 树种='06' And 树种='08' And 树种='12'";
+            domainValueItem.FilterStr = "(树种='01' Or 树种='02' Or 树种='03' Or 树种='06' Or 树种='08' Or 树种='12')";
             childNode.Tag = domainValueItem;
             rootTreeNode.Nodes.Add(childNode);
             this.m_ColumHeadTreeNode.Nodes.Add(rootTreeNode);
@@ -440,7 +440,7 @@ namespace StatisticReportLib
             TreeNode childNode = new TreeNode("人工造林");
             // The row tree nests project type under planting method. So a record must meet both
             // the 造林方式 tag and the 工程类别 tag of a leaf.
-            domainValueItem = new FieldDomainValueItemObj("'1'", childNode.Text, "造林方式");
+            domainValueItem = new FieldDomainValueItemObj("'1'", childNode.Text, "营造林方式");
             childNode.Tag = domainValueItem;
             TreeNode gChildNode = new TreeNode("海防林");
             domainValueItem = new FieldDomainValueItemObj("'11'", gChildNode.Text, "工程类别");
