@@ -139,9 +139,9 @@ namespace StatisticReportLib
                 // Data rows start below the two top rows and the column header rows, e.g. 3 header
                 // levels put the first data row at 5.
                 this.rowIndx = 2 + columHeadLvls;
-                // This adds to colIndx instead of assigning it; with 2 row fields and colIndx at 0
-                // the value columns start at 3.
-                this.colIndx += this.m_RowFieldStrLis.Count + 1;
+                // colIndx is set afresh for each report; with 2 row fields the value columns start
+                // at 3.
+                this.colIndx = this.m_RowFieldStrLis.Count + 1;
 
                 List<ITable> operaTablesLis = new List<ITable>();
                 List<Int32> fidLis = new List<int>();
@@ -246,7 +246,7 @@ namespace StatisticReportLib
                         name = name.Remove(sectIndx);
                     pExcelProcess.ExportExcel(this.m_ColumHeadTreeNode.Nodes, sheetName, unitStr, columHeadLvls, m_RowFieldStrLis, ref _Worksheet);
                     this.rowIndx = 2 + columHeadLvls;
-                    this.colIndx += m_RowFieldStrLis.Count + 1;
+                    this.colIndx = m_RowFieldStrLis.Count + 1;
 
                     treeEtractCls = new TreeNodesInfoExtractClass();
                     treeEtractCls.AddAllNodeToArray(m_RowHeaderTreeNode);
