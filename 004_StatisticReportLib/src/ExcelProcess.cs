@@ -103,7 +103,8 @@ namespace StatisticReportLib
             try
             {
                 int rowCount = this.WriteRowsHeadCell(rowFieldsLis, 3, 1,ref  _Worksheet);
-                this.FontBoldExcelCells(3, 1, 3, rowCount - 1,ref  _Worksheet);
+                if (rowCount > 1)
+                    this.FontBoldExcelCells(3, 1, 3, rowCount - 1,ref  _Worksheet);
                 int columnCount = WriteColumnHeadCell(TC, 3, rowCount, ref _Worksheet);
                 WriteExcel(1, 1, rowCount + columnCount - 1, danwei, ref _Worksheet);
                 _Worksheet.get_Range("A1", "A1").Font.Bold = true;
@@ -560,7 +561,7 @@ namespace StatisticReportLib
                     }
                     catch
                     {
-                        _Worksheet.CreateRow(y).CreateCell(x).SetCellValue(excelValue);
+                        (_Worksheet.GetRow(y) ?? _Worksheet.CreateRow(y)).CreateCell(x).SetCellValue(excelValue);
                         _Worksheet.GetRow(y).GetCell(x).CellStyle = c;
                     }
                     #endregion
