@@ -50,8 +50,8 @@ namespace StatisticReportLib
                 for (int i = 0; i < fidList.Count; i++)
                 {
                     // One query per ID. For example, filter "A > 0", ID 12 and an OID field named
-                    // OBJECTID give "A > 0 AND OBJECTID = 12".
-                    pQueryFilter.WhereClause = filter + " AND " + pOIDFiledName + " = " + fidList[i].ToString();
+                    // OBJECTID give "(A > 0) AND OBJECTID = 12".
+                    pQueryFilter.WhereClause = (string.IsNullOrEmpty(filter) ? "" : "(" + filter + ") AND ") + pOIDFiledName + " = " + fidList[i].ToString();
                     pQueryFilter.SubFields = fieldName;
                     pCursor = pTable.Search(pQueryFilter, false);
                     pDatasetStat.Cursor = pCursor;
@@ -288,7 +288,7 @@ namespace StatisticReportLib
                 // "0" weight adds zero.
                 for (int i = 0; i < fidList.Count; i++)
                 {
-                    pQueryFilter.WhereClause = filter + " AND " + pOIDFiledName + " = " + fidList[i].ToString();
+                    pQueryFilter.WhereClause = (string.IsNullOrEmpty(filter) ? "" : "(" + filter + ") AND ") + pOIDFiledName + " = " + fidList[i].ToString();
                     pQueryFilter.SubFields = calculieldName + "," + weightFieldName + ",乔木林蓄积";
                     pCursor = refOperTable.Search(pQueryFilter, false);
                     int pWeightFieldIndex = refOperTable.Fields.FindField(weightFieldName);
@@ -376,7 +376,7 @@ namespace StatisticReportLib
                 string pOIDFiledName = refOperTable.OIDFieldName;
                 for (int i = 0; i < fidList.Count; i++)
                 {
-                    pQueryFilter.WhereClause = filter + " AND " + pOIDFiledName + " = " + fidList[i].ToString();
+                    pQueryFilter.WhereClause = (string.IsNullOrEmpty(filter) ? "" : "(" + filter + ") AND ") + pOIDFiledName + " = " + fidList[i].ToString();
                     pQueryFilter.SubFields = calculieldName;
                     foreach (string weightfield in weightFieldLis) pQueryFilter.SubFields += "," + weightfield;
                     pCursor = refOperTable.Search(pQueryFilter, false);
