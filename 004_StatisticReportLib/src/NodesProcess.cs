@@ -347,7 +347,7 @@ namespace StatisticReportLib
                        {
                            if (a != firstFilterLis.Count - 1)
                            {
-                               alfilterStr = alfilterStr + "And " + filterTemp + "=" + fieldvalueobj.RealValue.ToString();
+                               alfilterStr = alfilterStr + " And " + filterTemp + "=" + fieldvalueobj.RealValue.ToString();
                            }
                        }
 
@@ -361,7 +361,7 @@ namespace StatisticReportLib
                                string temp = string.Empty;
                                FoundationControlsClsLib.FieldDomainValueItemObj fieldvalObj = uniqueValLis[i] as FoundationControlsClsLib.FieldDomainValueItemObj;
                                temp = firstFilterLis[a] + "=" + fieldvalObj.RealValue.ToString();
-                               realFilterStr = realFilterStr + "And " + temp;
+                               realFilterStr = realFilterStr + " And " + temp;
 
                                double totalsum = pGetFeatAndSum.sumofFeature(operTableLis[0] as ITable, realFilterStr, statisticsField,fidList);
                                for (int m = 1; m < operTableLis.Count; m++)
@@ -400,7 +400,7 @@ namespace StatisticReportLib
                                        string completeStr = null;
                                        // In this branch the end filter's value is wrapped in
                                        // single quotes.
-                                       completeStr = realFilterStr + "And " + endFilterStrLis[k].ToString().Substring(0, equalindex) + "='" + endStructFilterStr + "'";
+                                       completeStr = realFilterStr + " And " + endFilterStrLis[k].ToString().Substring(0, equalindex) + "='" + endStructFilterStr + "'";
 
 
                                        double jisum = pGetFeatAndSum.sumofFeature(operTableLis[0] as ITable, completeStr, statisticsField,fidList);
@@ -526,7 +526,7 @@ namespace StatisticReportLib
                                        int editindx = int.Parse(indexs[j++].ToString());
                                        
                                        string completeStr = null;
-                                       completeStr = alfilterStr + "And " + endFilterStrLis[k].ToString().Substring(0, equalindex) + "='" + endStructFilterStr + "'";
+                                       completeStr = alfilterStr + " And " + endFilterStrLis[k].ToString().Substring(0, equalindex) + "='" + endStructFilterStr + "'";
                                        double jisum = pGetFeatAndSum.sumofFeature(operTableLis[0] as ITable, completeStr, statisticsField,fidList);
                                        for (int m = 1; m < operTableLis.Count; m++)
                                        {
@@ -571,7 +571,7 @@ namespace StatisticReportLib
                                    // changed.
                                    intindex[a]++;
                                    currentrowsindex = a;
-                                   if (intindex[a] > uniqueValLis.Count - 1)
+                                   if (intindex[a] > uniqueValLis.Count - 1 && a != 0)
                                    {
                                        intindex[a] = 0;
                                        for (int j = a - 1; j >= 0; j--)
