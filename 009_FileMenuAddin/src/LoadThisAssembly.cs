@@ -552,9 +552,8 @@ namespace FileMenuAddin
             {
                 try
                 {
-                    // The workbench here comes from Owner, not from WorkbenchSingleton as in the
-                    // layout commands.
-                    EngineBase.GUI.IWorkbench bench = Owner as EngineBase.GUI.IWorkbench;
+                    // The workbench here comes from WorkbenchSingleton, as in the layout commands.
+                    EngineBase.GUI.IWorkbench bench = EngineBase.GUI.WorkbenchSingleton.Workbench;
                     bench.APPExitAndSaveLayout(false,true);
                 }
                 catch
