@@ -99,7 +99,7 @@ namespace FileMenuAddin.View
                         {
                             // IsChecked.Value throws when IsChecked is null. The empty catch then
                             // leaves the list partly rebuilt and unsaved.
-                            if ((ui as CheckBox).IsChecked.Value)
+                            if ((ui as CheckBox).Name != this.ChbAutoRegisterTypes.Name && (ui as CheckBox).IsChecked.Value)
                             {
                                 using (TypeCanbeOpenedCls tcop = new TypeCanbeOpenedCls((ui as CheckBox).Content.ToString()))
                                 {
