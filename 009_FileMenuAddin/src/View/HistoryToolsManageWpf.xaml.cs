@@ -221,6 +221,8 @@ namespace FileMenuAddin.View
         private void ExecuteCommandDeleteToolSource(object sender)
         {
             var tolebarclass = lsvHistoryBars.SelectedItem as ToolbarExClass;
+            if (tolebarclass == null)
+                return;
             var deleteToolItemBarList = new List<string>();
             foreach (var items in LsvToolSource.SelectedItems)
             {
@@ -233,10 +235,12 @@ namespace FileMenuAddin.View
                     var value = item;
                     if (value is Control)
                         deleteToolItemBarList.Add((value as Control).Name);
+                    else
+                        deleteToolItemBarList.Add(null);
                 }
                 // IndexOf gives the first match, so one selected entry removes one control.
                 // Entries with no matching control leave the bar unchanged.
-                if (deleteToolItemBarList.Contains(deleteItem.ItemName))
+                if (deleteItem.ItemName != null && deleteToolItemBarList.Contains(deleteItem.ItemName))
                 {   
                     tolebarclass.Bar.Items.RemoveAt(deleteToolItemBarList.IndexOf(deleteItem.ItemName));
                 }
