@@ -127,6 +127,7 @@ namespace FileMenuAddin.View
                 int currentrow = 0;
                 int currentcol = 0;
                 int intposition = 0;
+                int bottom = 0;
 
                 foreach (object objmenuitem in items)
                 {
@@ -134,17 +135,22 @@ namespace FileMenuAddin.View
                     {
                         if (objmenuitem is Tile)
                         {
-                            // Once the row width, which equals the side length, is filled,
-                            // placement moves on to the next band of two rows.
-                            if (currentcol >= row)
+                            // A Mini tile on the band's upper row leaves the lower row of its
+                            // column for the next Mini; any other tile starts at the next column.
+                            if (intposition != currentrow && (objmenuitem as Tile).Size != RibbonControlSize.Mini)
+                            {
+                                currentcol = currentcol + 1;
+                                intposition = currentrow;
+                            }
+                            // Once the row width, which equals the side length, cannot hold the
+                            // tile, placement moves on to the next band of two rows.
+                            if (currentcol + ((objmenuitem as Tile).Size == RibbonControlSize.Large ? 2 : 1) > row)
                             {
                                 currentcol = 0;
                                 currentrow = currentrow + 2;
+                                intposition = currentrow;
                             }
-                            // This is reset for every tile, so a Mini tile always sits on the
-                            // band's upper row. The increments below never carry over to the next
-                            // tile.
-                            intposition = currentrow;
+                            bottom = Math.Max(bottom, (objmenuitem as Tile).Size == RibbonControlSize.Mini ? intposition + 1 : currentrow + 2);
                             switch ((objmenuitem as Tile).Size)
                             {
                                 case RibbonControlSize.Large:
@@ -156,17 +162,25 @@ namespace FileMenuAddin.View
                                 case RibbonControlSize.Middle:
                                     splitModels.AddUIElementToHostGrid(objmenuitem as UIElement, intposition, currentcol, 2, 1);
                                     currentcol = currentcol + 1;
-                                    intposition += 2;
                                     break;
                                 case RibbonControlSize.Mini:
                                     splitModels.AddUIElementToHostGrid(objmenuitem as UIElement, intposition, currentcol, 1, 1);
-                                    currentcol = currentcol + 1;
-                                    intposition += 1;
+                                    if (intposition == currentrow && currentrow + 1 < row)
+                                    {
+                                        intposition += 1;
+                                    }
+                                    else
+                                    {
+                                        currentcol = currentcol + 1;
+                                        intposition = currentrow;
+                                    }
                                     break;
                             }
                         }
                     }
                 }
+                // The square can be shorter than the bands used, so rows are added for the last band.
+                splitModels.SplitHostGrid(Math.Max(row, bottom), row);
                 splitModels.UpdateLayout();
             }
         }
