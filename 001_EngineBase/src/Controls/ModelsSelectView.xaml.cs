@@ -129,9 +129,9 @@ namespace EngineBase.Controls
                     {
                         if (item is Tile)
                         {
-                            // Once a band is full, placement moves down two rows and back to
-                            // column 0.
-                            if (iColumn >= 4)
+                            // Once a band is full, or a Large tile does not fit, placement moves
+                            // down two rows and back to column 0.
+                            if (iColumn >= 4 || (iColumn == 3 && ((Tile)item).Size == RibbonControlSize.Large))
                             {
                                 iColumn = 0;
                                 iRow += 2;
@@ -157,6 +157,8 @@ namespace EngineBase.Controls
                         }
                     }
                 }
+                // A skipped fourth column can leave the counted rows short of the bands used.
+                splitModels.SplitHostGrid(Math.Max(rowCount, iRow + 2), 4);
                 splitModels.UpdateLayout();
             }
         }

@@ -97,27 +97,29 @@ namespace FileMenuAddin.View
             //add in order
             if (items != null && items.Count > 0)
             {
-                // Cell weights are Large 4, Middle 2 and Mini 1. Each item is cast to Tile, so the
-                // add-in path must yield only tiles.
+                // Cell weights are Large 4, Middle 2 and Mini 2, since a Mini tile takes a whole
+                // column of its band. Each item is cast to Tile, so the add-in path must yield only tiles.
                 int sum = 0;
                 foreach (Tile tl in items)
                 {
                     switch (tl.Size)
                     {
                         case RibbonControlSize.Large:
+                            if (sum % 8 == 6)
+                                sum += 2;
                             sum += 4;
                             break;
                         case RibbonControlSize.Middle:
                             sum += 2;
                             break;
                         case RibbonControlSize.Mini:
-                            sum += 1;
+                            sum += 2;
                             break;
                     }
                 }
                 // The width is fixed at four columns and only the row count follows the cell
-                // total. For example, two Large tiles give 8 cells and 3 rows.
-                int row = getRowCount(sum);
+                // total. Each band of 8 cells is two rows tall, so two Large tiles give 2 rows.
+                int row = (sum + 7) / 8 * 2;
                 splitOptions.SplitLeftGrid(row: row, col: 4);
 
                 int currentrow = 0;
@@ -130,9 +132,9 @@ namespace FileMenuAddin.View
                     {
                         if (objmenuitem is Tile)
                         {
-                            // After four columns, placement moves down one band, and each band is
-                            // two rows tall.
-                            if (currentcol >= 4)
+                            // When the tile does not fit in the four columns, placement moves down
+                            // one band, and each band is two rows tall.
+                            if (currentcol >= 4 || (currentcol == 3 && (objmenuitem as Tile).Size == RibbonControlSize.Large))
                             {
                                 currentcol = 0;
                                 currentrow = currentrow + 2;
