@@ -806,6 +806,7 @@ namespace RasterTransAddin.MobileTerminal
                     catch
                     {
                         AsynProgressUIDisplay.StopProgressUI();
+                        throw;
                     }
 
                 }
@@ -1010,10 +1011,11 @@ namespace RasterTransAddin.MobileTerminal
                         devCodeFile = devCodeFile.Replace('\\', '/');
                         outFile = Path.Combine(ConfigService.TempDirectory, "devcode.txt");
                         AndroidAssistant.PcAdrdCommHelper.CopyAdrdToPc(devCodeFile, outFile, IntPtr.Zero, IntPtr.Zero, true);
+                        devCodeFile = outFile;
                     }
-                    if (File.Exists(outFile))
+                    if (File.Exists(devCodeFile))
                     {
-                        using (StreamReader sr = new StreamReader(outFile))
+                        using (StreamReader sr = new StreamReader(devCodeFile))
                         {
                             string str = sr.ReadLine();
                             // Skips empty lines and returns the first non-empty line, trimmed.
