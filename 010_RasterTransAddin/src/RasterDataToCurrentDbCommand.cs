@@ -27,9 +27,14 @@ namespace RasterTransAddin
         {
             if (EngineBase.Services.DbPath.Config.Mark == 1)
             {
-                // Only checked Country nodes are kept; if none are checked, Min and Max below
-                // throw InvalidOperationException.
+                // Only checked Country nodes are kept; if none are checked, the command does
+                // nothing.
                 List<RasterTransAddin.View.NavigationTreeViewNodeItem> checkedNodeList = ((RasterTransAddin.View.NavigationNodeCtrl)((Xceed.Wpf.AvalonDock.Layout.LayoutContent)RasterTransAddin.View.CatalogAnchorView.GetInstance).Content).CheckedNodeList.Where((RasterTransAddin.View.NavigationTreeViewNodeItem aa) => { return aa.thisNodeType == RasterTransAddin.View.NodeType.Country; }).ToList();
+
+                if (checkedNodeList.Count == 0)
+                {
+                    return;
+                }
 
                 string sourFileName = EngineBase.Services.DbPath.Config.DBRootPath + @"\Template\qq.rmp";
                 string destFileName = EngineBase.Services.DbPath.Config.ProjectPath + @"\" + EngineBase.Services.DbPath.Config.ProjectName + ".rmp";
