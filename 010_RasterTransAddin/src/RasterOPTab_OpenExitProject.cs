@@ -44,9 +44,14 @@ namespace RasterTransAddin
                     string projectPath = curFileSystem.FullName + "\\" + "BaseInfo.db";
 
                     EngineEntity.Database database = EngineBase.Services.SamplePlotsHandle.CreateDbIfGetNull(projectPath);
-                    // Reads the first DefTabTELSAVEL row; an empty table gives null and the next line
-                    // throws NullReferenceException.
+                    // A folder without BaseInfo.db gives no database and is skipped.
+                    if (database == null)
+                        continue;
+                    // Reads the first DefTabTELSAVEL row; an empty table gives null and the folder
+                    // is skipped.
                     BaseInfoModel baseInfoModel = database.Query<BaseInfoModel>(Sql.Builder.Select("*").From("DefTabTELSAVEL")).FirstOrDefault();
+                    if (baseInfoModel == null)
+                        continue;
                     projectCatalog.ProjectName = baseInfoModel.ProjectName;
                     lPcat.Add(projectCatalog);
                 }

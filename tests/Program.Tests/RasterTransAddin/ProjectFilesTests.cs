@@ -75,7 +75,8 @@ namespace Program.Tests.RasterTransAddin
         /// <summary>
         /// 打开已有项目 reads the name of each project new-project makes (数据目录\新建数据\&lt;sheet&gt;
         /// with the template's BaseInfo.db and the project's row), then opens its list view: WPF, whose
-        /// assembly is the first thing missing here.
+        /// assembly is the first thing missing here. A folder without a project row or without
+        /// BaseInfo.db is left out.
         /// </summary>
         [Fact]
         public void OpenExistingProjectReadsTheProjectsUnderNewData()
@@ -83,10 +84,15 @@ namespace Program.Tests.RasterTransAddin
             InOutputFolder(() =>
             {
                 string project = Path.Combine(Config.BaseProjectPath, "新建数据", Guid.NewGuid().ToString("N"));
+                string noRow = Path.Combine(Config.BaseProjectPath, "新建数据", Guid.NewGuid().ToString("N"));
+                string noDb = Path.Combine(Config.BaseProjectPath, "新建数据", Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(project);
+                Directory.CreateDirectory(noRow);
+                Directory.CreateDirectory(noDb);
                 try
                 {
                     File.Copy(Path.Combine(Config.DBRootPath, "Template", "BaseInfo.db"), Path.Combine(project, "BaseInfo.db"));
+                    File.Copy(Path.Combine(Config.DBRootPath, "Template", "BaseInfo.db"), Path.Combine(noRow, "BaseInfo.db"));
                     SamplePlotsHandle.CreateDbIfGetNull(Path.Combine(project, "BaseInfo.db")).Insert(new BaseInfoModel { ProjectName = "滑坡调查", MapSheetName = "H49" });
 
                     Exception e = Record.Exception(() => new RasterOPTab_OpenExitProject().Run());
@@ -95,8 +101,31 @@ namespace Program.Tests.RasterTransAddin
                 finally
                 {
                     Directory.Delete(project, true);
+                    Directory.Delete(noRow, true);
+                    Directory.Delete(noDb, true);
                 }
             });
+        }
+
+        /// <summary>
+        /// A .trm whose header ends before the extent is not read as a whole header.
+        /// </summary>
+        [Fact]
+        public void ShortJxtHeaderIsNotRead()
+        {
+            string file = Path.Combine(NewTempDir(), "h49.trm");
+            using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
+            {
+                writer.Write((int)EllipseType.CGCS2000Ellip);
+                writer.Write(6378137.0);
+                writer.Write(298.257222101);
+                writer.Write(65792);
+                writer.Write(117);
+            }
+
+            CoorSystemsEX coor;
+            dRECT rect;
+            Assert.False(TransHelper.GetJxtFileRect(file, out coor, out rect));
         }
 
         [Fact]
