@@ -32,7 +32,7 @@ namespace RasterTransAddin
                 string strName = fileDialog.FileName;
                 // GetRasterCoor receives the path as a char array, while CurRaster receives the
                 // string.
-                char[] cTifFile = strName.ToCharArray();
+                char[] cTifFile = (strName + "\0").ToCharArray();
                 //获取源影像坐标和大地基准
                 CoorSystemsEX1 sCoorEX1 = TransHelper.GetRasterCoor(cTifFile);
                 // The target system copies the source's datum and system. The centre longitude is

@@ -91,10 +91,12 @@ namespace RasterTransAddin
             }
             catch
             {
-
+                reader.Close();
+                fs.Close();
+                return false;
             }
 
-            // Reached whenever the file exists, so true does not mean the header was read in full.
+            // Reached when the file exists and no read of the header failed.
             return true;
         }
 
@@ -102,7 +104,7 @@ namespace RasterTransAddin
             out double LeftLongtitude, out double RightLongtitude)
         {
             // The path is passed to the native parser as a char array.
-            char[] pszFileName = FullPath.ToCharArray();
+            char[] pszFileName = (FullPath + "\0").ToCharArray();
             CoorSystemsEX1 mtempcsex = TransHelper.GetRasterCoor(pszFileName);
 
             CoorSystemsEX mcsex;
@@ -124,7 +126,7 @@ namespace RasterTransAddin
             RightLongtitude = tempRect.bottom;
             
 
-            return true;
+            return e;
         }
     }
 }

@@ -354,7 +354,7 @@ namespace RasterTransAddin.View
                 {
                     string filename = fileName;
 
-                    char[] executableFileNameChr = filename.ToCharArray();
+                    char[] executableFileNameChr = (filename + "\0").ToCharArray();
 
 
                     CoorSystemsEX1 MapInfo1 = TransHelper.GetRasterCoor(executableFileNameChr);

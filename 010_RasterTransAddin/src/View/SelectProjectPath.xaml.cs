@@ -355,7 +355,7 @@ namespace RasterTransAddin.View
             foreach (string raster in Rasters)           //这里要保证每次转换都是新建项目
             {
                 string path = raster;
-                char[] jxt = path.ToCharArray();
+                char[] jxt = (path + "\0").ToCharArray();
                 CoorSystemsEX1 coor = TransHelper.GetRasterCoor(jxt);
                 CoorSystemsEX coorTran = new CoorSystemsEX();
                 coorTran.Datum = coor.Datum;

@@ -353,7 +353,7 @@ namespace RasterTransAddin.View.SurveyLine
                             return;
                         }
                     }
-                    var charToRead = ItemData.DisplayItemName.ToCharArray();
+                    var charToRead = (ItemData.DisplayItemName + "\0").ToCharArray();
                     var csRaster = TransHelper.GetRasterCoor(charToRead);
                     CoorSystemsEX CsEx = new CoorSystemsEX();
                     CsEx.Datum = csRaster.Datum;

@@ -462,7 +462,7 @@ namespace RasterTransAddin.View.ThematicDataTran
                             return;
                         }
                     }
-                    char[] nameByte0 = _importData.DisplayItemName.ToCharArray();
+                    char[] nameByte0 = (_importData.DisplayItemName + "\0").ToCharArray();
                     CoorSystemsEX1 srCrys0;
                     srCrys0 = TransHelper.GetRasterCoor(nameByte0);
                     CoorSystemsEX dstCrys = new CoorSystemsEX();
