@@ -298,8 +298,9 @@ namespace RasterTransAddin.View
             EngineEntity.Transaction ts = petaDb.GetTransaction();
 
 
-            // If Insert throws, Complete is skipped and the exception is not reported. The
-            // transaction is still disposed in finally.
+            // If Insert throws, Complete is skipped and the error is shown before project creation
+            // stops. The transaction is still disposed in finally.
+            string baseInfoError = null;
             try
             {
                 List<BaseInfoModel> listRe = new List<BaseInfoModel> {
@@ -313,7 +314,7 @@ namespace RasterTransAddin.View
             }
             catch (Exception ex)
             {
-
+                baseInfoError = ex.Message;
             }
             finally
             {
@@ -321,6 +322,11 @@ namespace RasterTransAddin.View
                 ts.Dispose();
             }
             petaDb.Dispose();
+            if (baseInfoError != null)
+            {
+                MessageBox.Show("基本信息写入项目数据库失败：" + baseInfoError, "提示");
+                return;
+            }
 
             List<String> RasterName = new List<string>();
 
