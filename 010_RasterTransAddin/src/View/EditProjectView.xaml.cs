@@ -32,6 +32,7 @@ namespace RasterTransAddin.View
             // <root>\新建数据\A1\BaseInfo.db.
             baseinfopath = foldPath + "\\新建数据\\" + SheetName.Text + "\\BaseInfo.db";
             var petaDb = SamplePlotsHandle.CreateDbIfGetNull(baseinfopath);
+            bool saved = false;
             using (var tran = petaDb.GetTransaction())
             {
                 try
@@ -45,12 +46,18 @@ namespace RasterTransAddin.View
                     // Complete runs only after the insert succeeds. An exception skips it and
                     // leaves the transaction uncommitted.
                     tran.Complete();
+                    saved = true;
                 }
                 catch
                 {
                 }
             }
             petaDb.Dispose();
+            if (!saved)
+            {
+                MessageBox.Show("基础信息保存失败！", "提示");
+                return;
+            }
             MessageBox.Show("基础信息已修改完成!", "提示");
         }
 
