@@ -13,7 +13,7 @@ namespace RasterTransAddin.View.ExistingProjManage
             get
             {
                 // Unlike ByServeyDataView, the control and view model are built only on first
-                // access, so checked states survive later GetInstance calls.
+                // access after creation or close, so checked states survive later GetInstance calls.
                 if (m_issueSamplePlotView == null)
                 {
                     m_issueSamplePlotView = new ExistingFrojManageDocView();
@@ -80,6 +80,7 @@ namespace RasterTransAddin.View.ExistingProjManage
         {
             if (m_issueCtrl != null)
                 m_issueCtrl = null;
+            m_issueSamplePlotView = null;
             // Closing this view resets the removable-volume monitor's EjectVolume to 0.
             MonitorRemovableVolume.GetInstance.EjectVolume = 0;
             base.OnClosed();
