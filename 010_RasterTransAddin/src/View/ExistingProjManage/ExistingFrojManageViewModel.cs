@@ -225,13 +225,17 @@ namespace RasterTransAddin.View.ExistingProjManage
                     // "D:\data\H50".
                     string s_sourcePath = System.IO.Path.GetDirectoryName(item.ProjectPath) + "\\" + item.MapSheetName;
                     string s_desPath = System.IO.Path.Combine(mobileRootPath, item.MapSheetName);
-                    // Copying happens only when the destination folder does not yet exist on the
-                    // device.
+                    // An existing destination folder on the device is replaced only when the user
+                    // confirms.
                     if (System.IO.Directory.Exists(s_desPath))
                     {
-                        System.Windows.Forms.MessageBox.Show("图幅号为" + item.MapSheetName + "的项目已存在"
+                        var overwrite = System.Windows.Forms.MessageBox.Show("图幅号为" + item.MapSheetName + "的项目已存在"
                             + ",点击【确定】则覆盖已有项目，点击【取消】则放弃本次操作！", "提示",
                             MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                        if (overwrite == DialogResult.OK)
+                        {
+                            EngineBase.Services.SamplePlotsHandle.CopyDir(s_sourcePath, s_desPath);
+                        }
                     }
                     else
                     {
