@@ -38,9 +38,9 @@ namespace RasterTransAddin
 
                 string sourFileName = EngineBase.Services.DbPath.Config.DBRootPath + @"\Template\qq.rmp";
                 string destFileName = EngineBase.Services.DbPath.Config.ProjectPath + @"\" + EngineBase.Services.DbPath.Config.ProjectName + ".rmp";
-                // File.Copy never overwrites; it throws IOException if the project .rmp file
-                // already exists.
-                File.Copy(sourFileName, destFileName);
+                // An existing project .rmp, with the extent written into it, is kept.
+                if (!File.Exists(destFileName))
+                    File.Copy(sourFileName, destFileName);
 
                 // Box order is: min LeftLatitude, max RightLatitude, max LeftLongtitude, min
                 // RightLongtitude.

@@ -300,6 +300,7 @@ namespace RasterTransAddin.View
                 // The same list instance is cleared and refilled on every read. A list obtained
                 // earlier changes on the next access.
                 _selectCheckedNodLis.Clear();
+                if (NodesList != null)
                 foreach (NavigationTreeViewNodeItem nodeItem in NodesList)
                     _selectCheckedNodLis.AddRange(GetCheckedNodes(nodeItem));
                 return _selectCheckedNodLis;
@@ -437,20 +438,24 @@ namespace RasterTransAddin.View
             string startFileName = DbPath.Config.DBRootPath + "\\Template\\qq.rmp";
             // This path also relies on ProjectPath ending in a backslash.
             string newFileName_ = DbPath.Config.ProjectPath + DbPath.Config.ProjectName + ".rmp";
-            // File.Copy without overwrite throws IOException if the project .rmp already exists.
-            System.IO.File.Copy(startFileName, newFileName_);
+            // An existing project .rmp, with the extent written into it, is kept.
+            if (!System.IO.File.Exists(newFileName_))
+                System.IO.File.Copy(startFileName, newFileName_);
 
             //定义rmp文件的坐标
 
             double[] arrayCoor = new double[4];
             // The extent combines all cropped sheets: min left latitude, max right latitude, max
             // left longitude and min right longitude. Sheets with left latitudes 30 and 31 give
-            // 30. At least one Country node must be checked, because Min/Max throw
+            // 30. The extent is computed only when a Country node is checked, because Min/Max throw
             // InvalidOperationException on an empty sequence.
-            arrayCoor[0] = _DemList.Select(aa => aa.RasterBaseInfo.LeftLatitude).Min();
-            arrayCoor[1] = _DemList.Select(aa => aa.RasterBaseInfo.RightLatitude).Max();
-            arrayCoor[2] = _DemList.Select(aa => aa.RasterBaseInfo.LeftLongtitude).Max();
-            arrayCoor[3] = _DemList.Select(aa => aa.RasterBaseInfo.RightLongtitude).Min();
+            if (_DemList.Count > 0)
+            {
+                arrayCoor[0] = _DemList.Select(aa => aa.RasterBaseInfo.LeftLatitude).Min();
+                arrayCoor[1] = _DemList.Select(aa => aa.RasterBaseInfo.RightLatitude).Max();
+                arrayCoor[2] = _DemList.Select(aa => aa.RasterBaseInfo.LeftLongtitude).Max();
+                arrayCoor[3] = _DemList.Select(aa => aa.RasterBaseInfo.RightLongtitude).Min();
+            }
 
 
             //处理完毕后 查看文件
