@@ -300,12 +300,12 @@ namespace RasterTransAddin.View
                 if (_isSelected != value)
                     _isSelected = value;
                 NotifyPropertyChanged("IsSelected");
-                // FocusIconVisibility follows selection through its field, so no
-                // FocusIconVisibility change is raised here.
+                // FocusIconVisibility follows selection through its property, so its
+                // change is raised here.
                 if (value)
-                    _focusIconVisibility = Visibility.Visible;
+                    FocusIconVisibility = Visibility.Visible;
                 else
-                    _focusIconVisibility = Visibility.Collapsed;
+                    FocusIconVisibility = Visibility.Collapsed;
             }
         }
         /// <summary>
