@@ -453,8 +453,10 @@ namespace RasterTransAddin.View
 
                 foreach (FileSystemInfo fileExt in subFiles)
                 {
-                    // This cuts at the first dot, while the .trm loop cuts at the last dot. A file
-                    // name with no dot makes IndexOf return -1, and Substring then throws.
+                    // This cuts at the first dot, while the .trm loop cuts at the last dot. A name
+                    // with no dot, such as a subfolder, is skipped.
+                    if (fileExt.Name.IndexOf(".") < 0)
+                        continue;
                     string filename = fileExt.Name.Substring(0, fileExt.Name.IndexOf("."));
 
                     NavigationTreeViewNodeItem nodeitem = tifNodes.FirstOrDefault(aa => aa.Name == filename.ToUpper() + ".TIF");

@@ -434,6 +434,8 @@ namespace RasterTransAddin.View
             {
                 // Cut at the first dot, so J50E001001.aux.xml also matches J50E001001.TIF. Each
                 // match is renamed with its Type prefix, e.g. O_J50E001001.trm.
+                if (item.Name.IndexOf(".") < 0)
+                    continue;
                 string fileExt = item.Name.Substring(0, item.Name.IndexOf("."));
                 var theNode = treeNode.FirstOrDefault(aa => aa.Name == fileExt.ToUpper() + ".TIF");
                 if (theNode != null)
