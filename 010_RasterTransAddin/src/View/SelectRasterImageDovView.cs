@@ -16,8 +16,8 @@ namespace RasterTransAddin.View
     public class SelectRasterImageDovView : WpfControlDocView
     {
         /// <summary>
-        /// Created and initialized once, so the same SelectProjectPath control, with its loaded
-        /// tree and paths, is reused on every opening.
+        /// Created and initialized on first use, so the same SelectProjectPath control, with its loaded
+        /// tree and paths, is reused until the view is closed.
         /// </summary>
         public static SelectRasterImageDovView GetInstance
         {
@@ -54,6 +54,7 @@ namespace RasterTransAddin.View
         {
             if (m_navigationNodeCtrl != null)
                 m_navigationNodeCtrl = null;
+            m_Instance = null;
 
             base.OnClosed();
         }
