@@ -171,7 +171,7 @@ namespace RasterTransAddin.View
                 {
                     MessageBox.Show("所选路径下没有符合条件的数据！", "数据查找失败", MessageBoxButtons.OK);
                     // When the check fails, ImportDataPath keeps its previous value.
-                    dlg.ShowDialog();
+                    OpenAndConvertMethod();
                     return;
                 }
             }
