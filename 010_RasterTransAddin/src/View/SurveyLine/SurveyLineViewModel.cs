@@ -203,9 +203,9 @@ namespace RasterTransAddin.View.SurveyLine
                     // Items start unchecked, so nothing converts until the user ticks them or uses
                     // select all.
                     newData.IsChecked = false;
-                    // The target is fixed when the file is picked. For example, project D:\proj
-                    // and source C:\a\road.shp give D:\proj\调查路线\L_road.f2x. Changing the project
-                    // folder later does not update items already listed.
+                    // The target is set when the file is picked and set again from the current
+                    // project folder at conversion. For example, project D:\proj and source
+                    // C:\a\road.shp give D:\proj\调查路线\L_road.f2x.
                     newData.DbFullPath = OutputDataPath + "\\调查路线\\L_" + filename + ".f2x";
                     // Duplicates are rejected by full source path only. road.shp from two folders
                     // gives the same DbFullPath, so the second conversion meets the first file and
@@ -440,6 +440,8 @@ namespace RasterTransAddin.View.SurveyLine
                 // This cuts at the first dot, while the .trm loop cuts at the last. For
                 // road.v1.tif the stem here is road, but there it would be road.v1. The two loops
                 // can therefore disagree on which files belong to a layer.
+                if (file.Name.IndexOf(".") < 0)
+                    continue;
                 var fileExt = file.Name.Substring(0, file.Name.IndexOf("."));
                 var count = IdsPolt.Where(aa => aa.Key.ToUpper() == fileExt.ToUpper() + ".TIF").Count();
                 if (count > 0)
@@ -472,11 +474,11 @@ namespace RasterTransAddin.View.SurveyLine
                 rect[3] = PoiltRect.Select(aa => aa.RightLongtitude).Min();
 
 
-                // The center comes from the first entry of imagePlotDataNames, which may be one
-                // rejected for a meridian mismatch. list is non-empty only when IdsPolt is, so
+                // The center comes from the first entry of imagePlotDataNames whose meridian
+                // matches the map. list is non-empty only when IdsPolt is, so
                 // this loop always finds an entry.
                 float center = 0;
-                foreach (var item2 in imagePlotDataNames)
+                foreach (var item2 in imagePlotDataNames.Where(a => a.Value == ProjectionCenterLongitude))
                 {
                     var ItemData2 = item2;
                     center = ItemData2.Value;
@@ -499,6 +501,7 @@ namespace RasterTransAddin.View.SurveyLine
                 var ItemData = item;
                 if (ItemData.IsChecked)
                 {
+                    ItemData.DbFullPath = pathDir + "L_" + System.IO.Path.GetFileNameWithoutExtension(ItemData.DisplayItemName) + ".f2x";
                     var filename = System.IO.Path.GetFileNameWithoutExtension(ItemData.DbFullPath);
                     //判断是否已经存在
                     if (File.Exists(ItemData.DbFullPath))

@@ -162,8 +162,8 @@ namespace RasterTransAddin.View.ThematicDataTran
         }
         public void RecyclePlotData()
         {
-            // Each pick resets the output path to BaseProjectPath\新建数据\sheet. DbFullPath is fixed
-            // from that value at pick time and does not change if OutputDataPath changes later.
+            // Each pick resets the output path to BaseProjectPath\新建数据\sheet. DbFullPath is set
+            // from that value at pick time and set again from the current OutputDataPath at submit.
             OutputDataPath = DbPath.Config.BaseProjectPath + "\\新建数据\\" + SheetName;
             Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog();
             openFileDialog.Multiselect = true;
@@ -445,6 +445,7 @@ namespace RasterTransAddin.View.ThematicDataTran
                     // An existing output file asks the user what to do. Yes skips this item, so it
                     // is neither converted nor registered. No ends the whole submit, and outputs
                     // already written in this run stay on disk without being registered.
+                    _importData.DbFullPath = strPathOtherData + "Q_" + Path.GetFileNameWithoutExtension(_importData.DisplayItemName) + ".jxt";
                     if (File.Exists(_importData.DbFullPath))
                     {
                         string strFileNameFullFile0 = Path.GetFileNameWithoutExtension(_importData.DbFullPath);
@@ -549,6 +550,8 @@ namespace RasterTransAddin.View.ThematicDataTran
             {
                 // Here the base name stops at the first dot, so "road.jxt.aux" also counts as
                 // belonging to "road.tif".
+                if (item.Name.IndexOf(".") < 0)
+                    continue;
                 string fileExt1 = item.Name.Substring(0, item.Name.IndexOf("."));
                 int countNum = _LayerNameAndTypeList.Where(aa => aa.Key.ToUpper() == (fileExt1.ToUpper() + ".TIF")).Count();
                 if (countNum > 0)
@@ -599,6 +602,7 @@ namespace RasterTransAddin.View.ThematicDataTran
                 var _importData = item;
                 if (_importData.IsChecked)
                 {
+                    _importData.DbFullPath = strPathOtherData + "Q_" + Path.GetFileNameWithoutExtension(_importData.DisplayItemName) + ".f2x";
                     string fileEx1 = Path.GetFileNameWithoutExtension(_importData.DbFullPath);
                     if (File.Exists(_importData.DbFullPath))
                     {
@@ -617,8 +621,7 @@ namespace RasterTransAddin.View.ThematicDataTran
                             return;
                         }
                     }
-                    // Vector output goes to the folder stored in DbFullPath at pick time, which
-                    // can differ from the current OutputDataPath used for rasters.
+                    // Vector output goes to the same 其他数据 folder as the rasters.
                     string fileExt = Path.GetDirectoryName(_importData.DbFullPath);
                     if (!Directory.Exists(fileExt))
                     {
