@@ -104,7 +104,7 @@ namespace RasterTransAddin.ViewModel
             // The target folder is created first so that writing the file does not fail on a
             // missing directory.
             string dir = Path.GetDirectoryName(path);
-            if (!Directory.Exists(dir))
+            if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
 
             // GB2312 here must match the encoding used in DeSerializeFromFile, or non-ASCII layer
@@ -366,9 +366,11 @@ namespace RasterTransAddin.ViewModel
                 FileName = this.FileName,
                 LeverDescribe = this.LeverDescribe,
                 LayerColor = this.LayerColor,
+                LayerColor2 = this.LayerColor2,
                 LayerWidth = this.LayerWidth,
                 LayerNote = this.LayerNote,
                 LayerNoteColor = this.LayerNoteColor,
+                LayerNoteColor2 = this.LayerNoteColor2,
                 IsNoteVisable = this.IsNoteVisable,
                 LayerEditable = this.LayerEditable,
                 LayerVisable = this.LayerVisable,
