@@ -93,7 +93,7 @@ namespace RasterTransAddin.ViewModel
             {
                 if (m_addProSrc == null)
                 {
-                    m_addProSrc = new RelayCommand(AddProjectSource, () => MergeProSrcColl.Count >= 2);
+                    m_addProSrc = new RelayCommand(AddProjectSource);
                 }
                 return m_addProSrc;
             }
@@ -180,6 +180,7 @@ namespace RasterTransAddin.ViewModel
                         }
                         catch
                         {
+                            EngineBase.Services.AsynProgressUIDisplay.StopProgressUI();
                             bCopyTag = false;
                         }
                     }
@@ -473,6 +474,7 @@ namespace RasterTransAddin.ViewModel
                 }
                 catch
                 {
+                    throw;
                 }
             }
             catch
@@ -489,15 +491,15 @@ namespace RasterTransAddin.ViewModel
         public List<RepeatCodeInfo> VerificationRepeat()
         {
             List<RepeatCodeInfo> repeatCollect = new List<RepeatCodeInfo>();
-            // Folder j is compared with folder j+1. Entries are tagged with each folder's last
+            // Folder i is compared with every later folder j. Entries are tagged with each folder's last
             // path segment, which is what Source and thisProjName are compared against later.
             for (int i = 0; i < m_srcColl.Count - 1; i++)
             {
-                for (int j = i; j < m_srcColl.Count - 1; j++)
+                for (int j = i + 1; j < m_srcColl.Count; j++)
                 {
-                    int nextIndex = j + 1;
+                    int nextIndex = j;
                     //初始工程
-                    MergeProSourceM s1 = m_srcColl[j];
+                    MergeProSourceM s1 = m_srcColl[i];
                     //需要合并的工程
                     MergeProSourceM s2 = m_srcColl[nextIndex];
                     string firstTempDir = s1.ProjectDir;                                //第一个目录
@@ -690,11 +692,11 @@ namespace RasterTransAddin.ViewModel
                                         sql = sql.Substring(0, sql.Length - 3);
                                         // The clauses are built with 点类型 and the column name is
                                         // swapped afterwards for 面 and 线 layers.
-                                        if (dbExIName.Contains("面"))
+                                        if (!dbExIName.Contains("点") && !dbExIName.Contains("线"))
                                         {
                                             sql = sql.Replace("点类型", "面类型");
                                         }
-                                        else if (dbExIName.Contains("线"))
+                                        else if (!dbExIName.Contains("点") && dbExIName.Contains("线"))
                                         {
                                             sql = sql.Replace("点类型", "线类型");
                                         }
@@ -1106,7 +1108,7 @@ namespace RasterTransAddin.ViewModel
                                     {
                                         var curBakDbPath = Path.GetDirectoryName(curRygPath) + "\\" + dbName + "_.db";
                                         var targBakDbPath = Path.GetDirectoryName(targRygPath) + "\\" + dbName + "_.db";
-                                        var curDbPath = Path.GetDirectoryName(curRygPath) + "\\" + dbName + M_DbExt;
+                                        var curDbPath = curRygPath.Substring(0, curRygPath.LastIndexOf('.')) + M_DbExt;
                                         var targDbPath = Path.GetDirectoryName(targRygPath) + "\\" + dbName + M_DbExt;
                                         File.Copy(curDbPath, curBakDbPath, true);
                                         File.Copy(targDbPath, targBakDbPath, true);
@@ -1138,8 +1140,10 @@ namespace RasterTransAddin.ViewModel
                                 catch
                                 {
                                     MessageBox.Show("请关闭已打开的待合并的所有数据！", "提示");
+                                    File.Delete(curTabPath);
+                                    fileSystem.FileSystem.RenameFile(curTabBakPath, dbName + ".tab");
                                     Directory.Delete(MergeTargetDir, true);
-                                    return;
+                                    throw;
                                 }
                                 // The templates are removed and the original .tab files renamed
                                 // back only after the union succeeded.
@@ -1282,6 +1286,7 @@ namespace RasterTransAddin.ViewModel
             catch (Exception ex)
             {
                 MessageBox.Show(ex.StackTrace);
+                throw;
             }
         }
 
@@ -1405,7 +1410,7 @@ namespace RasterTransAddin.ViewModel
                             numberAndNameInfo = new List<string>();
                             while (rdr.Read())
                             {
-                                numberAndNameInfo.Add(rdr.GetString(0) + "#" + rdr.GetString(1) + "#" + targName + "#" + rdr.GetInt32(2));
+                                numberAndNameInfo.Add(Convert.ToString(rdr[0]) + "#" + Convert.ToString(rdr[1]) + "#" + targName + "#" + rdr.GetInt32(2));
                             }
                         }
                         rdr.Dispose();
@@ -1461,7 +1466,7 @@ namespace RasterTransAddin.ViewModel
                                 var rdr = srcCmd.ExecuteReader();
                                 while (rdr.Read())
                                 {
-                                    indexInfo.Add(rdr.GetString(0) + "#" + rdr.GetString(1) + "#" + srcName + "#" + rdr.GetInt32(2));
+                                    indexInfo.Add(Convert.ToString(rdr[0]) + "#" + Convert.ToString(rdr[1]) + "#" + srcName + "#" + rdr.GetInt32(2));
                                     rygIndexId.Add(rdr.GetInt32(2));
                                 }
                                 rdr.Dispose();

@@ -113,5 +113,26 @@ namespace Program.Tests.RasterTransAddin
                 info.CodeValueList.Select(a => a.Split('#')).Select(a => a[0] + "#" + a[1] + "#" + a[3]).OrderBy(a => a));
             Assert.Equal(new[] { 7 }, info.RygidList);
         }
+
+        /// <summary>
+        /// Of three projects only the first and the third share HP001, and the first holds a record
+        /// with no disaster name before it: the check compares every pair of projects, not only
+        /// neighbours, and reads past the unnamed record.
+        /// </summary>
+        [Fact]
+        public void MergeCheckComparesEveryPairOfProjects()
+        {
+            string root = NewTempDir();
+            MergeProViewModel merge = new MergeProViewModel();
+            foreach (string project in new[] {
+                SurveyProject(root, "prjA_A123", "INSERT INTO DefTabTELSAVEL VALUES (1, 'HP000', NULL), (2, 'HP001', '山体滑坡')"),
+                SurveyProject(root, "prjA_B456", "INSERT INTO DefTabTELSAVEL VALUES (4, 'HP002', '甲')"),
+                SurveyProject(root, "prjA_C789", "INSERT INTO DefTabTELSAVEL VALUES (9, 'HP001', '山体滑坡')") })
+                merge.MergeProSrcColl.Add(new MergeProSourceM(merge.MergeProSrcColl, project));
+
+            RepeatCodeInfo info = Assert.Single(merge.VerificationRepeat());
+            Assert.Equal(new[] { "HP001#山体滑坡#2", "HP001#山体滑坡#9" },
+                info.CodeValueList.Select(a => a.Split('#')).Select(a => a[0] + "#" + a[1] + "#" + a[3]).OrderBy(a => a));
+        }
     }
 }
