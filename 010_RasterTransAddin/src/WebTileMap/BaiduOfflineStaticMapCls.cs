@@ -112,9 +112,6 @@ namespace RasterTransAddin.WebTileMap
                 fs.Close();
             }
 
-            if (System.IO.Directory.Exists(m_ParentDirStr))
-                System.IO.Directory.Delete(m_ParentDirStr, true);
-
             if (getCurrentStep() < 100)
                 notifyProgressChanged(100);
         }
