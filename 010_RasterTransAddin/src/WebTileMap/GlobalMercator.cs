@@ -80,8 +80,8 @@ namespace RasterTransAddin.WebTileMap
             GEOPOINT center1 = PixelsToMeters((tx + 1) * M_TileSize, (ty + 1) * M_TileSize, zoom);
             left = center.x;
             right = center1.x;
-            buttom = center.y;
-            top = center1.y;
+            top = center.y;
+            buttom = center1.y;
         }
     }
 }
