@@ -46,13 +46,20 @@ namespace RasterTransAddin.WebTileMap
         public void setLayerStyle(string _Lyrs)
         {
             m_lyrs = _Lyrs;
-            // Only "oco" switches source. It sets type "OC" and three servers a/b/c, and uses a
+            // Only "oco" uses the outdoor source; any other code restores the GT source. "oco"
+            // sets type "OC" and three servers a/b/c, and uses a
             // template whose placeholders are server, style, zoom, column, row.
             if (m_lyrs.Equals("oco"))
             {
                 m_downMapType = "OC";
                 m_maxSerNum = 2;
                 m_connFormat = "https://{0}.tile.thunderforest.com/{1}/{2}/{3}/{4}.png";
+            }
+            else
+            {
+                m_downMapType = "GT";
+                m_maxSerNum = 3;
+                m_connFormat = "http://mt{0}.google.cn/vt/lyrs={1}@258000000&hl=zh-CN&gl=CN&src=app&x={2}&y={3}&z={4}";
             }
             // The archive name follows the layer code, e.g. "y" with type GT gives
             // OfflineMap_GT_y.
@@ -333,8 +340,7 @@ namespace RasterTransAddin.WebTileMap
 
         public void setGoogleType(GMapType gMapTy)
         {
-            // An unlisted type exports "", which is stored as the layer code and leaves the source
-            // unchanged.
+            // An unlisted type exports "", which is stored as the layer code with the GT source.
             setLayerStyle(MapTypeHandle.exportByType(gMapTy));
         }
 
