@@ -156,7 +156,7 @@ namespace RasterTransAddin.WebTileMap
                 {
                     if (isBreak())
                         return;
-                    m_targetConn = String.Format(m_connFormat, temLoopLong, temCurLati, m_ImgWid, tileActualHei, perLevnum);
+                    m_targetConn = String.Format(System.Globalization.CultureInfo.InvariantCulture, m_connFormat, temLoopLong, temCurLati, m_ImgWid, tileActualHei, perLevnum);
                     AddDownloadFile(m_zipBaseName + @"\" + curLevelRevese + "_" + perLevTotal + @"\" + x_step + "_" + y_step);
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DownLoadImg), m_targetConn + ";" + perLevelFolder + x_step + "_" + y_step);
                     temLoopLong += temLong * m_ImgWid;

@@ -29,7 +29,7 @@ namespace RasterTransAddin.WebTileMap
 
             try
             {
-                string url = string.Format(M_urlFormat, log, lat);
+                string url = string.Format(System.Globalization.CultureInfo.InvariantCulture, M_urlFormat, log, lat);
                 Uri uri = new Uri(url);
                 HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
                 // Uses an 8-second timeout. A timeout, network error, unparsable value or fewer
@@ -57,7 +57,7 @@ namespace RasterTransAddin.WebTileMap
                             if (index > -1)
                             {
                                 string sbDoubleStr = jsonStr.Substring(index + 1);
-                                jsonList.Add(double.Parse(sbDoubleStr));
+                                jsonList.Add(double.Parse(sbDoubleStr, System.Globalization.CultureInfo.InvariantCulture));
                             }
                         }
                         // The first two numbers, in reply order, are taken as longitude then
