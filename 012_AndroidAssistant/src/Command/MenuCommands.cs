@@ -216,6 +216,7 @@ namespace AndroidAssistant.Command
                                     // With no readable drive left, monitoring stops and the window
                                     // is told of the disconnect.
                                     StartMonitorCommand.Instance.Stop();
+                                    PcAdrdCommHelper.AndroidRootPath = "";
                                     if (showTip)
                                         WpfMessageService.SafeThreadShowWarning("连接失败...\n请确保启动USB调试，且启动对应平板软件.", "连接失败...");
                                     if (AndroidFilesBrowserWin.Instance != null)
