@@ -107,9 +107,10 @@ namespace AndroidAssistant.Command
                     PcAdrdCommHelper.IsConnectedAndroid = false;
                 else
                 {
-                    // When a device is seen, a connect timer is scheduled again with its first
+                    // When a device is seen and no connect timer exists, one is scheduled again with its first
                     // tick after 15 s, so a device seen after a disconnect gets connected.
-                    _timer = new Timer(new TimerCallback(TimerCallback), this, 15000, 5000);
+                    if (_timer == null)
+                        _timer = new Timer(new TimerCallback(TimerCallback), this, 15000, 5000);
                 }
                     Instance.CallAndroidLink(isLink);
             }
