@@ -1460,7 +1460,7 @@ namespace AndroidAssistant.View
                     curFileName = Path.GetFileNameWithoutExtension(directoryInfo.FullName);
                     if (!CantainsInList(filterFolderNames, curFileName) && !repate.Contains(curFileName))
                     {
-                        CopyFolderWithChildFileOrFolder(directoryInfo.FullName, Path.Combine(targetPath, curFileName), filterFolderNames, filterFileExts, false);
+                        CopyFolderWithChildFileOrFolder(directoryInfo.FullName, Path.Combine(targetPath, directoryInfo.Name), filterFolderNames, filterFileExts, false);
                     }
                 }
             }

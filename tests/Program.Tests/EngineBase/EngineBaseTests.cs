@@ -74,6 +74,22 @@ namespace Program.Tests.EngineBase
         }
 
         [Fact]
+        public void CopiedFoldersKeepTheDotInTheirNames()
+        {
+            // Config's folder defaults read the settings service.
+            Register(typeof(IConfigService), new FolderConfig(NewFolder()).GetTransparentProxy());
+            string source = NewFolder(), target = NewFolder();
+            foreach (string name in new[] { "v1.0", "v1.1" })
+            {
+                Directory.CreateDirectory(Path.Combine(source, name));
+                File.WriteAllText(Path.Combine(source, name, "a.txt"), name);
+            }
+            global::EngineBase.Services.DbPath.Config.CopyFolderWithChildFileOrFolder(source, target, new List<string>(), new List<string>());
+            Assert.Equal("v1.0", File.ReadAllText(Path.Combine(target, "v1.0", "a.txt")));
+            Assert.Equal("v1.1", File.ReadAllText(Path.Combine(target, "v1.1", "a.txt")));
+        }
+
+        [Fact]
         public void ADisposedProjectDatabaseIsOpenedAgainByTheNextLookup()
         {
             Register(typeof(IDatabaseServiceContainer), new DatabasePetaPocoService());

@@ -318,7 +318,7 @@ namespace EngineBase.Services.DbPath
                     origFolderName = Path.GetFileNameWithoutExtension(folder.FullName);
                     if (!CantainsInList(filterFolderNames, origFolderName) && !comVerFolders.Contains(origFolderName))
                     {
-                        CopyFolderWithChildFileOrFolder(folder.FullName, Path.Combine(targetPath, origFolderName), filterFolderNames, filterFileExts, false);
+                        CopyFolderWithChildFileOrFolder(folder.FullName, Path.Combine(targetPath, folder.Name), filterFolderNames, filterFileExts, false);
                     }
                 }
             }
