@@ -24,14 +24,14 @@ namespace Program.Tests.StartupApp
             "/Workbench/WpfMainMenu", "/Workbench/Toolbar", "/Workbench/TileModels", "/Workbench/TileMenuItems"
         };
 
-        /// <summary>011_StartupApp/bin/&lt;configuration&gt; of the tree the tests were built in.</summary>
+        /// <summary>StartupApp/bin/&lt;configuration&gt; of the tree the tests were built in.</summary>
         internal static string ProgramFolder()
         {
             string testDir = Path.GetDirectoryName(new Uri(typeof(ProgramFolderTests).Assembly.CodeBase).LocalPath);
             string root = testDir;
             while (!File.Exists(Path.Combine(root, "Program.sln")))
                 root = Path.GetDirectoryName(root);
-            return Path.Combine(root, "011_StartupApp", "bin", Path.GetFileName(testDir));
+            return Path.Combine(root, "StartupApp", "bin", Path.GetFileName(testDir));
         }
 
         [Fact]
