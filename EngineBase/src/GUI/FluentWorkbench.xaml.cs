@@ -1521,7 +1521,7 @@ namespace EngineBase.GUI
             {
                 // lParam points to a COPYDATASTRUCT. Only this message is marked handled, and
                 // every message returns zero.
-                case 0x004A://Receive messages
+                case Win32API.WM_Copydata://Receive messages
                     {
                         COPYDATASTRUCT cds = (COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(COPYDATASTRUCT));
                         // Packs the payload's numeric field and its string into one property name

@@ -79,7 +79,7 @@ namespace EngineBase.Services
                         cpdata.lpData = messageTosend;
                         cpdata.cbData = length + 1;
 
-                        Win32API.SendMessageToSpecificWindow(ProgressUIHandle(), ref cpdata, false, 74, 0);
+                        Win32API.SendMessageToSpecificWindow(ProgressUIHandle(), ref cpdata, false, Win32API.WM_Copydata, 0);
 
                         break;
                     case DisplayProgressType.Update:
@@ -92,7 +92,7 @@ namespace EngineBase.Services
                         cpdata.lpData = messageTosend;
                         cpdata.cbData = length + 1;
 
-                        Win32API.SendMessageToSpecificWindow(ProgressUIHandle(), ref cpdata, false, 74, 0);
+                        Win32API.SendMessageToSpecificWindow(ProgressUIHandle(), ref cpdata, false, Win32API.WM_Copydata, 0);
 
                         break;
                     case DisplayProgressType.Close:

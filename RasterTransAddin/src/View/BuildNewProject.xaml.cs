@@ -515,11 +515,10 @@ namespace RasterTransAddin.View
                 // shifted by TransHelper.M_XOffset before being stored.
                 GEOPOINT LeftPoint = new GEOPOINT() { x = curBaseInfo.LeftLatitude, y =curBaseInfo.LeftLongtitude };
                 GEOPOINT RightPoint = new GEOPOINT() { x = curBaseInfo.RightLatitude, y = curBaseInfo.RightLongtitude };
-                int Xoffset = 134217728;
                 // This needs the zone meridian found above. An unmatched -1 is passed through as
                 // is.
-                GEOPOINT ProPoint = DataTransClass.GeoTransToPro(Xoffset, (int)recentLategitude, LeftPoint);
-                GEOPOINT ProPoint1 = DataTransClass.GeoTransToPro(Xoffset, (int)recentLategitude, RightPoint);
+                GEOPOINT ProPoint = DataTransClass.GeoTransToPro((int)EllipseType.CGCS2000Ellip, (int)recentLategitude, LeftPoint);
+                GEOPOINT ProPoint1 = DataTransClass.GeoTransToPro((int)EllipseType.CGCS2000Ellip, (int)recentLategitude, RightPoint);
 
 
                 ProPoint.x = ProPoint.x + TransHelper.M_XOffset;

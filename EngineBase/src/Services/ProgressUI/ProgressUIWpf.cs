@@ -131,7 +131,7 @@ namespace EngineBase.Services.ProgressUI
         {
             switch (msg)
             {
-                case 0x4a:
+                case Win32API.WM_Copydata:
                     // WM_COPYDATA: dwData and lpData are packed into a "[dwData]lpData" property
                     // name, which ProgressUIWpf_PropertyChanged then parses.
                     COPYDATASTRUCT mystr = (COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(COPYDATASTRUCT));

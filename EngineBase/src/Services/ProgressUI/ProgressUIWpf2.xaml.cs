@@ -144,7 +144,7 @@ namespace EngineBase.Services.ProgressUI
         {
             switch (msg)
             {
-                case 0x004A: // WM_COPYDATA
+                case Win32API.WM_Copydata:
                     COPYDATASTRUCT cds = (COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(COPYDATASTRUCT));
                     // Repacked as "[dwData]lpData" and routed through PropertyChanged, e.g. dwData
                     // 6 with lpData "[Load][Reading][40]".
