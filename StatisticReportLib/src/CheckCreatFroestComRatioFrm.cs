@@ -537,8 +537,8 @@ namespace StatisticReportLib
                                         countryStr = currTreeNode.Text;
                                         findItem = operFeatLyrListView.FindItemWithText(countryStr);
                                     }
-                                    IFeatureLayer findLyr = (IFeatureLayer)findItem.Tag as IFeatureLayer;
-                                    ITable findTable = (ITable)findLyr.FeatureClass as ITable;
+                                    IFeatureLayer findLyr = (IFeatureLayer)findItem.Tag;
+                                    ITable findTable = (ITable)findLyr.FeatureClass;
                                     feaLyrLis.Add(findTable);
                                     filterStr = nodeTag.FilterStr;
                                     textStr = nodeTag.ToString();
@@ -776,7 +776,7 @@ namespace StatisticReportLib
                                             // the sum.
                                             if (tempDou > 1E-7)
                                             {
-                                                rowCellSumVal += (double)tempDou;
+                                                rowCellSumVal += tempDou;
                                             }
 
                                         }

@@ -637,12 +637,12 @@ namespace StatisticReportLib
                 }
             }
             NPOI.SS.UserModel.IDataFormat format = _Worksheet.Workbook.CreateDataFormat();
-            NPOI.SS.UserModel.ICellStyle styleD1 = (_Worksheet.Workbook.CreateCellStyle() as NPOI.SS.UserModel.ICellStyle);
+            NPOI.SS.UserModel.ICellStyle styleD1 = _Worksheet.Workbook.CreateCellStyle();
             styleD1.SetFont(myFont);
             styleD1.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             styleD1.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center; 
 
-            NPOI.SS.UserModel.ICellStyle styleD2 = (_Worksheet.Workbook.CreateCellStyle() as NPOI.SS.UserModel.ICellStyle);
+            NPOI.SS.UserModel.ICellStyle styleD2 = _Worksheet.Workbook.CreateCellStyle();
             styleD2.SetFont(myFont);
             styleD2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             styleD2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;

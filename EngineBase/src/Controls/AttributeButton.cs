@@ -667,10 +667,9 @@ namespace EngineBase.Controls
                     this.CheckValid = true;
                 }
             }
-            AttributeButton aab = this;
             // innerCheck true makes the empty check read _txtBox.Text directly instead of the
             // bound BindingValue.
-            if (CheckValid) aab.CheckValidity(true);
+            if (CheckValid) CheckValidity(true);
         }
         #endregion TextBox
         #region Spinner
@@ -808,8 +807,7 @@ namespace EngineBase.Controls
         {
             // Stepping minutes or seconds runs only the general empty check. Their range check
             // against NumberMinValueOfMS and NumberMaxValueOfMS happens on key release.
-            AttributeButton aab = this;
-            aab.CheckValidity(false);
+            CheckValidity(false);
         }
         #endregion Spinner
         #region CheckBox//复选框为选择选项，无需检测

@@ -714,9 +714,8 @@ namespace EngineBase.Controls
         {
             if (ToolBarsTop.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsTop.ToolBars)
+                foreach (ToolBar bar in ToolBarsTop.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -727,9 +726,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsLeft.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsLeft.ToolBars)
+                foreach (ToolBar bar in ToolBarsLeft.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -740,9 +738,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsRight.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsRight.ToolBars)
+                foreach (ToolBar bar in ToolBarsRight.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -753,9 +750,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsBottom.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsBottom.ToolBars)
+                foreach (ToolBar bar in ToolBarsBottom.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -766,9 +762,8 @@ namespace EngineBase.Controls
             }
             foreach (FloatTooBar floatBarTemp in FloatBars)
             {
-                foreach (ToolBar BarTemp in floatBarTemp.FloatToolBarTray.ToolBars)
+                foreach (ToolBar bar in floatBarTemp.FloatToolBarTray.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     if (bar is IStatusUpdate)
                         (bar as IStatusUpdate).UpdateText();
                     foreach (object item in bar.Items)
@@ -791,9 +786,8 @@ namespace EngineBase.Controls
         {
             if (ToolBarsTop.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsTop.ToolBars)
+                foreach (ToolBar bar in ToolBarsTop.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -801,9 +795,8 @@ namespace EngineBase.Controls
                             childTemp.UpdateStatus(force);
                     }
                 }
-                foreach (ToolBar BarTemp in ToolBarsTop.ToolBars)
+                foreach (ToolBar bar in ToolBarsTop.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     if (bar.Items.Count < 1)
                         bar.Visibility = System.Windows.Visibility.Collapsed;
                     else
@@ -823,9 +816,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsLeft.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsLeft.ToolBars)
+                foreach (ToolBar bar in ToolBarsLeft.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -833,9 +825,8 @@ namespace EngineBase.Controls
                             childTemp.UpdateStatus(force);
                     }
                 }
-                foreach (ToolBar BarTemp in ToolBarsLeft.ToolBars)
+                foreach (ToolBar bar in ToolBarsLeft.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     if (bar.Items.Count < 1)
                         bar.Visibility = System.Windows.Visibility.Collapsed;
                     else
@@ -854,9 +845,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsRight.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsRight.ToolBars)
+                foreach (ToolBar bar in ToolBarsRight.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -864,9 +854,8 @@ namespace EngineBase.Controls
                             childTemp.UpdateStatus(force);
                     }
                 }
-                foreach (ToolBar BarTemp in ToolBarsRight.ToolBars)
+                foreach (ToolBar bar in ToolBarsRight.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     if (bar.Items.Count < 1)
                         bar.Visibility = System.Windows.Visibility.Collapsed;
                     else
@@ -885,9 +874,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsBottom.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsBottom.ToolBars)
+                foreach (ToolBar bar in ToolBarsBottom.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -895,9 +883,8 @@ namespace EngineBase.Controls
                             childTemp.UpdateStatus(force);
                     }
                 }
-                foreach (ToolBar BarTemp in ToolBarsBottom.ToolBars)
+                foreach (ToolBar bar in ToolBarsBottom.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     if (bar.Items.Count < 1)
                         bar.Visibility = System.Windows.Visibility.Collapsed;
                     else
@@ -916,9 +903,8 @@ namespace EngineBase.Controls
             }
             foreach (FloatTooBar floatBarTemp in FloatBars)
             {
-                foreach (ToolBar BarTemp in floatBarTemp.FloatToolBarTray.ToolBars)
+                foreach (ToolBar bar in floatBarTemp.FloatToolBarTray.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -944,9 +930,8 @@ namespace EngineBase.Controls
                         }
                     }
                 }
-                foreach (ToolBar BarTemp in floatBarTemp.FloatToolBarTray.ToolBars)
+                foreach (ToolBar bar in floatBarTemp.FloatToolBarTray.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     // The float window is set Visible whenever it holds a bar, even if every bar
                     // inside ends up collapsed.
                     floatBarTemp.Visibility = System.Windows.Visibility.Visible;
@@ -990,9 +975,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsTop.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsTop.ToolBars)
+                foreach (ToolBar bar in ToolBarsTop.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -1003,9 +987,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsLeft.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsLeft.ToolBars)
+                foreach (ToolBar bar in ToolBarsLeft.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -1016,9 +999,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsRight.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsRight.ToolBars)
+                foreach (ToolBar bar in ToolBarsRight.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;
@@ -1029,9 +1011,8 @@ namespace EngineBase.Controls
             }
             if (ToolBarsBottom.ToolBars.Count > 0)
             {
-                foreach (ToolBar BarTemp in ToolBarsBottom.ToolBars)
+                foreach (ToolBar bar in ToolBarsBottom.ToolBars)
                 {
-                    ToolBar bar = BarTemp as ToolBar;
                     foreach (object item in bar.Items)
                     {
                         IStatusUpdate childTemp = item as IStatusUpdate;

@@ -221,9 +221,8 @@ namespace EngineBase.Controls
                     }
                 }
 
-                foreach (ToolBar tb in _ToolBarsTop.ToolBars)
+                foreach (ToolBar temToolBar in _ToolBarsTop.ToolBars)
                 {
-                    ToolBar temToolBar = tb as ToolBar;
                     if (temToolBar.Header == bar.Header)
                     {
                         LoadHistoryToolBarService.RemoveToolbarInfo(bar);
@@ -248,9 +247,8 @@ namespace EngineBase.Controls
                     }
                 }
 
-                foreach (ToolBar tb in _ToolBarsLeft.ToolBars)
+                foreach (ToolBar temToolBar in _ToolBarsLeft.ToolBars)
                 {
-                    ToolBar temToolBar = tb as ToolBar;
                     if (temToolBar.Header == bar.Header)
                     {
                         LoadHistoryToolBarService.RemoveToolbarInfo(bar);
@@ -275,9 +273,8 @@ namespace EngineBase.Controls
                     }
                 }
 
-                foreach (ToolBar tb in _ToolBarsRight.ToolBars)
+                foreach (ToolBar temToolBar in _ToolBarsRight.ToolBars)
                 {
-                    ToolBar temToolBar = tb as ToolBar;
                     if (temToolBar.Header == bar.Header)
                     {
                         LoadHistoryToolBarService.RemoveToolbarInfo(bar);
@@ -302,9 +299,8 @@ namespace EngineBase.Controls
                     }
                 }
 
-                foreach (ToolBar tb in _ToolBarsBottom.ToolBars)
+                foreach (ToolBar temToolBar in _ToolBarsBottom.ToolBars)
                 {
-                    ToolBar temToolBar = tb as ToolBar;
                     if (temToolBar.Header == bar.Header)
                     {
                         LoadHistoryToolBarService.RemoveToolbarInfo(bar);
@@ -329,9 +325,8 @@ namespace EngineBase.Controls
                     }
                     else
                     {
-                        foreach (ToolBar tb in tempBar.FloatToolBarTray.ToolBars)
+                        foreach (ToolBar temToolBar in tempBar.FloatToolBarTray.ToolBars)
                         {
-                            ToolBar temToolBar = tb as ToolBar;
                             if (temToolBar.Header != null && bar.Header != null && temToolBar.Header.ToString() == bar.Header.ToString())
                             {
                                 LoadHistoryToolBarService.RemoveToolbarInfo(bar);
@@ -399,9 +394,8 @@ namespace EngineBase.Controls
                 }
                 else
                 {
-                    foreach (ToolBar tb in _ToolBarsTop.ToolBars)
+                    foreach (ToolBar temToolBar in _ToolBarsTop.ToolBars)
                     {
-                        ToolBar temToolBar = tb as ToolBar;
                         if (temToolBar.Header == bar.Header)
                         {
                            return true;
@@ -415,9 +409,8 @@ namespace EngineBase.Controls
                 }
                 else
                 {
-                    foreach (ToolBar tb in _ToolBarsLeft.ToolBars)
+                    foreach (ToolBar temToolBar in _ToolBarsLeft.ToolBars)
                     {
-                        ToolBar temToolBar = tb as ToolBar;
                         if (temToolBar.Header == bar.Header)
                         {
                            return true;
@@ -430,9 +423,8 @@ namespace EngineBase.Controls
                 }
                 else
                 {
-                    foreach (ToolBar tb in _ToolBarsRight.ToolBars)
+                    foreach (ToolBar temToolBar in _ToolBarsRight.ToolBars)
                     {
-                        ToolBar temToolBar = tb as ToolBar;
                         if (temToolBar.Header == bar.Header)
                         {
                             return true;
@@ -446,9 +438,8 @@ namespace EngineBase.Controls
                 }
                 else
                 {
-                    foreach (ToolBar tb in _ToolBarsBottom.ToolBars)
+                    foreach (ToolBar temToolBar in _ToolBarsBottom.ToolBars)
                     {
-                        ToolBar temToolBar = tb as ToolBar;
                         if (temToolBar.Header == bar.Header)
                         {
                           return true;
@@ -465,9 +456,8 @@ namespace EngineBase.Controls
                     }
                     else
                     {
-                        foreach (ToolBar tb in tempBar.FloatToolBarTray.ToolBars)
+                        foreach (ToolBar temToolBar in tempBar.FloatToolBarTray.ToolBars)
                         {
-                            ToolBar temToolBar = tb as ToolBar;
                             if (temToolBar.Header != null && bar.Header != null && temToolBar.Header.ToString() == bar.Header.ToString())
                             {
                                return true;

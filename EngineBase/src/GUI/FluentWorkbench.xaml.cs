@@ -285,9 +285,7 @@ namespace EngineBase.GUI
 
                 foreach (LayoutAnchorablePane ad in this.DockContainer.DockManager.Layout.Descendents().OfType<LayoutAnchorablePane>())
                 {
-                    LayoutAnchorablePane anchorPane = ad as LayoutAnchorablePane;
-                    if (anchorPane != null)
-                        viewCollection.AddRange(anchorPane.Children.OfType<IViewContent>());
+                    viewCollection.AddRange(ad.Children.OfType<IViewContent>());
                 }
 
                 foreach (LayoutAnchorGroup anchorGroup in this.DockContainer.DockManager.Layout.Descendents().OfType<LayoutAnchorGroup>())
