@@ -37,7 +37,7 @@ namespace EngineBase.Controls
         // 临时存储记录ToolBarsLayoutHasCanReSizeControl,工具条是否可以竖放类似2007 office，这个机制存在的问题太多
         // 当鼠标移动到没有ComboBox的工具条，屏蔽掉无法竖直布局，显示鼠标位于下方、右方、左方选项后
         // 当鼠标离开和再放回到有ComboBox的工具条后，隐藏鼠标位于下方、右方、左方选项后
-        // 所以定义此变量，解决第二次放回的问题，BUG#5339
+        // 所以定义此变量，解决第二次放回的问题
         private bool temcanVerticalLayout = true;
         /// <summary>
         /// Reset to DateTime.MinValue when a drag ends.
