@@ -11,12 +11,12 @@ namespace DRM
         public static string SHA1_Encrypt(string srcinfo)
         {
             // The digest is 20 bytes, so the result is always 40 lower-case hex characters.
-            HashAlgorithm safeD1 = new SHA1CryptoServiceProvider();
+            HashAlgorithm sha1 = new SHA1CryptoServiceProvider();
 
             byte[] bt;
             // Encoding.Default follows the machine's ANSI code page, so non-ASCII input can hash
             // differently on differently configured systems.
-            bt = safeD1.ComputeHash(System.Text.Encoding.Default.GetBytes(srcinfo));
+            bt = sha1.ComputeHash(System.Text.Encoding.Default.GetBytes(srcinfo));
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             foreach (byte b in bt)

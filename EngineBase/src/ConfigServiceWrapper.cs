@@ -1276,29 +1276,29 @@ namespace EngineBase
         {
             add
             {
-                ThemeTypeChangedEventHandle RangeChanged;
+                ThemeTypeChangedEventHandle oldHandlers;
                 ThemeTypeChangedEventHandle actionevent = _themeTypeChanged;
                 do
                 {
-                    RangeChanged = actionevent;
-                    ThemeTypeChangedEventHandle newactionevent = (ThemeTypeChangedEventHandle)Delegate.Combine(RangeChanged, value);
+                    oldHandlers = actionevent;
+                    ThemeTypeChangedEventHandle newactionevent = (ThemeTypeChangedEventHandle)Delegate.Combine(oldHandlers, value);
                     // Lock-free subscribe; the swap succeeds only if no other thread replaced the
                     // handler list since it was read, otherwise the loop retries with the current
                     // list.
-                    actionevent = System.Threading.Interlocked.CompareExchange(ref _themeTypeChanged, newactionevent, RangeChanged);
-                } while (actionevent != RangeChanged);
+                    actionevent = System.Threading.Interlocked.CompareExchange(ref _themeTypeChanged, newactionevent, oldHandlers);
+                } while (actionevent != oldHandlers);
             }
             remove
             {
-                ThemeTypeChangedEventHandle RangeChanged;
+                ThemeTypeChangedEventHandle oldHandlers;
                 ThemeTypeChangedEventHandle actionevent = _themeTypeChanged;
                 do
                 {
-                    RangeChanged = actionevent;
-                    ThemeTypeChangedEventHandle newactionevent = (ThemeTypeChangedEventHandle)Delegate.Remove(RangeChanged, value);
+                    oldHandlers = actionevent;
+                    ThemeTypeChangedEventHandle newactionevent = (ThemeTypeChangedEventHandle)Delegate.Remove(oldHandlers, value);
                     // Same retry scheme for removal; an unknown handler leaves the list as it was.
-                    actionevent = System.Threading.Interlocked.CompareExchange(ref _themeTypeChanged, newactionevent, RangeChanged);
-                } while (actionevent != RangeChanged);
+                    actionevent = System.Threading.Interlocked.CompareExchange(ref _themeTypeChanged, newactionevent, oldHandlers);
+                } while (actionevent != oldHandlers);
             }
         }
         #endregion

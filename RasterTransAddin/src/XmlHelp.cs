@@ -20,7 +20,7 @@ namespace RasterTransAddin
         /// </summary>
         public static bool Update(string Path, double[] CurShowRect, List<string> FileName, float Central_Meridian = 0.0f)
         {
-            XmlHelp.GetStringToTxt(Path, Central_Meridian.ToString());
+            XmlHelp.WriteCentralMeridian(Path, Central_Meridian.ToString());
             string value = "PROJCS[\\&quot;CGCS2000\\&quot;,GEOGCS[\\&quot;China2000\\&quot;,DATUM[\\&quot;CGCS2000\\&quot;,SPHEROID[\\&quot;CGCS2000\\&quot;,6378137.0000000000000000,298.2572221010000200]],PRIMEM[\\&quot;Greenwich\\&quot;,0.0000000000000000],UNIT[\\&quot;Degree\\&quot;,0.0174532925199433]],PROJECTION[\\&quot;Gauss_Kruger\\&quot;],PARAMETER[\\&quot;False_Easting\\&quot;,500000.0000000000000000],PARAMETER[\\&quot;False_Northing\\&quot;,0.0000000000000000],PARAMETER[\\&quot;Central_Meridian\\&quot;," + (object)Central_Meridian + "],PARAMETER[\\&quot;Scale_Factor\\&quot;,1.0000000000000000],PARAMETER[\\&quot;Latitude_Of_Origin\\&quot;,0.0000000000000000],UNIT[\\&quot;Meter\\&quot;,1.0000000000000000]]";
             string newValue = value.Replace("\\&quot;", "&");
             try
@@ -284,7 +284,7 @@ namespace RasterTransAddin
         /// 7, room for the escaped quote and comma (&amp;quot;,) as they sit in the raw XML text.
         /// The file is read and rewritten as GB2312.
         /// </summary>
-        public static void GetStringToTxt(string FilePath, string value)
+        public static void WriteCentralMeridian(string FilePath, string value)
         {
             string str = File.ReadAllText(FilePath, System.Text.Encoding.GetEncoding("gb2312"));
             int startIndex = str.IndexOf("Central_Meridian") + 23;
@@ -297,13 +297,13 @@ namespace RasterTransAddin
         /// name is renamed only when it reads exactly CGCS2000_GK_CM_111E. Example: value "117"
         /// gives CGCS2000_GK_CM_117E.
         /// </summary>
-        public static void GetStringToTxt2(string FilePath, string value)
+        public static void WriteCentralMeridianToPrj(string FilePath, string value)
         {
             string str = File.ReadAllText(FilePath, System.Text.Encoding.GetEncoding("gb2312"));
             int startIndex = str.IndexOf("Central_Meridian") + 18;
             string newValue = str.Remove(startIndex, 3).Insert(startIndex, value);
-            string oldValue = newValue.Replace("CGCS2000_GK_CM_111E", "CGCS2000_GK_CM_" + value + "E");
-            File.WriteAllText(FilePath, oldValue, System.Text.Encoding.GetEncoding("gb2312"));
+            string newText = newValue.Replace("CGCS2000_GK_CM_111E", "CGCS2000_GK_CM_" + value + "E");
+            File.WriteAllText(FilePath, newText, System.Text.Encoding.GetEncoding("gb2312"));
         }
 
         /// <summary>

@@ -41,28 +41,28 @@ namespace AndroidAssistant.Command
             }
         }
         /// <summary>
-        /// Both timers tick every 5 s. _timer2 starts after 6 s and runs until Stop. _timer starts
+        /// Both timers tick every 5 s. _linkStateTimer starts after 6 s and runs until Stop. _connectTimer starts
         /// after 8 s and is dropped once a connection is made. MenuCommands calls this only while
         /// IsMonitor is false.
         /// </summary>
         public override void Run()
         {
             IsMonitor = true;
-            _timer = new Timer(new TimerCallback(TimerCallback), this, 8000, 5000);
-            _timer2 = new Timer(new TimerCallback(TimerCallback2), this, 6000, 5000);
+            _connectTimer = new Timer(new TimerCallback(OnConnectTimer), this, 8000, 5000);
+            _linkStateTimer = new Timer(new TimerCallback(OnLinkStateTimer), this, 6000, 5000);
         }
         /// <summary>
         /// Runs on a thread-pool thread. The work is marshalled to the UI thread because
         /// LinkAndroid and the browser window are touched. Nothing happens before the workbench
         /// exists.
         /// </summary>
-        protected void TimerCallback(object state)
+        protected void OnConnectTimer(object state)
         {
             if (WorkbenchSingleton.Workbench == null)
                 return;
             WorkbenchSingleton.SafeThreadCall((Action)(() =>
                 {
-                    // With auto-run off this timer does nothing, but TimerCallback2 still reports
+                    // With auto-run off this timer does nothing, but OnLinkStateTimer still reports
                     // the link state.
                     if (AndroidFilesBrowserWin.Instance.IsAutoRun==false)
                         return;
@@ -71,12 +71,12 @@ namespace AndroidAssistant.Command
                     {
                         MenuCommands.LinkAndroid();
                         // Once connected, this timer is disposed so the connect attempt is not
-                        // repeated every 5 s. TimerCallback2 keeps polling.
+                        // repeated every 5 s. OnLinkStateTimer keeps polling.
                         if (PcAdrdCommHelper.IsConnectedAndroid)
                         {
-                            if (_timer != null) {
-                                _timer.Dispose();
-                                _timer = null;
+                            if (_connectTimer != null) {
+                                _connectTimer.Dispose();
+                                _connectTimer = null;
 
                             }
                         }
@@ -96,7 +96,7 @@ namespace AndroidAssistant.Command
         /// Runs whatever IsAutoRun is. It raises AndroidLink on every tick, linked or not, so
         /// subscribers get the state every 5 s.
         /// </summary>
-        protected void TimerCallback2(object state)
+        protected void OnLinkStateTimer(object state)
         {
             if (WorkbenchSingleton.Workbench == null)
                 return;
@@ -109,8 +109,8 @@ namespace AndroidAssistant.Command
                 {
                     // When a device is seen and no connect timer exists, one is scheduled again with its first
                     // tick after 15 s, so a device seen after a disconnect gets connected.
-                    if (_timer == null)
-                        _timer = new Timer(new TimerCallback(TimerCallback), this, 15000, 5000);
+                    if (_connectTimer == null)
+                        _connectTimer = new Timer(new TimerCallback(OnConnectTimer), this, 15000, 5000);
                 }
                     Instance.CallAndroidLink(isLink);
             }
@@ -125,21 +125,21 @@ namespace AndroidAssistant.Command
         {           
             if (IsMonitor)
             {
-                if (_timer != null)
+                if (_connectTimer != null)
                 {
-                    _timer.Dispose();
-                    _timer = null;
+                    _connectTimer.Dispose();
+                    _connectTimer = null;
                 }
-                if (_timer2 != null)
+                if (_linkStateTimer != null)
                 {
-                    _timer2.Dispose();
-                    _timer2 = null;
+                    _linkStateTimer.Dispose();
+                    _linkStateTimer = null;
                 }              
                 IsMonitor = false;
             }
         }
-        private Timer _timer = null;
-        private Timer _timer2 = null;
+        private Timer _connectTimer = null;
+        private Timer _linkStateTimer = null;
         bool _isMonitor;
         public bool IsMonitor
         {
@@ -161,7 +161,7 @@ namespace AndroidAssistant.Command
         /// </summary>
         public void ChangedTimer(long dueTime, long period)
         {
-            _timer.Change(dueTime, period);
+            _connectTimer.Change(dueTime, period);
 
         }
 
@@ -183,18 +183,18 @@ namespace AndroidAssistant.Command
 
             
             ManagementObjectCollection queryresult = searcherupan.Get();
-            object name, deviceid;
+            object name, description;
             foreach (ManagementObject mo in queryresult)
             {
                 name = mo["Name"];
                 // The Description property, not Name, is checked against the supported list.
                 // Missing values become "", so IsSurpportPad never gets null.
-                deviceid = mo["Description"];
+                description = mo["Description"];
 
                 string sname = name == null ? "" : name.ToString();
-                string sdid = deviceid == null ? "" : deviceid.ToString();
+                string sdescription = description == null ? "" : description.ToString();
 
-                if (PadSurpportHelper.Helper.IsSurpportPad(sdid))
+                if (PadSurpportHelper.Helper.IsSurpportPad(sdescription))
                 {
                     if (_flag != 0) {
                         PcAdrdCommHelper.IsForceDislinkAndroid = false;

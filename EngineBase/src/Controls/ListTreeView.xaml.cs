@@ -20,7 +20,7 @@ namespace EngineBase.Controls
         /// <summary>
         /// Backing delegate for PropertyChanged. It is read directly wherever Dirty is raised.
         /// </summary>
-        private PropertyChangedEventHandler ce;
+        private PropertyChangedEventHandler propertyChanged;
 
         private ICommand _trvDropCommand = null;                            // 树拖拽命令 
         private ICommand _trvMouseRightButtonDownCommand = null;            // 右键按钮命令
@@ -148,7 +148,7 @@ namespace EngineBase.Controls
             add
                 {
                 PropertyChangedEventHandler oldHandler;
-                PropertyChangedEventHandler currentHandler = this.ce;
+                PropertyChangedEventHandler currentHandler = this.propertyChanged;
                 do
                     {
                     oldHandler = currentHandler;
@@ -156,7 +156,7 @@ namespace EngineBase.Controls
                     // Lock-free subscribe. If another thread changed the handler between the read
                     // and the exchange, CompareExchange returns that newer value and the loop
                     // combines again onto it, so no subscription is lost.
-                    currentHandler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.ce, newHandler, oldHandler);
+                    currentHandler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, newHandler, oldHandler);
                     }
                 while (currentHandler != oldHandler);
                 }
@@ -164,14 +164,14 @@ namespace EngineBase.Controls
             remove
                 {
                 PropertyChangedEventHandler oldHandler;
-                PropertyChangedEventHandler currentHandler = this.ce;
+                PropertyChangedEventHandler currentHandler = this.propertyChanged;
                 do
                     {
                     oldHandler = currentHandler;
                     PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Remove(oldHandler, value);
                     // Same retry loop as add. Removing a handler that was never added leaves the
                     // chain unchanged and the loop ends after one pass.
-                    currentHandler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.ce, newHandler, oldHandler);
+                    currentHandler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, newHandler, oldHandler);
                     }
                 while (currentHandler != oldHandler);
                 }
@@ -301,8 +301,8 @@ namespace EngineBase.Controls
             this.trvRelations.Items.Refresh();
             // Refreshing re-reads the bound collection, and listeners are told the content may
             // have changed.
-            if (this.ce != null)
-                this.ce(this, new PropertyChangedEventArgs("Dirty"));
+            if (this.propertyChanged != null)
+                this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
             }
 
         /// <summary>
@@ -311,8 +311,8 @@ namespace EngineBase.Controls
         public void ListViewItemsRefresh()
             {
             this.LsvFields.Items.Refresh();
-            if (this.ce != null)
-                this.ce(this, new PropertyChangedEventArgs("Dirty"));
+            if (this.propertyChanged != null)
+                this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
             }
         
         /// <summary>
@@ -349,8 +349,8 @@ namespace EngineBase.Controls
             if (this._trvMouseRightButtonDownCommand != null)
                 {
                 this._trvMouseRightButtonDownCommand.Execute(this._trvSelectedItem);
-                if (this.ce != null)
-                    this.ce(this, new PropertyChangedEventArgs("Dirty"));
+                if (this.propertyChanged != null)
+                    this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
                 }
             }
 
@@ -367,8 +367,8 @@ namespace EngineBase.Controls
             if (this._trvMouseDownCommand != null)
                 {
                 this._trvMouseDownCommand.Execute(this._trvSelectedItem);
-                if (this.ce != null)
-                    this.ce(this, new PropertyChangedEventArgs("Dirty"));
+                if (this.propertyChanged != null)
+                    this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
                 }
             }
 
@@ -385,8 +385,8 @@ namespace EngineBase.Controls
             if (this._trvMouseDoubleClickCommand != null)
                 {
                 this._trvMouseDoubleClickCommand.Execute(this._trvSelectedItem);
-                if (this.ce != null)
-                    this.ce(this, new PropertyChangedEventArgs("Dirty"));
+                if (this.propertyChanged != null)
+                    this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
                 }
             }
 
@@ -397,8 +397,8 @@ namespace EngineBase.Controls
                 // The host receives the raw KeyEventArgs. Because this is a preview event, setting
                 // Handled there suppresses the tree's own key handling.
                 this._trvKeyDownCommand.Execute(e);
-                if (this.ce != null)
-                    this.ce(this, new PropertyChangedEventArgs("Dirty"));
+                if (this.propertyChanged != null)
+                    this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
                 }
             }
 
@@ -481,8 +481,8 @@ namespace EngineBase.Controls
                     this._trvDropCommand.Execute(e);
                 // Unlike the mouse handlers, Dirty is raised here even without a drop command, as
                 // long as the drop landed on a node.
-                if (this.ce != null)
-                    this.ce(this, new PropertyChangedEventArgs("Dirty"));
+                if (this.propertyChanged != null)
+                    this.propertyChanged(this, new PropertyChangedEventArgs("Dirty"));
                 }
             catch (Exception ex)
                 {

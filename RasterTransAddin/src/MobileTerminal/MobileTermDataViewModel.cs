@@ -922,7 +922,7 @@ namespace RasterTransAddin.MobileTerminal
                     {
                         newFolderStr = string.Format("{0}\\{1}_{2}", ImportPath, oldFolderName, PadCode); 
                     }
-                    bool isC = false;
+                    bool shouldImport = false;
                     if (Directory.Exists(newFolderStr))
                     {
                         if (WpfMessageService.SafeThreadShowQuestion("图幅号为[" + string.Format("{0}_{1}", oldFolderName, PadCode) + "]" + "的项目已存在,点击【是】则覆盖已有项目，点击【否】则放弃本次操作！", "询问").Value)
@@ -930,14 +930,14 @@ namespace RasterTransAddin.MobileTerminal
                             // On confirmation the existing folder is deleted recursively before
                             // copying. Declining skips this project only.
                             Directory.Delete(newFolderStr, true);
-                            isC = true;
+                            shouldImport = true;
                         }
                     }
                     else
                     {
-                        isC = true;
+                        shouldImport = true;
                     }
-                    if (isC)
+                    if (shouldImport)
                     {
                         AsynProgressUIDisplay.ShowWaitCircle();
 

@@ -163,7 +163,7 @@ namespace RasterTransAddin.View
             BaseInfoModel curBaseInfo = ProjectCatalog.baseInfoModel;
 
 
-            double recentLategitude = -1f;
+            double centralMeridian = -1f;
             bool offlineDown = m_offDownMapList.Count > 0;
             ThematicDataTranViewModel thematicTran = ThematicDataTranViewModel.CreateInstance();
             #region 设置中央子午线
@@ -192,14 +192,14 @@ namespace RasterTransAddin.View
             // The zone search tries central meridians 3, 9, …, 357 (6*i-3) and keeps the first one
             // within 3 degrees of the midpoint. Example: 114 to 120 gives a midpoint of 117, which
             // matches i=20. A midpoint of exactly 120 is 3 away from both 117 and 123, so it
-            // matches nothing, and neither does a negative midpoint; recentLategitude then stays
+            // matches nothing, and neither does a negative midpoint; centralMeridian then stays
             // -1.
             for (int i = 1; i < 61; i++)
             {
-                double tmpCenterLaty = 6 * i - 3;
-                if (Math.Abs(editMid - tmpCenterLaty) < 3.0)
+                double zoneMeridian = 6 * i - 3;
+                if (Math.Abs(editMid - zoneMeridian) < 3.0)
                 {
-                    recentLategitude = tmpCenterLaty;
+                    centralMeridian = zoneMeridian;
                     break;
                 }
 
@@ -478,7 +478,7 @@ namespace RasterTransAddin.View
 
 
 
-                double centerLatitude = -1f;
+                double centerLongitude = -1f;
 
                 if (fileNames.Count > 0)
                 {
@@ -497,7 +497,7 @@ namespace RasterTransAddin.View
                        tifNodes.Select(aa => aa.RasterBaseInfo.RightLongtitude).Min();
                     foreach (KeyValuePair<string, float> item in cnter)
                     {
-                        centerLatitude = item.Value;
+                        centerLongitude = item.Value;
                         break;
                     }
                 }
@@ -517,8 +517,8 @@ namespace RasterTransAddin.View
                 GEOPOINT RightPoint = new GEOPOINT() { x = curBaseInfo.RightLatitude, y = curBaseInfo.RightLongtitude };
                 // This needs the zone meridian found above. An unmatched -1 is passed through as
                 // is.
-                GEOPOINT ProPoint = DataTransClass.GeoTransToPro((int)EllipseType.CGCS2000Ellip, (int)recentLategitude, LeftPoint);
-                GEOPOINT ProPoint1 = DataTransClass.GeoTransToPro((int)EllipseType.CGCS2000Ellip, (int)recentLategitude, RightPoint);
+                GEOPOINT ProPoint = DataTransClass.GeoTransToPro((int)EllipseType.CGCS2000Ellip, (int)centralMeridian, LeftPoint);
+                GEOPOINT ProPoint1 = DataTransClass.GeoTransToPro((int)EllipseType.CGCS2000Ellip, (int)centralMeridian, RightPoint);
 
 
                 ProPoint.x = ProPoint.x + TransHelper.M_XOffset;
@@ -581,7 +581,7 @@ namespace RasterTransAddin.View
             // the case where other-data nodes were checked but none was a Country raster, which
             // leaves the array at zero.
             if (LatitudeLongitude[0] != 0 && LatitudeLongitude[1] != 0 && LatitudeLongitude[2] != 0 && LatitudeLongitude[3] != 0)
-                if (!XmlHelp.Update(targetRmp, LatitudeLongitude, RasterName, (float)recentLategitude))
+                if (!XmlHelp.Update(targetRmp, LatitudeLongitude, RasterName, (float)centralMeridian))
                 {
                     MessageBox.Show("地图配置文件出错，请检查数据是否问题。");
                     return;

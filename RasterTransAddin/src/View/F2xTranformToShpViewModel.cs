@@ -614,7 +614,7 @@ namespace RasterTransAddin.View
                     }
                     else
                         centLongValue = XmlHelp.GetCenterLongAttributrInfo(EngineBase.Services.DbPath.Config.DBRootPath + "\\Template\\qq.rmp");
-                    XmlHelp.GetStringToTxt2(newPrjFullPath, centLongValue.ToString());
+                    XmlHelp.WriteCentralMeridianToPrj(newPrjFullPath, centLongValue.ToString());
 
                     string dbprojName = System.IO.Path.GetFileNameWithoutExtension(_ImportData.DbFullPath);
 
@@ -845,7 +845,7 @@ namespace RasterTransAddin.View
                         }
                         else
                             centLongValue = XmlHelp.GetCenterLongAttributrInfo(EngineBase.Services.DbPath.Config.DBRootPath + "\\Template\\qq.rmp");
-                        XmlHelp.GetStringToTxt2(prjFullPath, centLongValue.ToString());
+                        XmlHelp.WriteCentralMeridianToPrj(prjFullPath, centLongValue.ToString());
                     }
 
                     List<string> pointX = new List<string>();

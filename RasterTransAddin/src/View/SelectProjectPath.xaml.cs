@@ -350,7 +350,7 @@ namespace RasterTransAddin.View
             // Only Country nodes, the plain .TIF sheets, are reprojected. SamplePlot nodes, the
             // DEM files and dem folders, go to gdal_translate below.
             List<string> Rasters = Tfiles.Where(a => a.FileName != "" && a.thisNodeType == NodeType.Country).Select(a => a.FileName).ToList();
-            Dictionary<string, float> LatitDictionary = new Dictionary<string, float>();
+            Dictionary<string, float> centerLongitudes = new Dictionary<string, float>();
             #region 图幅转换
             foreach (string raster in Rasters)           //这里要保证每次转换都是新建项目
             {
@@ -365,8 +365,8 @@ namespace RasterTransAddin.View
                 coorTran.nCenterLongitude = (int)coor.fCenterLongitude;
                 coorTran.fYOffSet = (float)coor.fYOffSet;
                 TransHelper.CurRaster(path, coor, coorTran, 220,220, outFolder);
-                // Keyed by source path. Only one entry's value is read later, as TopLat.
-                LatitDictionary.Add(raster, coor.fCenterLongitude);
+                // Keyed by source path. Only one entry's value is read later, as centralMeridian.
+                centerLongitudes.Add(raster, coor.fCenterLongitude);
             }
             #endregion
 
@@ -471,17 +471,17 @@ namespace RasterTransAddin.View
                 Pj[1] = treeNode.Select(aa => aa.RasterBaseInfo.RightLatitude).Max();
                 Pj[2] = treeNode.Select(aa => aa.RasterBaseInfo.LeftLongtitude).Max();
                 Pj[3] = treeNode.Select(aa => aa.RasterBaseInfo.RightLongtitude).Min();
-                float TopLat = 0f;
-                // Takes one center longitude from LatitDictionary as TopLat. Rasters.Count > 0
+                float centralMeridian = 0f;
+                // Takes one center longitude from centerLongitudes as centralMeridian. Rasters.Count > 0
                 // ensures there is an entry.
-                foreach (KeyValuePair<string, float> item in LatitDictionary)
+                foreach (KeyValuePair<string, float> item in centerLongitudes)
                 {
-                    TopLat = item.Value;
+                    centralMeridian = item.Value;
                     break;
                 }
 
                 // On failure the method returns without offering to open the output folder.
-                if (!XmlHelp.Update(outpjRmp, Pj, ListInfoRawName, TopLat))
+                if (!XmlHelp.Update(outpjRmp, Pj, ListInfoRawName, centralMeridian))
                 {
                     MessageBox.Show("地图配置文件出错，请检查数据是否问题。");
 

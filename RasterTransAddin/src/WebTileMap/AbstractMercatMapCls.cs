@@ -24,8 +24,8 @@ namespace RasterTransAddin.WebTileMap
         protected const double M_EarthRudA = 6378137;
         ///地球长半轴的一半
         protected const double M_EarthRudB = 3189068.5;
-        protected const double M_sysPara = 180 / Math.PI;
-        protected const double M_sysOut = Math.PI / 2;
+        protected const double M_Rud2Deg = 180 / Math.PI;
+        protected const double M_HalfPi = Math.PI / 2;
 
         protected double m_leftMercX;
         protected double m_rigtMercX;
@@ -88,13 +88,13 @@ namespace RasterTransAddin.WebTileMap
             double x = mercLong;
             double y = mercLati;
             double tempX = x / M_EarthRudA;//TEMP
-            double tempLon = tempX * M_sysPara;//TEMP
+            double tempLon = tempX * M_Rud2Deg;//TEMP
             // Wraps longitude into [-180, 180): 190° gives c = 1 and a result of -170°.
             double c = Math.Floor((tempLon + 180) / 360);//TEMP
             double resuLon = tempLon - c * 360;//经度求出
             // Inverse of the forward formula: lat = pi/2 - 2*atan(e^(-y/A)).
-            double tempB = M_sysOut - 2 * Math.Atan(Math.Exp(-1 * y / M_EarthRudA));//y/r -->y/eathRud
-            double resuLat = tempB * M_sysPara;//维度求出
+            double tempB = M_HalfPi - 2 * Math.Atan(Math.Exp(-1 * y / M_EarthRudA));//y/r -->y/eathRud
+            double resuLat = tempB * M_Rud2Deg;//维度求出
             lon = resuLon;
             lat = resuLat;
         }

@@ -482,7 +482,7 @@ namespace RasterTransAddin.View.ThematicDataTran
                 }
             }
             // The project's extent and center longitude are read before any map update. Later
-            // steps use these values, including for vectors, even after GetStringToTxt runs.
+            // steps use these values, including for vectors, even after WriteCentralMeridian runs.
             int centerLongold = XmlHelp.GetCenterLongAttributrInfo(centerMap);
             double m_Latitude_lu = 0, m_Latitude_rt = 0,
                 m_Longitude_lu = 0, m_Longitude_rt = 0;
@@ -504,7 +504,7 @@ namespace RasterTransAddin.View.ThematicDataTran
                 // at the start.
                 if (strTemp.Value != centerLongold)
                 {
-                    XmlHelp.GetStringToTxt(centerMap, strTemp.Value.ToString());
+                    XmlHelp.WriteCentralMeridian(centerMap, strTemp.Value.ToString());
                 }
 
                 fileExt = Path.GetFileName(strTemp.Key);
