@@ -574,18 +574,18 @@ namespace EngineBase.Logging
                 try { dispatcherDefault = GUI.WorkbenchSingleton.Workbench.SynchronizingObject; } catch { }
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
-                Func<string, string, bool, Window, bool, Nullable<bool>> function1 = new Func<string, string, bool, Window, bool, Nullable<bool>>(ShowMessage);
+                Func<string, string, bool, Window, bool, Nullable<bool>> showBox = new Func<string, string, bool, Window, bool, Nullable<bool>>(ShowMessage);
                 // With no dispatcher known, the box is shown directly on the calling thread.
                 if (dispatcherDefault == null)
-                    return function1(message, title, twoButton, owner, show);
+                    return showBox(message, title, twoButton, owner, show);
                 mainThread = Thread.CurrentThread;
 
                 // mainThread was just set to this thread, so unless another thread changes it in
                 // between, CheckAccess is true. The call then goes through Invoke, which blocks
                 // the caller until the UI thread has shown and closed the dialog.
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1, message, title, twoButton, owner, show);
-                return function1(message, title, twoButton, owner, show);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox, message, title, twoButton, owner, show);
+                return showBox(message, title, twoButton, owner, show);
             }
             catch
             {
@@ -608,13 +608,13 @@ namespace EngineBase.Logging
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
                 mainThread = Thread.CurrentThread;
-                Func<string, string, Window, Nullable<bool>> function1 = new Func<string, string, Window, Nullable<bool>>(ShowError);
+                Func<string, string, Window, Nullable<bool>> showBox = new Func<string, string, Window, Nullable<bool>>(ShowError);
                 if (dispatcherDefault == null)
-                    return function1(message, title, owner);
+                    return showBox(message, title, owner);
 
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1, message, title, owner);
-                return function1(message, title, owner);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox, message, title, owner);
+                return showBox(message, title, owner);
             }
             catch
             {
@@ -636,12 +636,12 @@ namespace EngineBase.Logging
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
                 mainThread = Thread.CurrentThread;
-                Func<string, string, Window, Nullable<bool>> function1 = new Func<string, string, Window, Nullable<bool>>(ShowWarning);
+                Func<string, string, Window, Nullable<bool>> showBox = new Func<string, string, Window, Nullable<bool>>(ShowWarning);
                 if (dispatcherDefault == null)
-                    return function1(message, title, owner);
+                    return showBox(message, title, owner);
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1, message, title, owner);
-                return function1(message, title, owner);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox, message, title, owner);
+                return showBox(message, title, owner);
             }
             catch
             {
@@ -663,12 +663,12 @@ namespace EngineBase.Logging
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
                 mainThread = Thread.CurrentThread;
-                Func<Exception, string, Window, Nullable<bool>> function1 = new Func<Exception, string, Window, Nullable<bool>>(ShowException);
+                Func<Exception, string, Window, Nullable<bool>> showBox = new Func<Exception, string, Window, Nullable<bool>>(ShowException);
                 if (dispatcherDefault == null)
-                    return function1(ex, title, owner);
+                    return showBox(ex, title, owner);
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1,ex, title, owner);
-                return function1(ex, title, owner);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox,ex, title, owner);
+                return showBox(ex, title, owner);
             }
             catch
             {
@@ -691,12 +691,12 @@ namespace EngineBase.Logging
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
                 mainThread = Thread.CurrentThread;
-                Func<string, string, bool, Window, Nullable<bool>> function1 = new Func<string, string, bool, Window, Nullable<bool>>(ShowQuestion);
+                Func<string, string, bool, Window, Nullable<bool>> showBox = new Func<string, string, bool, Window, Nullable<bool>>(ShowQuestion);
                 if (dispatcherDefault == null)
-                    return function1(message, title, twoButton, owner);
+                    return showBox(message, title, twoButton, owner);
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1, message, title, twoButton, owner);
-                return function1(message, title, twoButton, owner);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox, message, title, twoButton, owner);
+                return showBox(message, title, twoButton, owner);
             }
             catch
             {
@@ -733,15 +733,15 @@ namespace EngineBase.Logging
                 try { dispatcherDefault = GUI.WorkbenchSingleton.Workbench.SynchronizingObject; } catch { }
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
-                Func<string, string, bool, Window, Nullable<bool>> function1 = new Func<string, string, bool, Window, Nullable<bool>>(ShowMessageEx);
+                Func<string, string, bool, Window, Nullable<bool>> showBox = new Func<string, string, bool, Window, Nullable<bool>>(ShowMessageEx);
                 if (dispatcherDefault == null)
-                    return function1(message, title, twoButton, owner);
+                    return showBox(message, title, twoButton, owner);
 
                 mainThread = Thread.CurrentThread;
 
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1, message, title, twoButton, owner);
-                return function1(message, title, twoButton, owner);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox, message, title, twoButton, owner);
+                return showBox(message, title, twoButton, owner);
             }
             catch
             {
@@ -763,12 +763,12 @@ namespace EngineBase.Logging
                 if (owner != null)
                     dispatcherDefault = owner.Dispatcher;
                 mainThread = Thread.CurrentThread;
-                Func<string, string, bool, Window, Nullable<bool>> function1 = new Func<string, string, bool, Window, Nullable<bool>>(ShowQuestionEx);
+                Func<string, string, bool, Window, Nullable<bool>> showBox = new Func<string, string, bool, Window, Nullable<bool>>(ShowQuestionEx);
                 if (dispatcherDefault == null)
-                    return function1(message, title, twoButton, owner);
+                    return showBox(message, title, twoButton, owner);
                 if (CheckAccess())
-                    return (Nullable<bool>)dispatcherDefault.Invoke(function1, message, title, twoButton, owner);
-                return function1(message, title, twoButton, owner);
+                    return (Nullable<bool>)dispatcherDefault.Invoke(showBox, message, title, twoButton, owner);
+                return showBox(message, title, twoButton, owner);
             }
             catch
             {
