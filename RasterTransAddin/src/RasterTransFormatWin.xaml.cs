@@ -30,11 +30,8 @@ namespace RasterTransAddin
             {
                 //获取URL地址
                 string strName = fileDialog.FileName;
-                // GetRasterCoor receives the path as a char array, while CurRaster receives the
-                // string.
-                char[] cTifFile = (strName + "\0").ToCharArray();
                 //获取源影像坐标和大地基准
-                CoorSystemsEX1 sCoorEX1 = TransHelper.GetRasterCoor(cTifFile);
+                CoorSystemsEX1 sCoorEX1 = TransHelper.GetRasterCoor(strName);
                 // The target system copies the source's datum and system. The centre longitude is
                 // truncated to an int (117.9 becomes 117) and the Y offset is narrowed to float.
                 CoorSystemsEX sCoorEX = default(CoorSystemsEX);

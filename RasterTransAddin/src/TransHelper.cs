@@ -29,6 +29,15 @@ namespace RasterTransAddin
         /// <returns></returns>
         [DllImport(@"..\..\Extern\titobmp.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern CoorSystemsEX1 GetRasterCoor(char[] szFile);
+
+        /// <summary>
+        /// The native parser reads the path up to a terminating null, which a char array does not
+        /// carry, so it is appended here.
+        /// </summary>
+        public static CoorSystemsEX1 GetRasterCoor(string file)
+        {
+            return GetRasterCoor((file + "\0").ToCharArray());
+        }
         /// <summary>
         /// jxt文件转换tiff格式
         /// </summary>
@@ -103,9 +112,7 @@ namespace RasterTransAddin
         public static bool GetJxtFileRect2(string FullPath, out double LeftLatitude, out double RightLatitude,
             out double LeftLongtitude, out double RightLongtitude)
         {
-            // The path is passed to the native parser as a char array.
-            char[] pszFileName = (FullPath + "\0").ToCharArray();
-            CoorSystemsEX1 mtempcsex = TransHelper.GetRasterCoor(pszFileName);
+            CoorSystemsEX1 mtempcsex = TransHelper.GetRasterCoor(FullPath);
 
             CoorSystemsEX mcsex;
             mcsex = new CoorSystemsEX();

@@ -360,10 +360,7 @@ namespace RasterTransAddin.View
                 {
                     string filename = fileName;
 
-                    char[] executableFileNameChr = (filename + "\0").ToCharArray();
-
-
-                    CoorSystemsEX1 MapInfo1 = TransHelper.GetRasterCoor(executableFileNameChr);
+                    CoorSystemsEX1 MapInfo1 = TransHelper.GetRasterCoor(filename);
                     CoorSystemsEX MapCoorInfo = new CoorSystemsEX();
                     MapCoorInfo.Datum = MapInfo1.Datum;
                     MapCoorInfo.nCoorSys = MapInfo1.nCoorSys;

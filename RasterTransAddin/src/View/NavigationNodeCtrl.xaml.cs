@@ -346,8 +346,7 @@ namespace RasterTransAddin.View
             foreach (string fn in _fileNames)
             {
                 string _fn = fn;
-                char[] _ca = (_fn + "\0").ToCharArray();
-                CoorSystemsEX1 cte = TransHelper.GetRasterCoor(_ca);
+                CoorSystemsEX1 cte = TransHelper.GetRasterCoor(_fn);
                 // This is a narrowed copy of the coordinate info. The center longitude is
                 // truncated to int, so 117.9 becomes 117, and the Y offset is cast to float.
                 CoorSystemsEX _cte = new CoorSystemsEX()

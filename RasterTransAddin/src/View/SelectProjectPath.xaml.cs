@@ -355,8 +355,7 @@ namespace RasterTransAddin.View
             foreach (string raster in Rasters)           //这里要保证每次转换都是新建项目
             {
                 string path = raster;
-                char[] jxt = (path + "\0").ToCharArray();
-                CoorSystemsEX1 coor = TransHelper.GetRasterCoor(jxt);
+                CoorSystemsEX1 coor = TransHelper.GetRasterCoor(path);
                 CoorSystemsEX coorTran = new CoorSystemsEX();
                 coorTran.Datum = coor.Datum;
                 coorTran.nCoorSys = coor.nCoorSys;

@@ -353,8 +353,7 @@ namespace RasterTransAddin.View.SurveyLine
                             return;
                         }
                     }
-                    var charToRead = (ItemData.DisplayItemName + "\0").ToCharArray();
-                    var csRaster = TransHelper.GetRasterCoor(charToRead);
+                    var csRaster = TransHelper.GetRasterCoor(ItemData.DisplayItemName);
                     CoorSystemsEX CsEx = new CoorSystemsEX();
                     CsEx.Datum = csRaster.Datum;
                     CsEx.nCoorSys = csRaster.nCoorSys;

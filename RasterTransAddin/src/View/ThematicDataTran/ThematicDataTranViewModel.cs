@@ -463,9 +463,8 @@ namespace RasterTransAddin.View.ThematicDataTran
                             return;
                         }
                     }
-                    char[] nameByte0 = (_importData.DisplayItemName + "\0").ToCharArray();
                     CoorSystemsEX1 srCrys0;
-                    srCrys0 = TransHelper.GetRasterCoor(nameByte0);
+                    srCrys0 = TransHelper.GetRasterCoor(_importData.DisplayItemName);
                     CoorSystemsEX dstCrys = new CoorSystemsEX();
                     dstCrys.Datum = srCrys0.Datum;
                     dstCrys.nCoorSys = srCrys0.nCoorSys;
