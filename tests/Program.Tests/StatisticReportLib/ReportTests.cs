@@ -63,12 +63,11 @@ namespace Program.Tests.StatisticReportLib
             return null;
         }
 
-        [Fact]
-        public void CreateReportTable_WritesSumsOfTheRowsPerColumn()
+        /// <summary>
+        /// The report of the given type over the table, as the host form runs it, read back.
+        /// </summary>
+        static ISheet ReportSheet(ITable table, RTableRowHeadType type)
         {
-            ITable table = MapTable("某县_GYL", "生态等级 TEXT, 林木所有权 TEXT, 起源 TEXT, 事权 TEXT, 保护等级 INTEGER, 面积 REAL",
-                new object[] { "一级", "国有", "天然", "国家", 1, 2.5 }, new object[] { "一级", "国有", "天然", "国家", 1, 1.5 },
-                new object[] { "一级", "国有", "天然", "国家", 2, 4.0 }, new object[] { "二级", "国有", "天然", "国家", 3, 7.0 });
             string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
             using (Form host = new Form())
             {
@@ -76,18 +75,31 @@ namespace Program.Tests.StatisticReportLib
                 CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(UnitTree(table), xls);
                 report.ParentFrm = host;
                 report.CalculFieldName = "面积";
-                report.CreateReportTable(RTableRowHeadType.GongYiReTable3, xls);
+                report.CreateReportTable(type, xls);
             }
             using (FileStream file = File.OpenRead(xls))
-            {
-                ISheet sheet = new HSSFWorkbook(file).GetSheetAt(0);
-                // Columns 特殊, 重点, 一般 公益林 (保护等级 1, 2, 3) follow the five row-label columns.
-                // The first 国家 row is 一级/国有/天然/国家: deeper than the header, it keeps the 一级 condition.
-                NPOI.SS.UserModel.IRow unit = RowOf(sheet, "某县", 5), first = RowOf(sheet, "一级", 5), leaf = RowOf(sheet, "国家", 5);
-                Assert.Equal(new[] { 4.0, 4.0, 7.0 }, Enumerable.Range(5, 3).Select(c => unit.GetCell(c).NumericCellValue));
-                Assert.Equal(new[] { 4.0, 4.0, 0.0 }, Enumerable.Range(5, 3).Select(c => first.GetCell(c).NumericCellValue));
-                Assert.Equal(new[] { 4.0, 4.0, 0.0 }, Enumerable.Range(5, 3).Select(c => leaf.GetCell(c).NumericCellValue));
-            }
+                return new HSSFWorkbook(file).GetSheetAt(0);
+        }
+
+        [Fact]
+        public void CreateReportTable_WritesSumsOfTheRowsPerColumn()
+        {
+            ITable table = MapTable("某县_GYL", "生态等级 TEXT, 林木所有权 TEXT, 起源 TEXT, 事权 TEXT, 保护等级 INTEGER, 面积 REAL",
+                new object[] { "一级", "国有", "天然", "国家", 1, 2.5 }, new object[] { "一级", "国有", "天然", "国家", 1, 1.5 },
+                new object[] { "一级", "国有", "天然", "国家", 2, 4.0 }, new object[] { "二级", "国有", "天然", "国家", 3, 7.0 });
+            ISheet sheet = ReportSheet(table, RTableRowHeadType.GongYiReTable3);
+            // Columns 特殊, 重点, 一般 公益林 (保护等级 1, 2, 3) follow the five row-label columns.
+            // The first 国家 row is 一级/国有/天然/国家: deeper than the header, it keeps the 一级 condition.
+            NPOI.SS.UserModel.IRow unit = RowOf(sheet, "某县", 5), first = RowOf(sheet, "一级", 5), leaf = RowOf(sheet, "国家", 5);
+            Assert.Equal(new[] { 4.0, 4.0, 7.0 }, Enumerable.Range(5, 3).Select(c => unit.GetCell(c).NumericCellValue));
+            Assert.Equal(new[] { 4.0, 4.0, 0.0 }, Enumerable.Range(5, 3).Select(c => first.GetCell(c).NumericCellValue));
+            Assert.Equal(new[] { 4.0, 4.0, 0.0 }, Enumerable.Range(5, 3).Select(c => leaf.GetCell(c).NumericCellValue));
+            // Both 国家 rows (under 一级 and under 二级) are written, and no blank rows follow the
+            // last one.
+            int[] leaves = Enumerable.Range(0, sheet.LastRowNum + 1)
+                .Where(r => sheet.GetRow(r) != null && sheet.GetRow(r).Cells.Any(c => c.ToString() == "国家")).ToArray();
+            Assert.Equal(2, leaves.Length);
+            Assert.Equal(sheet.LastRowNum, leaves[1]);
         }
 
         [Fact]
@@ -114,53 +126,15 @@ namespace Program.Tests.StatisticReportLib
         }
 
         [Fact]
-        public void CreateReportTable_EndsTheSheetOnTheLastDataRow()
-        {
-            ITable table = MapTable("某县_GYL", "生态等级 TEXT, 林木所有权 TEXT, 起源 TEXT, 事权 TEXT, 保护等级 INTEGER, 面积 REAL",
-                new object[] { "一级", "国有", "天然", "国家", 1, 2.5 }, new object[] { "二级", "国有", "天然", "国家", 3, 7.0 });
-            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
-            using (Form host = new Form())
-            {
-                IntPtr handle = host.Handle;
-                CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(UnitTree(table), xls);
-                report.ParentFrm = host;
-                report.CalculFieldName = "面积";
-                report.CreateReportTable(RTableRowHeadType.GongYiReTable3, xls);
-            }
-            using (FileStream file = File.OpenRead(xls))
-            {
-                ISheet sheet = new HSSFWorkbook(file).GetSheetAt(0);
-                // Both 国家 rows (under 一级 and under 二级) are written, and no blank rows follow the
-                // last one.
-                int[] leaves = Enumerable.Range(0, sheet.LastRowNum + 1)
-                    .Where(r => sheet.GetRow(r) != null && sheet.GetRow(r).Cells.Any(c => c.ToString() == "国家")).ToArray();
-                Assert.Equal(2, leaves.Length);
-                Assert.Equal(sheet.LastRowNum, leaves[1]);
-            }
-        }
-
-        [Fact]
         public void CreateReportTable_CountsBambooStemsByAgeOverTheArea()
         {
             // 林木株数 is per hectare, as in the 杂竹 and 竹林 株数 columns: 2 ha at 3000 give 0.6 (万株).
             ITable table = MapTable("某县_ZY", "森林起源 TEXT, 林种 TEXT, 优势树种组 TEXT, 龄级 TEXT, 林木株数 REAL, 面积 REAL",
                 new object[] { "人工", "用材林", "401", "1", 3000.0, 2.0 });
-            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
-            using (Form host = new Form())
-            {
-                IntPtr handle = host.Handle;
-                CreateExcelReportByTreeClass report = new CreateExcelReportByTreeClass(UnitTree(table), xls);
-                report.ParentFrm = host;
-                report.CalculFieldName = "面积";
-                report.CreateReportTable(RTableRowHeadType.SourceReTable12, xls);
-            }
-            using (FileStream file = File.OpenRead(xls))
-            {
-                // Value columns after the three row-label columns: 合计 面积, 株数; 毛竹 面积, 株数 小计,
-                // 幼龄竹, 壮龄竹, 老龄竹; 杂竹 面积, 株数.
-                NPOI.SS.UserModel.IRow row = RowOf(new HSSFWorkbook(file).GetSheetAt(0), "用材林", 3);
-                Assert.Equal(0.6, row.GetCell(7).NumericCellValue, 6);
-            }
+            // Value columns after the three row-label columns: 合计 面积, 株数; 毛竹 面积, 株数 小计,
+            // 幼龄竹, 壮龄竹, 老龄竹; 杂竹 面积, 株数.
+            NPOI.SS.UserModel.IRow row = RowOf(ReportSheet(table, RTableRowHeadType.SourceReTable12), "用材林", 3);
+            Assert.Equal(0.6, row.GetCell(7).NumericCellValue, 6);
         }
 
         [Fact]
