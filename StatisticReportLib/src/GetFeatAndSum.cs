@@ -284,19 +284,22 @@ namespace StatisticReportLib
             {
                 string pOIDFiledName = refOperTable.OIDFieldName;
 
-                // In the per-ID branch the weight field is used alone with no 乔木林蓄积 fallback, so a
-                // "0" weight adds zero.
+                // The per-ID branch applies the same 乔木林蓄积 fallback, so a row sums alike whether
+                // or not it is selected.
                 for (int i = 0; i < fidList.Count; i++)
                 {
                     pQueryFilter.WhereClause = (string.IsNullOrEmpty(filter) ? "" : "(" + filter + ") AND ") + pOIDFiledName + " = " + fidList[i].ToString();
                     pQueryFilter.SubFields = calculieldName + "," + weightFieldName + ",乔木林蓄积";
                     pCursor = refOperTable.Search(pQueryFilter, false);
                     int pWeightFieldIndex = refOperTable.Fields.FindField(weightFieldName);
+                    int pCullFieldIndex = refOperTable.Fields.FindField("乔木林蓄积");
                     int pCalculieldIndex = refOperTable.Fields.FindField(calculieldName);
                     while ((perRow = pCursor.NextRow()) != null)
                     {
                         object pWeightValue = perRow.get_Value(pWeightFieldIndex);
                         string pweight = pWeightValue.ToString();
+                        if (pweight == string.Empty || pweight == "0")
+                            pweight = perRow.get_Value(pCullFieldIndex).ToString();
                         if (pweight != string.Empty)
                         {
                             double sum = 0;
