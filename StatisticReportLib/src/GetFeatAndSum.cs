@@ -393,7 +393,7 @@ namespace StatisticReportLib
                         {
                             object tem_value = "";
                             if (weightFieldIndex != -1) tem_value = perRow.get_Value(weightFieldIndex);
-                            string pWeightStr = tem_value.ToString();
+                            string pWeightStr = tem_value.ToString().Trim();
                             if (pWeightStr != string.Empty)
                             {
                                 pweightValue += double.Parse(pWeightStr);
