@@ -742,8 +742,8 @@ namespace EngineBase.Controls
                 SelectBar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
             foreach (ToolBar bar in FloatToolBarTray.ToolBars)
                 bar.PreviewMouseDown -= new MouseButtonEventHandler(bar_MouseDown);
-            // Only the first bar decides what happens on close. A bar that can really be closed is
-            // discarded; any other bar goes back to its owner.
+            // Each bar in the tray decides what happens to it on close. A bar that can really be
+            // closed is discarded; any other bar goes back to its owner.
             if (FloatToolBarTray.ToolBars.Count > 0)
             {
                 //清除相关
@@ -751,7 +751,7 @@ namespace EngineBase.Controls
                     ToolContainer.FloatBars.Remove(this);
 
 
-                ToolBar tb = FloatToolBarTray.ToolBars[0];
+                foreach (ToolBar tb in FloatToolBarTray.ToolBars.ToList())
                 if (tb is ToolBarEx)
                 {
                     ToolBarEx toolBarEx = tb as ToolBarEx;

@@ -690,7 +690,7 @@ namespace EngineBase.Controls
         }
 
         /// <summary>
-        /// Only the first bar in the tray is handled on close. A really closable ToolBarEx is
+        /// Every bar in the tray is handled on close. A really closable ToolBarEx is
         /// marked closed, any other ToolBarEx goes back to its own Dock side, and a plain ToolBar
         /// is docked at the top.
         /// </summary>
@@ -705,7 +705,7 @@ namespace EngineBase.Controls
 				if (ToolContainer2.FloatBars.Contains(this))
 					ToolContainer2.FloatBars.Remove(this);
 
-				var theToolBar = _toolBarTray.ToolBars[0];
+				foreach (var theToolBar in _toolBarTray.ToolBars.ToList())
 
 
 				if (theToolBar is ToolBarEx)
