@@ -252,14 +252,15 @@ namespace AndroidAssistant.View
         }
 
         /// <summary>
-        /// Acts on _selectedItem whatever sender is passed. Children are loaded only when none are
-        /// present, so callers clear Children first to force a reload.
+        /// Acts on sender when it is an item, otherwise on _selectedItem. Children are loaded only
+        /// when none are present, so callers clear Children first to force a reload.
         /// </summary>
         private void ExpandFolder(object sender)
         {
-            if (_selectedItem.Children.Count == 0) LoadSubAndroidItems(ref _selectedItem);
-            _selectedItem.IsExpanded = true;
-            OnItemExpanded(_selectedItem);
+            AndroidBrowserItem item = sender as AndroidBrowserItem ?? _selectedItem;
+            if (item.Children.Count == 0) LoadSubAndroidItems(ref item);
+            item.IsExpanded = true;
+            OnItemExpanded(item);
             this.trv.Items.Refresh();
         }
 
