@@ -397,9 +397,9 @@ namespace AndroidAssistant.View
                     // Subfolders whose name starts with any entry here are not copied. The match
                     // is a case-sensitive prefix test, so "OfflineMap2" is skipped too.
                     List<string> filterFolderNames = new List<string> { "OfflineMap" };
-                    // A file with one of these extensions is not copied, and neither is any later
-                    // file or any subfolder with the same base name. Files with that base name met
-                    // earlier in GetFiles order have already been copied.
+                    // A file in the folder with one of these extensions is not copied, and neither
+                    // is any later file or any subfolder with the same base name. Files with that
+                    // base name met earlier in GetFiles order have already been copied.
                     List<string> filterFileExts = new List<string> { ".jxt", ".io", ".trm", ".grd", ".sxt", ".zip", ".tif", ".tiff" };
                     if (Directory.Exists(destDir))
                     {
@@ -1417,8 +1417,9 @@ namespace AndroidAssistant.View
 
         /// <summary>
         /// Copies a folder tree on the local file system, applying the same name and extension
-        /// filters as AllFileFolderCount. The first call stores the progress title and adds the
-        /// item count to _processSumStep. Existing target files are overwritten.
+        /// filters as AllFileFolderCount; a single file is copied into targetPath unfiltered. The
+        /// first call stores the progress title and adds the item count to _processSumStep.
+        /// Existing target files are overwritten.
         /// </summary>
         private void CopyFolderWithChildFileOrFolder(string copiedFullPath, string targetPath, List<string> filterFolderNames, List<string> filterFileExts, bool firstCopy = true)
         {
@@ -1464,6 +1465,10 @@ namespace AndroidAssistant.View
                         CopyFolderWithChildFileOrFolder(directoryInfo.FullName, Path.Combine(targetPath, directoryInfo.Name), filterFolderNames, filterFileExts, false);
                     }
                 }
+            }
+            else if (File.Exists(copiedFullPath))
+            {
+                File.Copy(copiedFullPath, Path.Combine(targetPath, Path.GetFileName(copiedFullPath)), true);
             }
         }        
 
