@@ -968,15 +968,15 @@ namespace AndroidAssistant.View
         }
 
         /// <summary>
-        /// Fills one or both project groups from every device root. Each call first empties the
-        /// base-directory list. With refresh the chosen group is cleared before the count test, so
-        /// a rescan always runs.
+        /// Fills one or both project groups from every device root. Each folder-group scan first
+        /// empties the base-directory list. With refresh the chosen group is cleared before the
+        /// count test, so a rescan always runs.
         /// </summary>
         private void LoadAllRmpsRelated(bool addFolder = true, bool addRmp = false, bool refresh = false)
         {
             List<string> rootPaths = PcAdrdCommHelper.GetAndroidRootPaths();
             if (rootPaths == null) return;
-            _AndroidRmpBaseDirectorys.Clear();
+            if (addFolder) _AndroidRmpBaseDirectorys.Clear();
             if (addFolder)
             {
                 if (refresh)
@@ -1849,6 +1849,7 @@ namespace AndroidAssistant.View
                     // for project files instead of showing stale paths.
                     _rmpFolderGroup.Children.Clear();
                     _rmpGroup.Children.Clear();
+                    _AndroidRmpBaseDirectorys.Clear();
                     _androidItems.Clear();
                 }
                 _status = status;
@@ -1864,7 +1865,7 @@ namespace AndroidAssistant.View
         public List<string> GetAndroidRmpBaseDirectorys()
         {
             // Scans only when both the base-directory list and the folder group are empty. The
-            // live list is returned, and the next LoadAllRmpsRelated empties it.
+            // live list is returned, and the next folder-group scan empties it.
             if (_AndroidRmpBaseDirectorys.Count < 1)
             {
                 if (_rmpFolderGroup.Children.Count < 1)
