@@ -83,7 +83,8 @@ namespace DRM
             {
                 _IsUserPassValidate = false;
             }
-            else if (passWord == userPassWord.Value || passWord == SecurityService.SHA1_Encrypt(userPassWord.Value))
+            // A stored SHA-1 digest (40 hex digits) matches only the password it was made from.
+            else if ((passWord == userPassWord.Value && !(passWord.Length == 40 && passWord.All(Uri.IsHexDigit))) || passWord == SecurityService.SHA1_Encrypt(userPassWord.Value))
             {
                 _IsUserPassValidate = true;
             }

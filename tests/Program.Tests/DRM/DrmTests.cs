@@ -27,6 +27,8 @@ namespace Program.Tests.DRM
             UserClass users = Store();
             users.ValidateUser(new KeyValuePair<string, string>("admin", "root"));
             Assert.True(users.IsUserPassValidate);
+            users.ValidateUser(new KeyValuePair<string, string>("admin", SecurityService.SHA1_Encrypt("root")));
+            Assert.False(users.IsUserPassValidate);
             users.ValidateUser(new KeyValuePair<string, string>("tom", "cat"));
             Assert.True(users.IsUserPassValidate);
             users.ValidateUser(new KeyValuePair<string, string>("tom", "dog"));
