@@ -992,6 +992,11 @@ namespace SourceDataStruct
                 //主表
                 builder = new StringBuilder("select * from ");
                 builder.Append(dstKeys[0]);
+                if (fieldValFilter != "")
+                {
+                    builder.Append(" where ");
+                    builder.Append(fieldValFilter);
+                }
 
                 using (IDbCommand cmd = OriginDbConn.CreateCommand())
                 {
