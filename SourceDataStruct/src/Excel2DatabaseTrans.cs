@@ -124,6 +124,8 @@ namespace SourceDataStruct
                                 );
                             //表头
                             IRow tableHeader = sheetXls.GetRow(0);
+                            if (tableHeader == null)
+                                continue;//no header row (an empty sheet)
                             int cellCount = tableHeader.LastCellNum;//列数(非最大索引)
                             List<string> fieldList = new List<string>();
                             for (int c = 0; c < cellCount; c++)

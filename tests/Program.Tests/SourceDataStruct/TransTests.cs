@@ -48,6 +48,7 @@ namespace Program.Tests.SourceDataStruct
             // Rules from the shipped Template/ExcelTrans.xml: sheet 1 from row 2, A -> 样地号, B -> 县代码.
             HSSFWorkbook wk = new HSSFWorkbook();
             ISheet sheet = wk.CreateSheet("样地");
+            wk.CreateSheet("Sheet2");   // a blank extra sheet is passed over
             string[][] cells = { new[] { "样地号", "县代码" }, new[] { "1", "110101" }, new[] { null, "110102" }, new[] { "3", "110103" } };
             for (int r = 0; r < cells.Length; r++)
             {
