@@ -82,11 +82,14 @@ namespace RasterTransAddin.WebTileMap
 
         /// <summary>
         /// percentage is a finished-tile count, not a percent: 30 of 120 tiles gives ProcessStep
-        /// 25. It is pinned to 100 once the count reaches the total.
+        /// 25. It is pinned to 100 once the count reaches the total. After a failed tile it stays
+        /// -1, which is reported once.
         /// </summary>
         void AbstractOfflineStaticMapCls_m_progressChanged(int percentage)
         {
             Console.WriteLine("当前步骤：" + percentage + "/" + getTotal());
+            if (ProcessStep == -1)
+                return;
             ProcessStep = (int)Math.Round((double)percentage / getTotal() * 100);
             if (percentage >= getTotal())
             {
@@ -194,9 +197,9 @@ namespace RasterTransAddin.WebTileMap
         }
 
         /// <summary>
-        /// Runs on a pool thread. Timeouts (10 s), bad images and write errors are all swallowed,
-        /// but the finally block still counts the tile, so every queued item advances progress
-        /// exactly once.
+        /// Runs on a pool thread. Timeouts (10 s), bad images and write errors mark the task as
+        /// failed (ProcessStep -1), and the finally block still counts the tile, so every queued
+        /// item advances progress exactly once.
         /// </summary>
         protected void DownLoadImgOper(String urlStr, String targetFile)
         {
@@ -225,6 +228,11 @@ namespace RasterTransAddin.WebTileMap
             catch (Exception excp)
             {
                 String errorMsg = excp.Message;
+                lock (m_lockObj)
+                {
+                    if (ProcessStep != -1)
+                        ProcessStep = -1;
+                }
             }
             finally
             {

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using RasterTransAddin.WebTileMap;
 using Xunit;
 
@@ -28,6 +31,28 @@ namespace Program.Tests.RasterTransAddin
 
             Assert.Equal(1684, map.getTotal());
             Assert.True(File.Exists(dir + "config"));
+
+            // A sheet within one tile whose tile cannot be fetched (the proxy's port is closed):
+            // the download's one step ends as failed (-1), not finished (100).
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)closed.LocalEndpoint).Port);
+            try
+            {
+                map = new GoogleOfflineStaticMapCls();
+                map.setGoogleType(GMapType.OpenCycOutdoor);
+                map.setRegion(108.900, 34.220, 108.901, 34.221);
+                map.ParentDirectory = dir;
+                map.DoDownload();
+                Assert.True(SpinWait.SpinUntil(() => map.ProcessStep != 0, 30000));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
+            Assert.Equal(-1, map.ProcessStep);
         }
 
     }
