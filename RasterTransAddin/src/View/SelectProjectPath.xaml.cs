@@ -440,8 +440,8 @@ namespace RasterTransAddin.View
                 if (theNode != null)
                 {
                     Computer myComputer = new Computer();
-                    // RenameFile takes a bare name, so the file stays in outFolder.
-                    myComputer.FileSystem.RenameFile(item.FullName, theNode.Type + "_" + item.Name);
+                    // The file stays in outFolder; a prefixed file from an earlier run is replaced.
+                    myComputer.FileSystem.MoveFile(item.FullName, outFolder + theNode.Type + "_" + item.Name, true);
 
                     string reName = theNode.Type + "_" + item.Name.Substring(0, item.Name.IndexOf("."));
                     // Each prefixed base name, e.g. O_J50E001001, is listed once however many

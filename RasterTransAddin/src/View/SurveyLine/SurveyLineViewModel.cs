@@ -445,7 +445,7 @@ namespace RasterTransAddin.View.SurveyLine
                 var count = IdsPolt.Where(aa => aa.Key.ToUpper() == fileExt.ToUpper() + ".TIF").Count();
                 if (count > 0)
                 {
-                    computer.FileSystem.RenameFile(file.FullName, "Q_" + file.Name);
+                    computer.FileSystem.MoveFile(file.FullName, pathDir + "Q_" + file.Name, true);
                     var strName = "Q_" + file.Name.Substring(0, file.Name.IndexOf("."));
                     // Several extensions of one stem collapse to a single layer name, such as
                     // 其他数据/Q_road.
