@@ -476,8 +476,9 @@ namespace RasterTransAddin.View.ThematicDataTran
                         _importData.DisplayItemName, srCrys0,
                         dstCrys, 220, 220, strPathOtherData);
                     // Add throws on a repeated key. RecyclePlotData keeps raster display names
-                    // unique.
-                    _ImpoorLayerNameAndCenterLongNameList.Add(_importData.DisplayItemName, (int)srCrys0.fCenterLongitude);
+                    // unique. A raster that failed to convert is not recorded.
+                    if (b11)
+                        _ImpoorLayerNameAndCenterLongNameList.Add(_importData.DisplayItemName, (int)srCrys0.fCenterLongitude);
                 }
             }
             // The project's extent and center longitude are read before any map update. Later
