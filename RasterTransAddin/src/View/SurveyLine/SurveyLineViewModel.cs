@@ -364,8 +364,10 @@ namespace RasterTransAddin.View.SurveyLine
                     var flag = TransHelper.CurRaster(ItemData.DisplayItemName, csRaster, CsEx, 220, 220, pathDir);
 
                     // Keys are full source paths. Add throws on a repeated key, which cannot
-                    // happen because the list already rejects duplicate paths.
-                    imagePlotDataNames.Add(ItemData.DisplayItemName, (int)csRaster.fCenterLongitude);
+                    // happen because the list already rejects duplicate paths. A raster that
+                    // failed to convert is not recorded.
+                    if (flag)
+                        imagePlotDataNames.Add(ItemData.DisplayItemName, (int)csRaster.fCenterLongitude);
                 }
             }
 
