@@ -82,13 +82,13 @@ namespace RasterTransAddin.WebTileMap
 
         /// <summary>
         /// percentage is a finished-tile count, not a percent: 30 of 120 tiles gives ProcessStep
-        /// 25. It is pinned to 100 once the count reaches the total. After a failed tile it stays
-        /// -1, which is reported once.
+        /// 25. It is pinned to 100 once the count reaches the total. After a failed tile or a cancel
+        /// it stays -1 or -2, which is reported once.
         /// </summary>
         void AbstractOfflineStaticMapCls_m_progressChanged(int percentage)
         {
             Console.WriteLine("当前步骤：" + percentage + "/" + getTotal());
-            if (ProcessStep == -1)
+            if (ProcessStep < 0)
                 return;
             ProcessStep = (int)Math.Round((double)percentage / getTotal() * 100);
             if (percentage >= getTotal())
@@ -230,7 +230,7 @@ namespace RasterTransAddin.WebTileMap
                 String errorMsg = excp.Message;
                 lock (m_lockObj)
                 {
-                    if (ProcessStep != -1)
+                    if (ProcessStep >= 0)
                         ProcessStep = -1;
                 }
             }
