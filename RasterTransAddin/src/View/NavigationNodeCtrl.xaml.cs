@@ -419,10 +419,10 @@ namespace RasterTransAddin.View
                 NavigationTreeViewNodeItem _NodeItem = _DemList.FirstOrDefault(aa => aa.Name == (_fn).ToUpper() + ".TIF");
                 if (_NodeItem != null)
                 {
-                    // RenameFile takes only the new name and keeps the file in the same folder. A
-                    // DRG sheet output "h49.trm" becomes "R_h49.trm". Renamed files no longer
+                    // The file stays in the same folder. A DRG sheet output "h49.trm" becomes
+                    // "R_h49.trm", replacing one from an earlier run. Renamed files no longer
                     // match on a later run, because their stem carries the prefix.
-                    computer.FileSystem.RenameFile(fn.FullName, _NodeItem.Type + "_" + fn.Name);
+                    computer.FileSystem.MoveFile(fn.FullName, outFolder + _NodeItem.Type + "_" + fn.Name, true);
 
                     // Each sheet has several outputs with the same stem, so its prefixed stem is
                     // recorded once.
