@@ -572,9 +572,9 @@ namespace RasterTransAddin.View.ThematicDataTran
             if (listVactorLayerName.Count > 0)
             {
                 double[] dfValueWorld = new double[4];
-                // Takes the lowest left latitude, highest right latitude, highest left longitude
-                // and lowest right longitude. For example, a project at lat 30–31 and lon 110–111
-                // with a raster at lat 29.5–30.5 and lon 110.5–111.5 gives [29.5, 31, 110.5, 111].
+                // The Latitude fields hold the rectangle's left and right and the Longtitude fields
+                // its top and bottom (GetJxtFileRect2), so the lowest left, highest right, highest
+                // top and lowest bottom give an extent that covers the project and every raster.
                 dfValueWorld[0] = rasterCordBaseInfolist.Select(aa => aa.LeftLatitude).Min();
                 dfValueWorld[1] = rasterCordBaseInfolist.Select(aa => aa.RightLatitude).Max();
                 dfValueWorld[2] = rasterCordBaseInfolist.Select(aa => aa.LeftLongtitude).Max();
