@@ -578,6 +578,7 @@ namespace RasterTransAddin.View
                         }
                         else
                         {
+                            EngineBase.Services.AsynProgressUIDisplay.StopProgressUI();
                             return;
                         }
                     }
