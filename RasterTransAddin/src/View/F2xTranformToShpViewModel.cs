@@ -671,6 +671,7 @@ namespace RasterTransAddin.View
                         IDbConnection dbConOrc = EngineBase.Services.SamplePlotsHandle.GetDatabaseConnection(sdeFullPath);
                         Db2DbPlotsTrans trans2 = new Db2DbPlotsTrans(dbConOrc, dbCon, 1);
                         int res = 0;
+                        Exception resError = null;
                         try
                         {
                             if (tables.Count() == 1)
@@ -679,17 +680,20 @@ namespace RasterTransAddin.View
                                 trans2.Trans3(FieldInfo, FieldDataTypeInfo, tables.ToList(), picFolder, filemapDir, ref doneFile);
                             res = 1;
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            resError = ex;
                         }
-                        // Connections are closed even when the transfer threw, since that
-                        // exception is absorbed above.
+                        // Connections are closed even when the transfer threw; that exception is
+                        // held above and thrown after, to the outer catch.
                         try
                         {
                             dbConOrc.Close();
                             dbCon.Close();
                         }
                         catch { }
+                        if (res == 0)
+                            throw resError;
                     }
 
                     #endregion
@@ -741,18 +745,21 @@ namespace RasterTransAddin.View
                             IDbConnection dbCon = new System.Data.OleDb.OleDbConnection(mdbc);
                             IDbConnection dbConOrc = EngineBase.Services.SamplePlotsHandle.GetDatabaseConnection(sdeFullPath);
                             Db2DbPlotsTrans trans2 = new Db2DbPlotsTrans(dbConOrc, dbCon, 1);
+                            Exception transError = null;
                             try
                             {
                                 trans2.Trans2(FieldInfo, FieldDataTypeInfo, table,
                                picFolder, filemapDir, ref doneFile, true);
                             }
-                            catch { }
+                            catch (Exception ex) { transError = ex; }
                             try
                             {
                                 dbConOrc.Close();
                                 dbCon.Close();
                             }
                             catch { }
+                            if (transError != null)
+                                throw transError;
                         }
                     }
                 }
