@@ -873,7 +873,7 @@ namespace RasterTransAddin.View
                             // record's first double is zero or below, or when the stream ends; the
                             // empty catch absorbs that end-of-stream exception, so a cut-off last
                             // record is dropped.
-                            using (var fs = new FileStream(_ImportData.DisplayItemName, FileMode.Open))
+                            using (var fs = new FileStream(_ImportData.DisplayItemName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                             {
                                 var ds = new BinaryReader(fs);
                                 List<double> lat = new List<double>();
