@@ -520,10 +520,10 @@ namespace RasterTransAddin.View
                     File.Copy(_ImportData.DisplayItemName, _ImportData.DbFullPath, true);
                     string[] folderArr = _ImportData.DbFullPath.Split('\\');
                     // Maps each picture's base name to the folder two levels above its copy, e.g.
-                    // ...\Proj\调查点\多媒体\a.jpg gives 调查点. Dictionary.Add throws on a repeated base
-                    // name, even one from another folder or with another extension. The outer
-                    // catch then ends the whole run with an error message.
-                    filemapDir.Add(Path.GetFileNameWithoutExtension(_ImportData.DisplayItemName), folderArr[folderArr.Length - 3]);
+                    // ...\Proj\调查点\多媒体\a.jpg gives 调查点. A repeated base name, even one from
+                    // another folder or with another extension, keeps the later picture's folder,
+                    // as the copy above keeps the later of two files with one destination.
+                    filemapDir[Path.GetFileNameWithoutExtension(_ImportData.DisplayItemName)] = folderArr[folderArr.Length - 3];
                 }
                 // Runs only when at least one picture was listed.
                 if (!string.IsNullOrEmpty(commFullpath))  //创建子文件夹
