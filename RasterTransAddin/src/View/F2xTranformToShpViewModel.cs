@@ -589,10 +589,10 @@ namespace RasterTransAddin.View
                     string mdbprojName = System.IO.Path.GetFileNameWithoutExtension(_ImportData.DbFullPath);
                     string newMdbFolder = System.IO.Path.GetDirectoryName(_ImportData.DbFullPath);
                     string newMdbFullPath = newMdbFolder + @"\" + mdbprojName + ".mdb";
-                    // Removes an old <layer>.mdb beside the output. When a top-level layer has the
-                    // same name as the selected folder, this is the shared database written below,
-                    // and rows put there by earlier layers are lost.
-                    if (System.IO.File.Exists(newMdbFullPath))
+                    // Removes an old <layer>.mdb beside the output, except when a top-level layer
+                    // has the same name as the selected folder: that file is the shared database
+                    // written below, holding the rows of earlier layers.
+                    if (System.IO.File.Exists(newMdbFullPath) && (!mdbprojName.Equals(strName1, StringComparison.OrdinalIgnoreCase) || newMdbFolder.Contains(@"其他图层")))
                         System.IO.File.Delete(newMdbFullPath);
                     string newPrjFullPath = newMdbFolder + @"\" + mdbprojName + ".prj";
                     System.IO.File.Copy(prjPath, newPrjFullPath, true);
