@@ -976,9 +976,9 @@ namespace AndroidAssistant.View
         {
             List<string> rootPaths = PcAdrdCommHelper.GetAndroidRootPaths();
             if (rootPaths == null) return;
-            if (addFolder) _AndroidRmpBaseDirectorys.Clear();
             if (addFolder)
             {
+                _AndroidRmpBaseDirectorys.Clear();
                 if (refresh)
                 {
                     _rmpFolderGroup.Children.Clear();
